@@ -1,0 +1,18 @@
+using UnityEngine;
+
+
+[CreateAssetMenu(fileName = "LanguageData", menuName = "ScriptableObjects/CreateNewLanguageData", order = 4)]
+public class CreateLanguageData : ScriptableObject
+{
+    public int currentLanguageID;
+    public LanguageBody[] _LanguageBodies;
+
+    /// <summary>
+    /// Pairs an Id with a LanguageNames value.
+    /// </summary>
+    public class LanguageBody
+    {
+        public int Id;
+        public LanguageNames LanguageName;
+     }
+}

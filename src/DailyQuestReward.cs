@@ -1,0 +1,195 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Daily quest reward handling: opening the common or rare chest and collecting the gem reward,
+/// each marked done in PlayerPrefs so it is not offered again.
+/// </summary>
+public class DailyQuestReward : MonoBehaviour
+{
+	[SerializeField] private ChestRewardPanel chestRewardPanel;
+	[SerializeField] private Animator commonChest;
+	[SerializeField] private Animator rareChest;
+	[SerializeField] private Animator gemAnimator;
+	[SerializeField] private GameObject gem;
+	[SerializeField] private RectTransform target;
+	[SerializeField] private Transform secondTarget;
+	[SerializeField] private Transform thirdTarget;
+	DailyMissionUIController controller;
+
+	private void OnEnable()
+	{
+		controller = GetComponent<DailyMissionUIController>();
+	}
+
+	/// <summary>
+	/// Chest types other than Common and Rare skip the marking block and leave c as a plain new
+	/// Chest, which still gets isMission set and is opened.
+	/// </summary>
+	public void OpenChest(ChestCreator chest)
+	{
+		Chest c = new Chest();
+		if (chest.type == chestType.Common)
+		{
+			commonChest.transform.GetChild(1).gameObject.SetActive(true);
+			c = commonChest.GetComponent<Chest>();
+			commonChest.GetComponent<Button>().interactable = false;
+			commonChest.enabled = false;
+			// The "D" under DailyQuestChest1 marks the common chest as taken; the rare chest uses
+			// DailyQuestChest3 and the gem reward DailyQuestChest2.
+			PlayerPrefs.SetString("DailyQuestChest1", "D");
+			var daily = controller.missions;
+			// Only the first in-progress common chest mission is counted; with none, progress is
+			// not saved and no quest card is updated.
+			var mymission = daily.missions.FirstOrDefault(m => m.eventName == QuestsEvenetName.OpenChest
+	   && m.chestType == chestType.Common && m.status == MissionStatus.InProgress);
+			if (mymission != null)
+			{
+				mymission.earned++;
+				var wrapper = new DailyQuestlistWrapper();
+				wrapper.missions = daily.missions;
+				GameManager.instance.playerPrefsManager.SetDailyQuests(wrapper);
+			}
+
+			// Only the first active card with a common chest type is set to Done, then the loop
+			// stops.
+			for (int i = 0; i < controller.questCards.childCount; i++)
+			{
+				var child = controller.questCards.GetChild(i);
+				if (child.gameObject.activeInHierarchy)
+				{
+					var card = child.GetComponent<QuestCard>();
+					if (card.chestType == chestType.Common && mymission != null && card.chestType == chestType.Common)
+					{
+						card.SetStatus(MissionStatus.Done);
+						card.Init();
+						break;
+					}
+				}
+
+			}
+		}
+		else if (chest.type == chestType.Rare)
+		{
+			rareChest.transform.GetChild(1).gameObject.SetActive(true);
+			c = rareChest.GetComponent<Chest>();
+			rareChest.GetComponent<Button>().interactable = false;
+			rareChest.enabled = false;
+			PlayerPrefs.SetString("DailyQuestChest3", "D");
+		}
+		// Each reward is stored in PlayerPrefs and given a UI entry in the same block, so a
+		// missing prefab skips both storing and showing that reward.
+		List<RewardItem> l=new List<RewardItem>();
+		if (chestRewardPanel.cardRewardPrefab != null)
+		{
+			foreach (var item in chest.GetCharacterCard(GameManager.instance.allCharactersData))
+			{
+				GameManager.instance.playerPrefsManager.SetCharacterCardData(item.Key.ToString(), item.Value);
+				var cardI = Instantiate(chestRewardPanel.cardRewardPrefab, chestRewardPanel.rewardContainer);
+				cardI.SetCard(item.Key, chestRewardPanel.chestUI);
+				cardI.SetNumber(item.Value);
+				l.Add(cardI);
+				if (NotificationHelper.instance.CheckLevelUpNotificationForCharacter(item.Key))
+				{
+					NotificationManager.instance.Push(new Notification("CHARACTER|CARD|" + item.Key.ToString(), (int)NotificationTag.Custom));
+				}
+			}
+		}
+		if (chest.Coin > 0 && chestRewardPanel.coinRewardPrefab != null)
+		{
+			var amount = chest.Coin;
+			GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.Coin, amount);
+			var coin = Instantiate(chestRewardPanel.coinRewardPrefab, chestRewardPanel.rewardContainer);
+			coin.SetReward(null, chestRewardPanel.chestUI, false, ItemName.GoalBlocker, true);
+			coin.SetNumber(amount);
+			l.Add(coin);
+		}
+		if (chest.itemCount > 0 && chestRewardPanel.itemRewardPrefab != null)
+		{
+			foreach (var item in chest.GetItems())
+			{
+				GameManager.instance.playerPrefsManager.SetData(item.Key.ToString(), item.Value);
+				var itemI = Instantiate(chestRewardPanel.itemRewardPrefab, chestRewardPanel.rewardContainer);
+				itemI.SetReward(null, chestRewardPanel.chestUI, true, item.Key, true);
+				itemI.SetNumber(item.Value);
+				l.Add(itemI);
+			}
+		}
+
+		if (chest.energyDrink > 0 && chestRewardPanel.energyDrinkRewardPrefab != null)
+		{
+			GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.Drink, chest.energyDrink);
+			var drink = Instantiate(chestRewardPanel.energyDrinkRewardPrefab, chestRewardPanel.rewardContainer);
+			drink.SetReward(null, chestRewardPanel.chestUI, false, ItemName.GoalBlocker, true);
+			drink.SetNumber(chest.energyDrink);
+			l.Add(drink);
+		}
+		if (chest.gems > 0 && chestRewardPanel.gemRewardPrefab != null)
+		{
+			var g = Instantiate(chestRewardPanel.gemRewardPrefab, chestRewardPanel.rewardContainer);
+			g.SetReward(null, chestRewardPanel.chestUI, false, ItemName.GoalBlocker, true);
+			g.SetNumber(chest.gems);
+			GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.Gem, chest.gems);
+			l.Add(g);
+		}
+
+		// The reward list must be handed to the chest UI before the panel opens, since the panel
+		// shows what was set here.
+		chestRewardPanel.chestUI.Set(l, chest, chestRewardPanel);
+		c.isMission = true;
+		chestRewardPanel.Open(c);
+	}
+
+	/// <summary>
+	/// Locks the gem reward button, then flies one gem per unit of amount; the currency is added as
+	/// each gem lands, not here.
+	/// </summary>
+	public void TakeGem(int amount)
+	{
+		gemAnimator.transform.GetChild(1).gameObject.SetActive(true);
+		PlayerPrefs.SetString("DailyQuestChest2", "D");
+		gemAnimator.enabled = false;
+		gemAnimator.GetComponent<Button>().interactable = false;
+        StartCoroutine(Gemloader(amount));
+	}
+
+	/// <summary>
+	/// Spawns one pooled gem every 0.1 seconds; each follows secondTarget, thirdTarget, then target
+	/// over 0.6 seconds. For amount 5 the last gem starts after about 0.4 s and lands near 1.0 s.
+	/// </summary>
+	private IEnumerator Gemloader(int amount)
+	{
+		var waite = new WaitForSeconds(0.1f);
+		for (int i = 0; i < amount; i++)
+		{
+			var anim = GameManager.instance.poolManager.CheckPool(gem);
+			anim.transform.position = new Vector3(3.5f, 2.8f, 52.5f);
+			anim.transform.localScale = Vector3.one;
+			anim.SetActive(true);
+			iTween.MoveTo(anim, iTween.Hash(
+			   "path", new Vector3[] { secondTarget.position, thirdTarget.position, target.position },
+			  "time", 0.6f,
+			  "easetype", iTween.EaseType.easeInOutSine,
+			  "oncomplete", "Deactive",
+			  "oncompleteparams", anim,
+			  "oncompletetarget", gameObject
+			  ));
+			iTween.ScaleAdd(anim, new Vector3(-0.2f, -0.2f, -0.2f), 1);
+			yield return waite;
+		}
+	}
+
+	/// <summary>
+	/// Called by iTween when a gem arrives: hides it, adds a single gem and refreshes the currency
+	/// display, so the total granted equals the number of gems that finish.
+	/// </summary>
+	void Deactive(object value)
+	{
+		((GameObject)value).SetActive(false);
+		GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.Gem, 1);
+		controller.mainMenu.UpdateCurrency();
+	}
+}

@@ -1,0 +1,43 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Drops elemental bullets for 3 seconds, each frame having a 1 in 25 chance to spawn one.
+/// </summary>
+public class ElementalReleaser : MonoBehaviour
+{
+    public static ElementalReleaser instanc;
+    public GameObject elementalBullet;
+    private float _period=3f;
+    void Start()
+    {
+        instanc = this;
+    }
+
+    public void StartRelease(Transform target)
+    {
+        StartCoroutine(Release(target));
+    }
+    IEnumerator Release(Transform target)
+    {
+        var waite = new WaitForEndOfFrame();
+        while (_period>0)
+        {
+            if (Random.Range(0, 25) == 8)
+            {
+                var obj = GameManager.instance.poolManager.CheckPool(elementalBullet);
+                obj.GetComponent<ElementalBullet>().target = target;
+                // The int Random.Range gives x from -15 to 14, with height 23 and depth 12 fixed.
+                obj.transform.position = new Vector3(Random.Range(-15, 15), 23, 12);
+                obj.SetActive(true);
+            }
+
+            _period -= Time.deltaTime;
+            yield return waite;
+        }
+
+        // Resets the timer for the next release and clears the game's elemental flag.
+        _period = 3f;
+        GameManager.instance.elementalState = false;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Adds nothing to the base Joystick.
+/// </summary>
+public class FixedJoystick : Joystick
+{
+   
+}

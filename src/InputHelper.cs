@@ -1,0 +1,48 @@
+using HelloWorld;
+using Unity.Netcode;
+using UnityEngine;
+using Character = PiratePanic.Character;
+
+
+/// <summary>
+/// Handles move input and turns for the player character; _playerTransform is never set in the code
+/// shown here.
+/// </summary>
+public class InputHelper : NetworkBehaviour
+{
+    private Character _playerTransform;
+
+    void Start()
+    {
+    }
+
+    /// <summary>
+    /// Does nothing while paused. The turn animation plays only when not powered up; otherwise
+    /// power-up state 3 is set. The move itself always runs.
+    /// </summary>
+    public void Moveing(int inputVal)
+    {
+        if (GameManager.instance.pause) return;
+        if (!_playerTransform.isPowerUp)
+            _playerTransform.charAnimController.Turn(Turn(inputVal));
+        else
+            _playerTransform.charAnimController.PowerUpState(3);
+
+        Debug.Log(inputVal.ToString() + "<<>>>>" + _playerTransform);
+        _playerTransform.movement.Move(inputVal);
+
+    }
+
+    bool Turn(float direction)
+    {
+        // True when the input differs from the current horizontal scale, e.g. input -1 with scale
+        // 1 gives 2 > 0.
+        return (Mathf.Abs(direction - transform.localScale.x) > 0f);
+    }
+    public void Stop()
+    {
+        if (GameManager.instance.pause)
+            return;
+        _playerTransform.movement.StopMove();
+    }
+}

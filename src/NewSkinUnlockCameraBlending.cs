@@ -1,0 +1,31 @@
+using UnityEngine;
+using Cinemachine;
+
+public class NewSkinUnlockCameraBlending : MonoBehaviour
+{
+    public static NewSkinUnlockCameraBlending instanc;
+    Animator _animator;
+
+    private void Awake()
+    {
+        instanc = this;
+
+        _animator = GetComponent<Animator>();
+    }
+
+    /// <summary>
+    /// 0 zooms out, 1 zooms in, and any other value does nothing.
+    /// </summary>
+    public void SwitchState(int value)
+    {
+        switch (value)
+        {
+            case 0:
+                _animator.Play("ZoomOut");
+                break;
+            case 1:
+                _animator.Play("ZoomIn");
+                break;
+        }
+    }
+}

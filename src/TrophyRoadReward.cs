@@ -1,0 +1,129 @@
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// One reward card on the trophy road. It shows claimed, unlocked or locked state and grants a
+/// character on tap.
+/// </summary>
+public class TrophyRoadReward : MonoBehaviour
+{
+   [SerializeField] private Image image;
+   [SerializeField] private TMP_Text trophyText;
+   [SerializeField] private Image stateImage;
+   [SerializeField] private Sprite lockedSprite;
+   [SerializeField] private Sprite unlockedSprite;
+   [SerializeField] private Sprite claimedSprite;
+   [SerializeField] private Color lockedTint;
+
+   internal TrophyRoadRewardData reward;
+   private bool isLocked = false;
+   private bool isClaimed = false;
+   
+   public void Set(TrophyRoadRewardData reward)
+   {
+      this.reward = reward;
+      stateImage.gameObject.SetActive(true);
+      trophyText.text= reward.reachedTrophyCount.ToString();
+      // Only character rewards are shown; any other type destroys the card.
+      if (reward.rewardType == TrophyRoadRewardData.TrophyRoadRewardType.Character)
+      {
+         CreatCharacterScriptableObject data = reward.data as CreatCharacterScriptableObject;
+         CharacterData overData = GameManager.instance.playerPrefsManager.GetInitCharacter();
+         if (data !=null)
+         {
+            if(overData != null)
+            {
+               // If this reward is the player's starting character, the card shows the other of
+               // the Nyx/Tyron pair instead, so nobody is offered a character they already start
+               // with.
+               if(data.characterNickName.ToString().ToUpper() == overData.character.ToUpper())
+               {
+                  if(data.characterNickName.ToString().ToUpper() == CharacterName.Nyx.ToString().ToUpper())
+                  {
+                     data = GameManager.instance.allCharactersData.characters
+                        .FirstOrDefault(c => c.characterNickName == CharacterName.Tyron);
+                  }
+                  else if(data.characterNickName.ToString().ToUpper() == CharacterName.Tyron.ToString().ToUpper())
+                  {
+                     data = GameManager.instance.allCharactersData.characters
+                        .FirstOrDefault(c => c.characterNickName == CharacterName.Nyx);
+                  }
+               }
+            }
+            image.sprite = data.fullBodyImage;
+            image.color = new Color(1, 1, 1, 1);
+            // Ownership wins over the trophy check, so a character already owned always shows as
+            // claimed.
+            if (GameManager.instance.playerPrefsManager.GetCharacter(data.characterNickName) != null)
+            {
+               stateImage.sprite = claimedSprite;
+               isClaimed = true;
+               isLocked = false;
+            }
+            else if (GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.Trophy) >=
+                     reward.reachedTrophyCount)
+            {
+               stateImage.sprite = unlockedSprite;
+               image.color = new Color(1, 1, 1, 1);
+               isLocked = false;
+            }
+            else
+            {
+               stateImage.sprite = lockedSprite;
+               image.color = lockedTint;
+               isLocked = true;
+            }
+         }
+      }
+      else
+      {
+         Destroy(gameObject);
+      }
+      
+   }
+
+   public void OnSelect()
+   {
+      // Locked and claimed cards ignore taps, so a reward is granted at most once per card state.
+      if (isLocked || isClaimed) return;
+      if (reward.rewardType == TrophyRoadRewardData.TrophyRoadRewardType.Character)
+      {
+         CharacterData overCharacter  = GameManager.instance.playerPrefsManager.GetCharacter((reward.data as CreatCharacterScriptableObject)
+            .characterNickName);
+         CharacterData init  = GameManager.instance.playerPrefsManager.GetInitCharacter();
+         CreatCharacterScriptableObject dt =reward.data as CreatCharacterScriptableObject; 
+         // Owning the reward character and having it as the starting character triggers the same
+         // Nyx/Tyron swap as Set.
+         if (overCharacter != null && init != null)
+         {
+            
+            if (overCharacter.character.ToString().ToUpper() == init.character.ToUpper())
+            {
+               if(overCharacter.character.ToString().ToUpper() == CharacterName.Nyx.ToString().ToUpper())
+               {
+                  dt = GameManager.instance.allCharactersData.characters
+                     .FirstOrDefault(c => c.characterNickName == CharacterName.Tyron);
+               }
+               else if(overCharacter.character.ToString().ToUpper() == CharacterName.Tyron.ToString().ToUpper())
+               {
+                  dt = GameManager.instance.allCharactersData.characters
+                     .FirstOrDefault(c => c.characterNickName == CharacterName.Nyx);
+               }
+            }
+         }
+         // Grant the character before playing the animation so the save holds it even if the
+         // animation is skipped.
+         GameManager.instance.playerPrefsManager.AddCharacter(dt.characterNickName);
+         stateImage.sprite = claimedSprite;
+         image.color = new Color(1, 1, 1, 1);
+         isLocked = false;
+         isClaimed = true;
+         UnlockNewSkin.instance
+            .Init(dt, 
+               dt.skins.FirstOrDefault(c=>c.skinName == "Default"));
+      }
+   }
+   
+}

@@ -1,0 +1,103 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Plays the entrance clip once each time the object becomes enabled, as soon as it reaches the
+/// chosen screen edge.
+/// </summary>
+public class UiElementEntrance : MonoBehaviour
+{
+    private Camera cam;
+    [SerializeField] private Direction side;
+
+    public enum Direction
+    {
+        Right,
+        Left,
+        Up,
+        Down
+    }
+
+    private bool _is_anim;
+
+    [SerializeField] AnimationClip clip;
+
+    private Animator _animator;
+    [SerializeField] private float rightAlignment;
+    [SerializeField] private float leftAlignment;
+    [SerializeField] private float upAlignment;
+    [SerializeField] private float downAlignment;
+
+    private void OnEnable()
+    {
+        transform.localScale = Vector3.one;
+        // Re-arms on every enable so the entrance replays each time the panel opens.
+        _is_anim = true;   
+    }
+
+    void Start()
+    {
+        cam = Camera.main;
+        _animator = GetComponent<Animator>();
+    }
+
+    void Update()
+    {
+        if (!_is_anim)
+            return;
+
+        if (Side)
+        {
+            if (_animator != null)
+            {
+                _animator.Play(clip.name);
+            }
+            
+            // Cleared even with no Animator, so the check runs only until the element first
+            // passes.
+            _is_anim = false;
+        }
+    }
+
+    /// <summary>
+    /// True once the element's screen position is inside the chosen edge, minus that side's
+    /// alignment margin.
+    /// </summary>
+    public bool Side
+    {
+        get
+        {
+            if (cam)
+            {
+                switch (side)
+                {
+                    case Direction.Right:
+                        if (!(cam.WorldToScreenPoint(transform.position).x < Screen.width - rightAlignment)) return false;
+                        break;
+                    case Direction.Left:
+                        // Compares a screen-space x with a world-space x taken from screen point
+                        // 0.
+                        if (!(cam.WorldToScreenPoint(transform.position).x >
+                            cam.ScreenToWorldPoint(new Vector3(0, 0, cam.nearClipPlane)).x - leftAlignment)) return false;
+                        break;
+                    case Direction.Up:
+                        if (!(cam.WorldToScreenPoint(transform.position).y <Screen.height - upAlignment)) return false;
+                        break;
+                    case Direction.Down:
+                        if (!(cam.WorldToScreenPoint(transform.position).y >cam.ScreenToWorldPoint(new Vector3(0, 0, cam.nearClipPlane)).y - downAlignment)) return false;
+                        break;
+                    default:
+                        throw new ArgumentOutOfRangeException();
+                }
+
+                return true;
+            }
+            else
+            {
+                Debug.Log("defuuult");
+
+                return false;
+            }
+        }
+    }
+}
