@@ -1,0 +1,336 @@
+// Stand-in for UnityEngine.UI (uGUI): the widgets keep the values the scripts and the player set;
+// a Button's click, a Slider's, Toggle's or input field's change raise their events. Nothing is
+// drawn and no layout is computed.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Graphic : UIBehaviour
+    {
+        public virtual Color color { get; set; } = Color.white;
+        public virtual Material material { get; set; }
+        public bool raycastTarget { get; set; } = true;
+        public RectTransform rectTransform => transform as RectTransform;
+        public Canvas canvas => GetComponentInParent<Canvas>();
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => color = new Color(color.r, color.g, color.b, alpha);
+        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) => color = targetColor;
+        public virtual void SetAllDirty() { }
+        public virtual void SetVerticesDirty() { }
+        public virtual void SetMaterialDirty() { }
+    }
+
+    public class MaskableGraphic : Graphic
+    {
+        public bool maskable { get; set; } = true;
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+
+        public Sprite sprite { get; set; }
+        public Sprite overrideSprite { get => sprite; set => sprite = value; }
+        public Type type { get; set; }
+        public FillMethod fillMethod { get; set; }
+        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
+        private float m_FillAmount = 1;
+        public bool fillClockwise { get; set; } = true;
+        public bool preserveAspect { get; set; }
+        public Texture mainTexture => sprite != null ? sprite.texture : null;
+        public void SetNativeSize() { }
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        public Texture texture { get; set; }
+        public Rect uvRect { get; set; } = new Rect(0, 0, 1, 1);
+    }
+
+    public class Font : Object { }
+
+    public class Text : MaskableGraphic
+    {
+        public string text { get => m_Text; set => m_Text = value ?? ""; }
+        private string m_Text = "";
+        public int fontSize { get; set; } = 14;
+        public Font font { get; set; }
+        public TextAnchor alignment { get; set; }
+        public bool resizeTextForBestFit { get; set; }
+    }
+
+    public class Outline : UIBehaviour { public Color effectColor { get; set; } }
+    public class Shadow : UIBehaviour { public Color effectColor { get; set; } }
+    public class Mask : UIBehaviour { public bool showMaskGraphic { get; set; } = true; }
+    public class RectMask2D : UIBehaviour { }
+
+    [Serializable]
+    public struct ColorBlock
+    {
+        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
+        public float colorMultiplier, fadeDuration;
+        public static ColorBlock defaultColorBlock => new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.white, selectedColor = Color.white, disabledColor = Color.gray, colorMultiplier = 1 };
+    }
+
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
+    {
+        public bool interactable { get; set; } = true;
+        public Graphic targetGraphic { get; set; }
+        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+        public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
+        public virtual void Select() { }
+        public bool IsInteractable() => interactable && isActiveAndEnabled;
+        public virtual void OnPointerDown(PointerEventData eventData) { }
+        public virtual void OnPointerUp(PointerEventData eventData) { }
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+
+        /// <summary>A tap on the button: its click event runs if the button is active and interactable.</summary>
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsInteractable()) onClick.Invoke();
+        }
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        public bool allowSwitchOff { get; set; }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        private bool m_IsOn;
+        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+        public ToggleGroup group { get; set; }
+        public Graphic graphic { get; set; }
+
+        public bool isOn
+        {
+            get => m_IsOn;
+            set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
+        }
+
+        public void SetIsOnWithoutNotify(bool value) => m_IsOn = value;
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsInteractable()) isOn = !isOn;
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float> { }
+
+        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+
+        private float m_Value;
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        public float minValue { get; set; }
+        public float maxValue { get; set; } = 1;
+        public bool wholeNumbers { get; set; }
+        public RectTransform fillRect { get; set; }
+        public RectTransform handleRect { get; set; }
+        public Direction direction { get; set; }
+
+        public float value
+        {
+            get => m_Value;
+            set => Set(value, true);
+        }
+
+        public float normalizedValue
+        {
+            get => Mathf.Approximately(minValue, maxValue) ? 0 : Mathf.InverseLerp(minValue, maxValue, value);
+            set => this.value = Mathf.Lerp(minValue, maxValue, value);
+        }
+
+        public void SetValueWithoutNotify(float input) => Set(input, false);
+
+        private void Set(float input, bool notify)
+        {
+            float v = Mathf.Clamp(input, Mathf.Min(minValue, maxValue), Mathf.Max(minValue, maxValue));
+            if (wholeNumbers) v = Mathf.Round(v);
+            if (m_Value == v) return;
+            m_Value = v;
+            if (notify) onValueChanged.Invoke(v);
+        }
+    }
+
+    public class Scrollbar : Selectable
+    {
+        [Serializable]
+        public class ScrollEvent : UnityEvent<float> { }
+        public float value { get; set; }
+        public float size { get; set; }
+        public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
+    }
+
+    public class InputField : Selectable
+    {
+        [Serializable]
+        public class OnChangeEvent : UnityEvent<string> { }
+        [Serializable]
+        public class SubmitEvent : UnityEvent<string> { }
+
+        private string m_Text = "";
+        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+        public int characterLimit { get; set; }
+        public Text textComponent { get; set; }
+        public Graphic placeholder { get; set; }
+
+        public string text
+        {
+            get => m_Text;
+            set
+            {
+                string v = value ?? "";
+                if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
+                if (m_Text == v) return;
+                m_Text = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+    }
+
+    public class Dropdown : Selectable
+    {
+        [Serializable]
+        public class OptionData
+        {
+            public string text;
+            public Sprite image;
+            public OptionData() { }
+            public OptionData(string text) { this.text = text; }
+        }
+
+        [Serializable]
+        public class DropdownEvent : UnityEvent<int> { }
+
+        private int m_Value;
+        public List<OptionData> options { get; set; } = new List<OptionData>();
+        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
+        public Text captionText { get; set; }
+
+        public int value
+        {
+            get => m_Value;
+            set
+            {
+                int v = Mathf.Clamp(value, 0, Math.Max(0, options.Count - 1));
+                if (m_Value == v) return;
+                m_Value = v;
+                if (captionText != null && options.Count > v) captionText.text = options[v].text;
+                onValueChanged.Invoke(v);
+            }
+        }
+
+        public void AddOptions(List<string> list) { foreach (string s in list) options.Add(new OptionData(s)); }
+        public void AddOptions(List<OptionData> list) => options.AddRange(list);
+        public void ClearOptions() { options.Clear(); m_Value = 0; }
+        public void RefreshShownValue() { if (captionText != null && options.Count > m_Value) captionText.text = options[m_Value].text; }
+    }
+
+    public class ScrollRect : UIBehaviour
+    {
+        [Serializable]
+        public class ScrollRectEvent : UnityEvent<Vector2> { }
+
+        private Vector2 m_NormalizedPosition;
+        public RectTransform content { get; set; }
+        public RectTransform viewport { get; set; }
+        public bool horizontal { get; set; } = true;
+        public bool vertical { get; set; } = true;
+        public Vector2 velocity { get; set; }
+        public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+
+        public Vector2 normalizedPosition
+        {
+            get => m_NormalizedPosition;
+            set { if (m_NormalizedPosition == value) return; m_NormalizedPosition = value; onValueChanged.Invoke(value); }
+        }
+
+        public float horizontalNormalizedPosition
+        {
+            get => m_NormalizedPosition.x;
+            set => normalizedPosition = new Vector2(value, m_NormalizedPosition.y);
+        }
+
+        public float verticalNormalizedPosition
+        {
+            get => m_NormalizedPosition.y;
+            set => normalizedPosition = new Vector2(m_NormalizedPosition.x, value);
+        }
+
+        public void StopMovement() => velocity = Vector2.zero;
+    }
+
+    [Serializable]
+    public class RectOffset
+    {
+        public int left, right, top, bottom;
+    }
+
+    public abstract class LayoutGroup : UIBehaviour
+    {
+        public RectOffset padding { get; set; } = new RectOffset();
+        public TextAnchor childAlignment { get; set; }
+    }
+
+    public class HorizontalOrVerticalLayoutGroup : LayoutGroup
+    {
+        public float spacing { get; set; }
+        public bool childControlWidth { get; set; }
+        public bool childControlHeight { get; set; }
+        public bool childForceExpandWidth { get; set; }
+        public bool childForceExpandHeight { get; set; }
+    }
+
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+
+    public class GridLayoutGroup : LayoutGroup
+    {
+        public Vector2 cellSize { get; set; } = new Vector2(100, 100);
+        public Vector2 spacing { get; set; }
+    }
+
+    public class ContentSizeFitter : UIBehaviour { }
+
+    public class LayoutElement : UIBehaviour
+    {
+        public float minWidth { get; set; }
+        public float minHeight { get; set; }
+        public float preferredWidth { get; set; }
+        public float preferredHeight { get; set; }
+        public bool ignoreLayout { get; set; }
+    }
+
+    public class CanvasScaler : UIBehaviour { }
+    public class GraphicRaycaster : UIBehaviour { }
+
+    public static class LayoutRebuilder
+    {
+        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
+        public static void MarkLayoutForRebuild(RectTransform rect) { }
+    }
+}
+
+namespace UnityEngine
+{
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+}
