@@ -1,13 +1,5 @@
 using Unity.Netcode;
 using UnityEngine;
-using static CharacterAnimationController;
-
-public interface IInputController
-{
-	void Jump();
-	void Move(float horizontalInput);
-	void StopMove();
-}
 
 public enum PushState
 {

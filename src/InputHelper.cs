@@ -1,7 +1,6 @@
 using HelloWorld;
 using Unity.Netcode;
 using UnityEngine;
-using Character = PiratePanic.Character;
 
 
 /// <summary>

@@ -4,5 +4,6 @@ public enum Maps
     /// Istanbul is 0 and is what an unassigned Maps field holds.
     /// </summary>
     Istanbul,
-    Collezione
+    Collezione,
+    Camp
 }

@@ -5,5 +5,10 @@ public enum MissionStatus
     /// </summary>
     InProgress,
     Done,
-    Climbed
+    Climbed,
+    /// <summary>
+    /// Idle and Normal are other names of InProgress: a quest that is not finished yet.
+    /// </summary>
+    Idle = InProgress,
+    Normal = InProgress
 }

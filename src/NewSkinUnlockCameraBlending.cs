@@ -4,6 +4,15 @@ using Cinemachine;
 public class NewSkinUnlockCameraBlending : MonoBehaviour
 {
     public static NewSkinUnlockCameraBlending instanc;
+
+    /// <summary>
+    /// Lobby zooms out to the menu view, Landing zooms in on the drop spot.
+    /// </summary>
+    public enum CameraState
+    {
+        Lobby,
+        Landing
+    }
     Animator _animator;
 
     private void Awake()
@@ -16,6 +25,11 @@ public class NewSkinUnlockCameraBlending : MonoBehaviour
     /// <summary>
     /// 0 zooms out, 1 zooms in, and any other value does nothing.
     /// </summary>
+    public void SwitchState(CameraState state)
+    {
+        SwitchState((int)state);
+    }
+
     public void SwitchState(int value)
     {
         switch (value)

@@ -4,5 +4,9 @@ public enum ScoreType
 	/// CountDown is 0, so it is the default ScoreType.
 	/// </summary>
 	CountDown,
-	CountUp
+	CountUp,
+	/// <summary>
+	/// In win mode the score starts at its initial value and counts down, as CountDown does.
+	/// </summary>
+	win = CountDown
 }

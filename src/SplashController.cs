@@ -1,4 +1,3 @@
-using Assets._Scripts;
 using System;
 using System.Collections;
 using TMPro;

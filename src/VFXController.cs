@@ -27,8 +27,8 @@ public class VFXController : MonoBehaviour
 
     private void PlayFallingPaper()
     {
-        // Confetti plays only when the match result state is ShouldPlay.
-        if (GameManager.instance.matchResultState == MatchResultState.ShouldPlay)
+        // Confetti plays only for a win.
+        if (GameManager.instance.matchResultState == GameManager.MatchResultEnum.Win)
         {
             paperFalling.Play();
         }

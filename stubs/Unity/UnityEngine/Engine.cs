@@ -8,6 +8,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Threading;
 using UnityEngine.SceneManagement;
 
@@ -18,19 +19,19 @@ namespace UnityEngine
         /// <summary>The simulated length of one frame, in seconds of unscaled time.</summary>
         public static float frameStep = 1f / 60f;
 
-        private static readonly List<(string name, Action build)> s_SceneBuilders = new List<(string, Action)>();
-        private static readonly List<GameObject> s_GameObjects = new List<GameObject>();
-        private static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
-        private static readonly List<MonoBehaviour> s_StartQueue = new List<MonoBehaviour>();
-        private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        private static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
-        private static readonly List<(Object obj, double time)> s_DelayedDestroys = new List<(Object, double)>();
-        private static readonly List<Object> s_PendingDestroys = new List<Object>();
-        private static readonly List<SceneRequest> s_SceneRequests = new List<SceneRequest>();
-        private static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
-        private static readonly List<SceneData> s_LoadedScenes = new List<SceneData>();
+        private static List<(string name, Action build)> s_SceneBuilders = new List<(string, Action)>();
+        private static List<GameObject> s_GameObjects = new List<GameObject>();
+        private static List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
+        private static List<MonoBehaviour> s_StartQueue = new List<MonoBehaviour>();
+        private static List<Coroutine> s_Coroutines = new List<Coroutine>();
+        private static List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
+        private static List<(Object obj, double time)> s_DelayedDestroys = new List<(Object, double)>();
+        private static List<Object> s_PendingDestroys = new List<Object>();
+        private static List<SceneRequest> s_SceneRequests = new List<SceneRequest>();
+        private static Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
+        private static List<SceneData> s_LoadedScenes = new List<SceneData>();
         private static SceneData s_ActiveScene = new SceneData("Untitled", -1);
-        private static readonly SceneData s_DontDestroyScene = new SceneData("DontDestroyOnLoad", -1);
+        private static SceneData s_DontDestroyScene = new SceneData("DontDestroyOnLoad", -1);
         private static SceneData s_BuildingScene;
         private static int s_Deferring;
         private static int s_AssetMode;
@@ -98,7 +99,21 @@ namespace UnityEngine
                     if (!f.IsLiteral && !f.IsInitOnly)
                         f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
             foreach (Type t in types)
-                t.TypeInitializer?.Invoke(null, null);
+                if (t.TypeInitializer != null) RerunTypeInitializer(t);
+        }
+
+        /// <summary>
+        /// Runs a static constructor again (reflection's Invoke does not once it has run). Static
+        /// state that must come back fresh is kept in fields that are not readonly, since the JIT may
+        /// fold readonly ones into compiled code.
+        /// </summary>
+        private static void RerunTypeInitializer(Type t)
+        {
+            var method = new DynamicMethod("reset_" + t.Name, null, Type.EmptyTypes, t.Module, true);
+            ILGenerator il = method.GetILGenerator();
+            il.Emit(OpCodes.Call, t.TypeInitializer);
+            il.Emit(OpCodes.Ret);
+            ((Action)method.CreateDelegate(typeof(Action)))();
         }
 
         /// <summary>Runs one frame.</summary>

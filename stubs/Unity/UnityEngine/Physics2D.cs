@@ -135,7 +135,7 @@ namespace UnityEngine
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
         public static bool queriesHitTriggers { get; set; } = true;
 
-        private static readonly HashSet<(int, int)> s_IgnoredLayers = new HashSet<(int, int)>();
+        private static HashSet<(int, int)> s_IgnoredLayers = new HashSet<(int, int)>();
         private static HashSet<(Collider2D, Collider2D)> s_Triggers = new HashSet<(Collider2D, Collider2D)>();
         private static Dictionary<(Collider2D, Collider2D), Vector2> s_Contacts = new Dictionary<(Collider2D, Collider2D), Vector2>();
 

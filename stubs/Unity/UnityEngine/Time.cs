@@ -100,7 +100,7 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
 
         /// <summary>The URLs opened, in order; no browser is started.</summary>
-        public static readonly List<string> openedUrls = new List<string>();
+        public static List<string> openedUrls = new List<string>();
 
         public static void OpenURL(string url)
         {
@@ -166,9 +166,9 @@ namespace UnityEngine
 
     public static class Input
     {
-        private static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> s_Previous = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> s_Current = new HashSet<KeyCode>();
+        private static HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
+        private static HashSet<KeyCode> s_Previous = new HashSet<KeyCode>();
+        private static HashSet<KeyCode> s_Current = new HashSet<KeyCode>();
 
         /// <summary>Holds or releases a key; the host calls this for its key command.</summary>
         public static void SetKey(KeyCode key, bool down)

@@ -15,7 +15,18 @@ namespace UnityEngine
         internal readonly List<Transform> m_Children = new List<Transform>();
 
         public Vector3 localPosition { get; set; }
-        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        private Quaternion m_LocalRotation = Quaternion.identity;
+
+        /// <summary>Normalized on assignment, as Unity does; a zero quaternion becomes the identity.</summary>
+        public Quaternion localRotation
+        {
+            get => m_LocalRotation;
+            set
+            {
+                float m = Mathf.Sqrt(value.x * value.x + value.y * value.y + value.z * value.z + value.w * value.w);
+                m_LocalRotation = m < 1e-6f ? Quaternion.identity : new Quaternion(value.x / m, value.y / m, value.z / m, value.w / m);
+            }
+        }
         public Vector3 localScale { get; set; } = Vector3.one;
 
         #region Hierarchy
