@@ -15,10 +15,15 @@ namespace Host
 {
     public static class GameHost
     {
-        /// <summary>Starts the game as the player does: a new session that loads Splash and runs its first frame.</summary>
-        public static void Boot()
+        /// <summary>
+        /// Starts the game as the player does: a new session that loads Splash and runs its first
+        /// frame. A test may prepare the save first (PlayerPrefs are read afresh by then).
+        /// </summary>
+        public static void Boot(Action prepare = null)
         {
             Engine.Reset(typeof(GameManager).Assembly, typeof(GameHost).Assembly);
+            prepare?.Invoke();
+            Scenes.BuildPrefabs();
             Scenes.Register();
             SceneManager.LoadScene("Splash");
             Engine.Step();
@@ -26,7 +31,30 @@ namespace Host
 
         #region Commands
 
-        public static void Wait(float seconds) => Engine.Run(seconds);
+        /// <summary>
+        /// Lets the game run. Tests run frames as fast as they can; the host paces them against real
+        /// time by HOST_SPEED (1 real time, 0 as fast as possible), so answers from the network arrive.
+        /// </summary>
+        public static void Wait(float seconds)
+        {
+            float speed = float.TryParse(Environment.GetEnvironmentVariable("HOST_SPEED"), NumberStyles.Float, CultureInfo.InvariantCulture, out float s) ? s : 1;
+            if (speed <= 0 || !pacedByRealTime)
+            {
+                Engine.Run(seconds);
+                return;
+            }
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            double start = Time.unscaledTimeAsDouble;
+            while (Time.unscaledTimeAsDouble - start < seconds - 1e-6)
+            {
+                Engine.Step();
+                double ahead = (Time.unscaledTimeAsDouble - start) / speed - clock.Elapsed.TotalSeconds;
+                if (ahead > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(ahead));
+            }
+        }
+
+        /// <summary>Whether Wait paces frames against real time; the program sets it, tests leave it off.</summary>
+        public static bool pacedByRealTime;
 
         public static string Scene() => SceneManager.GetActiveScene().name;
 

@@ -9,6 +9,7 @@ namespace Host
         public static void Main(string[] args)
         {
             GameHost.Boot();
+            GameHost.pacedByRealTime = true;
             string line;
             while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
             {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Nakama;
 using Nakama.TinyJson;
-using Unity.VisualScripting;
 using UnityEngine;
 using UnityEngine.Serialization;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using UnityEngine.UIElements;
 
 /// <summary>
 /// Resizes each child according to its distance from focusPos along one axis, so items near the

@@ -6,7 +6,6 @@ using Nakama;
 using Nakama.TinyJson;
 using Unity.Netcode;
 using UnityEngine;
-using UnityEngine.UIElements;
 
 /// <summary>
 /// Joins the Nakama match named on the command line and keeps one spawned remote player per other

@@ -1,7 +1,6 @@
 using HelloWorld;
 using Unity.Netcode;
 using UnityEngine;
-using UnityEngine.Playables;
 
 public class PlayersManager : NetworkSingleton<PlayersManager>
 {

@@ -71,6 +71,7 @@ public class RelayManager : NetworkSingleton<RelayManager>
     private static async Task Authenticate()
     {
         await UnityServices.InitializeAsync();
-        await AuthenticationService.Instance.SignInAnonymouslyAsync();
+        if (!AuthenticationService.Instance.IsSignedIn)
+            await AuthenticationService.Instance.SignInAnonymouslyAsync();
     }
 }

@@ -100,7 +100,9 @@ namespace DG.Tweening
                     t.m_Started = true;
                     t.Startup();
                 }
-                t.m_Elapsed = Mathf.Min(t.m_Elapsed + deltaTime, t.m_Duration);
+                t.m_Elapsed += deltaTime;
+                // A frame's worth of float rounding must not cost an extra frame.
+                if (t.m_Elapsed >= t.m_Duration - 1e-4f) t.m_Elapsed = t.m_Duration;
                 t.Apply(t.m_Duration > 0 ? t.m_Elapsed / t.m_Duration : 1);
                 if (t.m_Elapsed >= t.m_Duration)
                 {

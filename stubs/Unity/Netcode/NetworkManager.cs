@@ -16,7 +16,7 @@ namespace Unity.Netcode
 {
     public class NetworkManager : MonoBehaviour
     {
-        public const ulong ServerClientId = 0;
+        internal const ulong ServerClientId = 0;
 
         /// <summary>How long a client tries to connect: UnityTransport's default 60 attempts of 1 s.</summary>
         private const float k_ConnectTimeout = 60f;
@@ -166,7 +166,7 @@ namespace Unity.Netcode
         }
 
         /// <summary>Stops the roles at the end of the frame, as Netcode does.</summary>
-        public void Shutdown(bool discardMessageQueue = false)
+        public void Shutdown()
         {
             if (IsServer || IsClient) m_ShuttingDown = true;
         }

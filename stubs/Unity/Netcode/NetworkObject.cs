@@ -20,10 +20,10 @@ namespace Unity.Netcode
         [NonSerialized] private NetworkBehaviour[] m_Behaviours = new NetworkBehaviour[0];
         [NonSerialized] private NetworkManager m_Manager;
 
-        public bool IsSpawned => m_IsSpawned;
+        internal bool IsSpawned => m_IsSpawned;
 
         /// <summary>The owning client; the server (client 0) until spawned with another owner.</summary>
-        public ulong OwnerClientId => m_OwnerClientId;
+        internal ulong OwnerClientId => m_OwnerClientId;
 
         /// <summary>Spawns the object, owned by the server; only a listening server may spawn.</summary>
         public void Spawn(bool destroyWithScene = false) =>

@@ -59,7 +59,7 @@ namespace UnityEngine
 
     public enum SystemLanguage
     {
-        Arabic = 1, Chinese = 6, English = 10, French = 14, German = 15, Persian = 41, Russian = 30, Spanish = 34, Turkish = 37, Unknown = 42
+        Arabic = 1, Chinese = 6, English = 10, French = 14, German = 15, Greek = 16, Hebrew = 17, Italian = 21, Persian = 41, Russian = 30, Spanish = 34, Turkish = 37, Unknown = 42
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
@@ -219,5 +219,14 @@ namespace UnityEngine
         F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
         RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308,
         Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
+    }
+}
+
+namespace UnityEngine
+{
+    public static class SystemInfo
+    {
+        /// <summary>There is no device id here; Unity answers "n/a" then.</summary>
+        public static string deviceUniqueIdentifier => "n/a";
     }
 }

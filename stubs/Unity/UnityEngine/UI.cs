@@ -77,6 +77,9 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
     {
+        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+
+        public Transition transition { get; set; } = Transition.ColorTint;
         public bool interactable { get; set; } = true;
         public Graphic targetGraphic { get; set; }
         public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
@@ -245,7 +248,7 @@ namespace UnityEngine.UI
         public void RefreshShownValue() { if (captionText != null && options.Count > m_Value) captionText.text = options[m_Value].text; }
     }
 
-    public class ScrollRect : UIBehaviour
+    public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         [Serializable]
         public class ScrollRectEvent : UnityEvent<Vector2> { }
@@ -277,6 +280,16 @@ namespace UnityEngine.UI
         }
 
         public void StopMovement() => velocity = Vector2.zero;
+
+        public virtual void OnBeginDrag(PointerEventData eventData) => velocity = Vector2.zero;
+
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            if (content != null)
+                content.anchoredPosition += new Vector2(horizontal ? eventData.delta.x : 0, vertical ? eventData.delta.y : 0);
+        }
+
+        public virtual void OnEndDrag(PointerEventData eventData) { }
     }
 
     [Serializable]

@@ -9,7 +9,7 @@ using UnityEngine;
 
 public class UnityMainThreadDispatcher : MonoBehaviour
 {
-    private static readonly Queue<Action> s_ExecutionQueue = new Queue<Action>();
+    private static Queue<Action> s_ExecutionQueue = new Queue<Action>();
     private static UnityMainThreadDispatcher s_Instance;
 
     public static UnityMainThreadDispatcher Instance()

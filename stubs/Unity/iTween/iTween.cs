@@ -82,7 +82,9 @@ public class iTween : MonoBehaviour
             m_Running = true;
             Begin();
         }
-        m_Elapsed = Mathf.Min(m_Elapsed + Time.deltaTime, m_Time);
+        m_Elapsed += Time.deltaTime;
+        // A frame's worth of float rounding must not cost an extra frame.
+        if (m_Elapsed >= m_Time - 1e-4f) m_Elapsed = m_Time;
         float t = m_Time > 0 ? m_Elapsed / m_Time : 1;
         Apply(t);
         if (t >= 1) Complete();
