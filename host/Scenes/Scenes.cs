@@ -22,6 +22,15 @@ namespace Host
             Engine.AddScene(Assets.Data<PiratePanic.GameConfiguration>("GameConfiguration").Game, BuildDodge);
         }
 
+        // The scenes of the tutorial, the match and the dodge mode, each in its own file.
+        static partial void BuildTutorialScene();
+        static partial void BuildMatchScene();
+        static partial void BuildDodgeScene();
+
+        private static void BuildTutorial() { MainCamera(); BuildTutorialScene(); }
+        private static void BuildMatch() { MainCamera(); BuildMatchScene(); }
+        private static void BuildDodge() { MainCamera(); BuildDodgeScene(); }
+
         /// <summary>A canvas: the root of a scene's UI.</summary>
         public static Transform Canvas(string name = "Canvas")
         {

@@ -53,6 +53,9 @@ namespace Host
             gameManager.allCharactersData = Assets.Data<CharactersScriptableObject>("Characters");
             gameManager.allArenasData = Assets.Data<TrophyRoadScriptableObject>("TrophyRoad");
             gameManager.aIPresets = Assets.Data<AIPresetsScriptableObject>("AIPresets");
+            // The scene's GameManager starts with the default character, as its inspector holds.
+            gameManager.currentCharacter = gameManager.allCharactersData.characters[0];
+            gameManager.currentSkinKey = prefs.defaultSkin;
             gameManager.Set("audioController", AudioControllerPrefab());
             prefs.Set("arenas", gameManager.allArenasData.arenas.ToArray());
         }
@@ -78,10 +81,5 @@ namespace Host
             Build.Button("Close", dialogObject.transform, dialog.Close);
             check.Set("connectionDialog", dialog);
         }
-
-        private static void BuildTutorial() { MainCamera(); }
-        private static void BuildMainMenu() { MainCamera(); }
-        private static void BuildMatch() { MainCamera(); }
-        private static void BuildDodge() { MainCamera(); }
     }
 }
