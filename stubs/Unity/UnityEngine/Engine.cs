@@ -490,7 +490,8 @@ namespace UnityEngine
             }
             finally { s_Deferring--; }
 
-            if (clone.activeInHierarchy) ActivateHierarchy(clone);
+            // While a scene is being built, its activation wakes the copy with the rest.
+            if (s_Deferring == 0 && clone.activeInHierarchy) ActivateHierarchy(clone);
             return map[original];
         }
 
