@@ -151,9 +151,9 @@ public class CharacterUIController : MonoBehaviour
     private int FindCurrentCharacterActiveSkinIndex(CharacterName characterNickName)
     {
         var activeSkin = GameManager.instance.playerPrefsManager.GetActiveSkin(characterNickName);
-        for (int i = 0; i < GameManager.instance.currentCharacter.skins.Length; i++)
+        for (int i = 0; i < temporarySelectedCharacter.skins.Length; i++)
         {
-            var skin = GameManager.instance.currentCharacter.skins[i];
+            var skin = temporarySelectedCharacter.skins[i];
             if (skin.skinKey == activeSkin)
                 return i;
         }
@@ -317,8 +317,7 @@ public class CharacterUIController : MonoBehaviour
                 selectedSkinIndex = FindCurrentCharacterActiveSkinIndex(character);
                 SetSkin(selectedSkinIndex);
 
-                // Sized from the current character, not the one just chosen.
-                skinSelector.Set(GameManager.instance.currentCharacter.skins.Length);
+                skinSelector.Set(temporarySelectedCharacter.skins.Length);
                 skinSelector.SetIndex(selectedSkinIndex);
 
                 NotificationManager.instance.Pop("CHARACTER|CARD|" + character.ToString());

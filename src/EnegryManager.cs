@@ -89,13 +89,14 @@ public class EnegryManager : MonoBehaviour
     //use this to decrease the energy
     internal void DecreaseEnergy(CharacterEnergyData energyData, int value, bool broadcast = false)
     {
-        energyData.energy -= value;
-        energyData.energy = Mathf.Clamp(energyData.energy, 0, energySystemConfig.maxEnergy);
-
+        // A full character's refill clock starts with this spend.
         if (energyData.energy == energySystemConfig.maxEnergy)
         {
             energyData.time = System.DateTime.UtcNow.ToBinary().ToString();
         }
+
+        energyData.energy -= value;
+        energyData.energy = Mathf.Clamp(energyData.energy, 0, energySystemConfig.maxEnergy);
 
         GameManager.instance.playerPrefsManager.SetEnergy(energyData);
 

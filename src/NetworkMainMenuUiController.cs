@@ -30,7 +30,7 @@ public class NetworkMainMenuUiController : MonoBehaviour
     [Header("TESTING")]
     public Dropdown mapSelector;
     /// <summary>
-    /// A match search needs at least 5 energy and spends 2; with less, the energy panel is shown.
+    /// A match search needs at least 5 energy and spends the match cost; with less, the energy panel is shown.
     /// </summary>
     public void CheckEnergy()
     {
@@ -38,7 +38,7 @@ public class NetworkMainMenuUiController : MonoBehaviour
             .currentCharacter.characterNickName);
         if (energy.energy >= 5)
         {
-            GameManager.instance.energyManager.DecreaseEnergy(energy, 2, false);
+            GameManager.instance.energyManager.DecreaseEnergy(energy, GameManager.instance.energyManager.energySystemConfig.playEnergyCost, false);
             searchingPanel.SetActive(true);
         }
         else

@@ -47,8 +47,7 @@ public class UpgradeManager : MonoBehaviour
             // SetData receives a negative amount, so it is used here as a delta that spends the
             // coins.
             GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.Coin, -updateLevel.coinNeeded);
-            // Cards are spent by characterName, while they are read by characterNickName above.
-            GameManager.instance.playerPrefsManager.SetCharacterCardData(c.characterName, -updateLevel.characterCardNeeded);
+            GameManager.instance.playerPrefsManager.SetCharacterCardData(c.characterNickName.ToString(), -updateLevel.characterCardNeeded);
             GameManager.instance.playerPrefsManager.SetCharacterLevel(c.characterNickName, nextLevel);
         }
         else

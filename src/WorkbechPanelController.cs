@@ -260,16 +260,15 @@ public class WorkbechPanelController : MonoBehaviour
     
     private void InitElementalState()
     {
-        // Elemental buttons unlock only after an elemental has been chosen and the weapon is level
-        // 3 or higher.
-        if (UnityEngine.PlayerPrefs.HasKey(PlayerPrefsKeys.ChoosenElementalName.ToString()) 
-            && GameManager.instance.currentCharacter.myWeapon.WeaponLevel >= 3)
+        // Elemental buttons unlock once the weapon is level 3 or higher; a chosen elemental is marked.
+        if (GameManager.instance.currentCharacter.myWeapon.WeaponLevel >= 3)
         {
             solar.interactable = true;
             frost.interactable = true;
             posion.interactable = true;
             // The stored name must parse as an Elementals value; an unparsable string makes
             // Enum.Parse throw.
+            if (UnityEngine.PlayerPrefs.HasKey(PlayerPrefsKeys.ChoosenElementalName.ToString()))
             switch (Enum.Parse<Elementals>(GameManager.instance.playerPrefsManager.GetStringData(PlayerPrefsKeys.ChoosenElementalName)))
             {
                 case Elementals.Frost:
