@@ -153,10 +153,10 @@ namespace Host
             Menu.energyPanel = network.energyPanel = Build.UI("EnergyPanel", canvas, false);
         }
 
-        /// <summary>The first start's name box; its field and button are wired as the scene wires them.</summary>
+        /// <summary>The first start's name box, saved inactive (Initialization shows it); its field and button are wired as the scene wires them.</summary>
         private static void BuildNameBox(Transform canvas)
         {
-            GameObject go = Build.UI("NameBox", canvas);
+            GameObject go = Build.UI("NameBox", canvas, false);
             var nameBox = go.Add<NameBox>();
             TMPro.TMP_InputField field = Build.Input("NameField", go.transform);
             field.onValueChanged.AddPersistentListener(new UnityEngine.Events.UnityAction<string>(_ => nameBox.OnTextChanged()));
