@@ -83,7 +83,7 @@ namespace Host
             return null;
         }
 
-        /// <summary>Types into the input field of that name and submits it.</summary>
+        /// <summary>Types into the input field of that name and submits it; a slider takes the number, a dropdown the option.</summary>
         public static string Type(string name, string text)
         {
             GameObject go = Find(name);
@@ -100,6 +100,10 @@ namespace Host
                 legacy.text = text;
                 legacy.onEndEdit.Invoke(legacy.text);
             }
+            else if (go != null && go.GetComponent<Slider>() != null)
+                go.GetComponent<Slider>().value = float.Parse(text, CultureInfo.InvariantCulture);
+            else if (go != null && go.GetComponent<TMP_Dropdown>() is TMP_Dropdown dropdown && dropdown.options.FindIndex(o => o.text == text) is int i && i >= 0)
+                dropdown.value = i;
             else return $"no input field named {name}";
             Engine.Step();
             return null;
