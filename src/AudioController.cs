@@ -29,6 +29,10 @@ public class AudioController : NetworkBehaviour
         {
             _sources[i] = transform.GetChild(i).GetComponent<AudioSource>();
         }
+        // The saved volumes apply from the start, with the settings dialog's defaults.
+        _sources[0].volume = GameManager.instance.playerPrefsManager.GetFloatData(PlayerPrefsKeys.MusicVolume, 0.3f);
+        for (int i = 1; i < _sources.Length; i++)
+            _sources[i].volume = GameManager.instance.playerPrefsManager.GetFloatData(PlayerPrefsKeys.SfxVolume, 0.8f);
     }
 
     public void SetSfxVolume(float value, Image image)
