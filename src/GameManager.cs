@@ -49,7 +49,7 @@ public class GameManager : MonoBehaviour
     public CharactersScriptableObject allCharactersData;
 
     public AIPresetsScriptableObject aIPresets;
-    internal bool CheckDailyChestNotification = true;
+    internal bool CheckDailyChestNotification = false;
 
 
     private ItemInUse _itemInUse;
@@ -211,8 +211,8 @@ public class GameManager : MonoBehaviour
                 debugPanel.gameObject.SetActive(!debugPanel.gameObject.activeSelf);
             }
         }
-        // Checked only on the first Update after start, and only when the stored last result is
-        // "W".
+        // Checked on the first Update after the menu's NotificationHelper starts, and only when the
+        // stored last result is "W".
         if (CheckDailyChestNotification)
         {
             var lastResult = playerPrefsManager.GetStringData(PlayerPrefsKeys.LastResult, "");

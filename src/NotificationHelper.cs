@@ -18,6 +18,8 @@ public class NotificationHelper : MonoBehaviour
     private void Start()
     {
         instance = this;
+        // Each menu start asks GameManager for one daily chest check.
+        GameManager.instance.CheckDailyChestNotification = true;
         // The order of this list must match the order of keyCounterByName, because both are read
         // by the same index.
         name = Enum.GetNames(typeof(CharacterName)).ToList();
@@ -87,6 +89,8 @@ public class NotificationHelper : MonoBehaviour
             // When nothing is saved, the queue from an earlier call is reused.
             characterQueue = new Queue<CharacterName>(cq.queue);
         }
+        // With no queue saved yet the board has never been set up, so no chest can be ready.
+        if (characterQueue == null) return false;
 
         // Works on a copy, so characterQueue is left as it is. The queue needs at least five
         // entries, or Dequeue throws.

@@ -35,11 +35,14 @@ public class NotifierObject : MonoBehaviour
         // This handler only matches the id exactly, while Refresh also matches pipe-separated ids.
         var list = new List<Notification>(notifications.Where(c => c.Id == NotificationId));
 
-        // With no matches the badges are left as they are. Only Refresh hides them.
+        // With no exact match Refresh decides: it also matches pipe-separated ids and hides the
+        // badges when nothing is left.
         if (list != null && list.Count > 0)
         {
             notifier.ShowNotifications(list);
         }
+        else
+            Refresh();
     }
 
     void OnDisable()
