@@ -19,10 +19,6 @@ namespace Host
 
         static partial void BuildCharacterPanels(Transform canvas)
         {
-            Ensure<NotificationManager>("NotificationManager", canvas)
-                .Set("levelUpIconSprite", Assets.Sprite("badge-levelup")).Set("GeneralIconSprite", Assets.Sprite("badge"));
-            Ensure<NotificationHelper>("NotificationHelper", canvas);
-
             // The header's bar: the same text, slider and icon as the header's, for the current character.
             MainMenuUIController header = Menu.ui;
             header.Get<Slider>("energySlider").gameObject.Add<EnergyProgressBar>()
@@ -35,9 +31,6 @@ namespace Host
             BuildWorkbench(canvas);
         }
 
-        /// <summary>The scene's one object of that kind: the one an earlier builder made, or a new one.</summary>
-        private static T Ensure<T>(string name, Transform parent) where T : Component =>
-            Object.FindObjectOfType<T>(true) ?? Build.UI(name, parent).Add<T>();
 
         /// <summary>A panel, closed at the start, with the menu button that opens it and its own close button.</summary>
         private static GameObject Panel(string name, Transform canvas, string open, string close)
