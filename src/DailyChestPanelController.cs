@@ -124,7 +124,7 @@ public class DailyChestPanelController : MonoBehaviour
         }
         // On a restart the queue is rotated and saved again, so the timestamp has to be re-read
         // from the new save.
-        if (characterQueue == null || restart)
+        if (data == null || restart)
         {
             GenerateChests();
             data = GameManager.instance.playerPrefsManager.GetDailyChestCharacterQueue();
