@@ -34,6 +34,9 @@ namespace Host
             var shop = Menu.shop = panel.Add<ShopPanelConroller>();
             Build.Button<bool>("Shop", canvas, panel.SetActive, true);
             Build.Button<bool>("CloseShop", panel.transform, panel.SetActive, false);
+            var links = Build.UI("ShopLinks", canvas).Add<MoveToShopSection>().Set("shop", shop);
+            Build.Button<string>("AddGems", links.transform, links.MoveTo, nameof(ShopPanelConroller.ShopSection.Gems));
+            Build.Button<string>("AddCoins", links.transform, links.MoveTo, nameof(ShopPanelConroller.ShopSection.Coins));
 
             Transform t = panel.transform;
             var tabs = new Animator[4];

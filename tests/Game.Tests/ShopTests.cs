@@ -51,7 +51,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TabsScrollToTheirSectionAndTheSkinOfferCountsDown()
+        public void TabsAndHeaderLinksScrollToTheirSectionAndTheSkinOfferCountsDown()
         {
             OpenShopWith(0);
             Click("CoinsTab");
@@ -59,6 +59,10 @@ namespace Game.Tests
             Assert.True(GameHost.Find("Scroll").GetComponent<ScrollRect>().horizontalNormalizedPosition > 0.75f);
             Assert.Equal("Selected", GameHost.Find("CoinsTab").GetComponent<Animator>().currentState);
             Assert.Equal("Unselected", GameHost.Find("SkinsTab").GetComponent<Animator>().currentState);
+            Click("CloseShop");
+            Click("AddGems");
+            GameHost.Wait(1);
+            Assert.InRange(GameHost.Find("Scroll").GetComponent<ScrollRect>().horizontalNormalizedPosition, 0.39f, 0.61f);
 
             // The countdown runs to 30 days after the saved start of the skin offer.
             TimeSpan left = Prefs.GetShopSkinSectionDateTime().AddDays(30) - DateTime.UtcNow;
