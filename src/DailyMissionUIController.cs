@@ -99,6 +99,9 @@ public class DailyMissionUIController : MonoBehaviour
     {
         GameManager.instance.timerManager.StartATimer("DailyMission");
         GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.DailyMissionMedal, 0);
+        PlayerPrefs.SetString("DailyQuestChest1", "F");
+        PlayerPrefs.SetString("DailyQuestChest2", "F");
+        PlayerPrefs.SetString("DailyQuestChest3", "F");
         var missions = GameManager.instance.playerPrefsManager.GetDailyQuests();
         missions.missions = new List<DailyQuestlistWrapper.Mission>();
         string[] names = Enum.GetNames(typeof(QuestsEvenetName));
@@ -200,7 +203,7 @@ public class DailyMissionUIController : MonoBehaviour
     /// </summary>
     private void TimerCheck()
     {
-        if (_timeToFinish.minute == 0)
+        if (_timeToFinish.minute == 0 || _timeToFinish.isRefresh)
         {
             if (_timeToFinish.hour > 0 && _timeToFinish.isRefresh ==false)
             {
