@@ -55,15 +55,17 @@ public class Rewarder : MonoBehaviour
             {
                 tmp = 0;
             }
+            // The slider starts from the total before the reward: the flying trophies add a gain to it.
+            _trophySliderUiController.Init();
             PlayerPrefs.SetInt(PlayerPrefsKeys.Trophy.ToString(), tmp);
             // Only gains are animated; a loss only updates the stored total and the slider.
             if (GameManager.instance.trophyReward > 0)
             {
                 StartCoroutine(TrophyLoader(GameManager.instance.trophyReward, trophy, trophyPoses));
             }
+            else
+                _trophySliderUiController.Init();
             GameManager.instance.trophyReward = 0;
-            _trophySliderUiController.Init();
-            // The slider is initialized on both paths, after the stored trophy total is updated.
             return;
         }
         _trophySliderUiController.Init();
