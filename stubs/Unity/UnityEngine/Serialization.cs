@@ -17,8 +17,7 @@ namespace UnityEngine
         private static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
 
         private static bool IsEngineBookkeeping(FieldInfo f) =>
-            f.DeclaringType == typeof(Object) || f.DeclaringType == typeof(Component) || f.DeclaringType == typeof(Behaviour) || f.DeclaringType == typeof(MonoBehaviour) ||
-            (f.DeclaringType == typeof(Transform) && (f.Name == nameof(Transform.m_Parent) || f.Name == nameof(Transform.m_Children)));
+            f.DeclaringType == typeof(Object) || f.DeclaringType == typeof(Component) || f.DeclaringType == typeof(Behaviour) || f.DeclaringType == typeof(MonoBehaviour);
 
         /// <summary>
         /// The serialized fields of a type: public or [SerializeField], not static, readonly or
