@@ -11,14 +11,7 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        private Material m_Material;
-        private static Material s_DefaultMaterial;
-        /// <summary>The graphic's material, or the shared default UI material when none is set, as Unity's.</summary>
-        public virtual Material material
-        {
-            get => m_Material != null ? m_Material : s_DefaultMaterial ??= new Material((Shader)null) { name = "Default UI Material" };
-            set => m_Material = value;
-        }
+        public virtual Material material { get; set; }
         public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform => transform as RectTransform;
         public Canvas canvas => GetComponentInParent<Canvas>();
