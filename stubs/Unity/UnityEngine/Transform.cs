@@ -11,8 +11,9 @@ namespace UnityEngine
 
     public class Transform : Component, IEnumerable
     {
-        internal Transform m_Parent;
-        internal readonly List<Transform> m_Children = new List<Transform>();
+        // The hierarchy is not a serialized field: Instantiate builds the copy's own.
+        [NonSerialized] internal Transform m_Parent;
+        [NonSerialized] internal readonly List<Transform> m_Children = new List<Transform>();
 
         public Vector3 localPosition { get; set; }
         private Quaternion m_LocalRotation = Quaternion.identity;
