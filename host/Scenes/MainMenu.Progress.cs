@@ -124,7 +124,9 @@ namespace Host
             var item = go.Add<RewardItem>();
             item.countText = Build.Text("Count", go.transform);
             item.description = Build.Text("Description", go.transform);
-            item.Set("image", Build.Image("RewardImage", go.transform)).Set("timeOut", 1f);
+            Image image = Build.Image("RewardImage", go.transform);
+            image.material = Assets.Material("reward");
+            item.Set("image", image).Set("timeOut", 1f);
             return item;
         });
 
