@@ -15,16 +15,6 @@ namespace Host
             BuildDailyMissions(canvas);
             BuildTrophyRoad(canvas);
             BuildLeaderboard(canvas);
-            if (Object.FindObjectOfType<DialogController>(true) == null) BuildLevelUpDialog(canvas);
-        }
-
-        /// <summary>A panel that a menu button opens and its own Close button hides.</summary>
-        private static GameObject Panel(string name, Transform canvas, string open, string close)
-        {
-            GameObject panel = Build.UI(name, canvas, false);
-            Build.Button<bool>(open, canvas, panel.SetActive, true);
-            Build.Button<bool>(close, panel.transform, panel.SetActive, false);
-            return panel;
         }
 
         #region Daily missions
@@ -48,7 +38,7 @@ namespace Host
             missions.Set("remindTime", Build.LegacyText("RefreshTime", panel.transform)).Set("medalRoad", road)
                 .Set("sliderEffect", Build.UI("MedalEffect", road.transform)).Set("commonChest", commonChest)
                 .Set("gem", gem).Set("rareChest", rareChest);
-            reward.Set("chestRewardPanel", Object.FindObjectOfType<ChestRewardPanel>(true) ?? ChestRevealPanel(canvas))
+            reward.Set("chestRewardPanel", Menu.chestRewardPanel)
                 .Set("commonChest", commonChest).Set("rareChest", rareChest).Set("gemAnimator", gem)
                 .Set("gem", Engine.Asset(() => Build.Image("FlyingGem", null).gameObject))
                 .Set("target", Build.UI("GemTarget", panel.transform).transform)
@@ -91,45 +81,6 @@ namespace Host
             return button.gameObject.Add<Animator>();
         }
 
-        /// <summary>The chest reveal, as little as a medal-road chest needs (no card rewards: their badges are the badges' part); Skip closes it.</summary>
-        private static ChestRewardPanel ChestRevealPanel(Transform canvas)
-        {
-            GameObject go = Build.UI("ChestRewardPanel", canvas, false);
-            var panel = go.Add<ChestRewardPanel>();
-            GameObject chest = Build.UI("ChestUI", go.transform);
-            var ui = chest.Add<ChestUI>();
-            Build.Animator(chest).AddState("Chest_Open", 1, trigger: "Open").AddEvent(1, nameof(ChestUI.Anim_OnOpen));
-            ui.lid = Build.Image("Lid", chest.transform);
-            ui.body = Build.Image("Body", chest.transform);
-            ui.mainMenuController = Menu.ui;
-            ui.Set("rewardResultPanel", Build.UI("RewardResults", chest.transform).transform)
-                .Set("rewardResultPanelMessage", Build.UI("RewardResultsMessage", chest.transform).transform);
-            panel.rewardContainer = Build.UI("Rewards", go.transform).transform;
-            panel.chestUI = ui;
-            panel.mainMenuController = Menu.ui;
-            panel.message = Build.Text("ChestMessage", go.transform, "Tap to continue");
-            panel.Set("noorOnChest", Build.Image("ChestLight", go.transform));
-            panel.coinRewardPrefab = RewardItemPrefab("CoinReward");
-            panel.itemRewardPrefab = RewardItemPrefab("ItemReward");
-            panel.energyDrinkRewardPrefab = RewardItemPrefab("DrinkReward");
-            panel.gemRewardPrefab = RewardItemPrefab("GemRewardItem");
-            Build.Button("Skip", go.transform, panel.Skip);
-            return panel;
-        }
-
-        private static RewardItem RewardItemPrefab(string name) => Engine.Asset(() =>
-        {
-            GameObject go = Build.UI(name);
-            go.Add<Animator>();
-            var item = go.Add<RewardItem>();
-            item.countText = Build.Text("Count", go.transform);
-            item.description = Build.Text("Description", go.transform);
-            Image image = Build.Image("RewardImage", go.transform);
-            image.material = Assets.Material("reward");
-            item.Set("image", image).Set("timeOut", 1f);
-            return item;
-        });
-
         #endregion
 
         #region Trophy road
@@ -155,7 +106,6 @@ namespace Host
 
             road.Set("trophyRoadArena", TrophyRoadArenaPrefab()).Set("scroll", scroll).Set("progressBar", bar)
                 .Set("progressText", Build.Text("TrophyCount", panel.transform)).Set("arenaInfoPanel", info.GetComponent<ArenaInfoPanel>());
-            if (Object.FindObjectOfType<UnlockNewSkin>(true) == null) BuildCharacterReveal(canvas);
         }
 
         private static TrophyRoadArena TrophyRoadArenaPrefab() => Engine.Asset(() =>
@@ -175,28 +125,6 @@ namespace Host
                 .Set("image", Build.Image("RoadArenaIcon", go.transform)).Set("rewardPrefab", card)
                 .Set("itemsParent", Build.UI("RoadRewards", go.transform).transform);
         });
-
-        /// <summary>The new character reveal, as little as a trophy-road reward needs: the avatar drops in, named.</summary>
-        private static void BuildCharacterReveal(Transform canvas)
-        {
-            GameObject go = Build.UI("UnlockNewSkin", canvas);
-            GameObject stage = Build.UI("RevealStage", go.transform, false);
-            GameObject avatar = Build.UI("RevealAvatar", stage.transform);
-            avatar.Add<Animator>();
-            avatar.Add<SkeletonMecanim>();
-            avatar.Add<FloatingSurfing>().enabled = false;
-            avatar.transform.localPosition = new Vector3(-67, 200, 0);
-            GameObject skip = Build.UI("RevealSkipPanel", stage.transform, false);
-            Build.Button<bool>("CloseReveal", skip.transform, stage.SetActive, false);
-            GameObject camera = Build.Obj("RevealCamera", go.transform, false);
-            camera.Add<Animator>();
-            go.Add<UnlockNewSkin>().Set("avatar", avatar.transform).Set("speed", 400f)
-                .Set("movementEffect", Build.UI("RevealMovement", stage.transform, false))
-                .Set("lightingImpact", Build.UI("RevealImpact", stage.transform, false))
-                .Set("shownEffect", Build.Obj("RevealEffect", stage.transform).Add<ParticleSystem>())
-                .Set("newSkinName", Build.Text("NewSkinName", stage.transform)).Set("skipPanel", skip)
-                .Set("blendingCamera", camera.Add<NewSkinUnlockCameraBlending>());
-        }
 
         #endregion
 
@@ -231,21 +159,5 @@ namespace Host
 
         #endregion
 
-        /// <summary>The dialog controller with the level-up dialog at DialogNames.LevelUpPanel, for a scene that has none.</summary>
-        private static void BuildLevelUpDialog(Transform canvas)
-        {
-            var dialogs = new Dialog[5];
-            dialogs[(int)DialogNames.LevelUpPanel] = Engine.Asset(() =>
-            {
-                GameObject go = Build.UI("LevelUpDialog");
-                go.Add<Canvas>();
-                go.Add<Animator>();
-                var dialog = go.Add<LevelUpDialog>();
-                Build.Button("CloseLevelUp", go.transform, dialog.CloseBtn);
-                return dialog.Set("level", Build.Text("NewLevel", go.transform)).Set("coinCount", Build.Text("LevelUpCoins", go.transform))
-                    .Set("drinkCount", Build.Text("LevelUpDrinks", go.transform));
-            });
-            Build.UI("DialogController", canvas).Add<DialogController>().dialogs = dialogs;
-        }
     }
 }

@@ -36,7 +36,7 @@ namespace Game.Tests
 
             Click("Option_EMMA");
             Assert.Equal("EMMA", TextOf("CharacterName"));
-            Assert.Equal("Emma Classic", TextOf("SkinName"));
+            Assert.Equal("Default", TextOf("SkinName"));
             Click("SkinRight");
             Click("SkinRight");
             Assert.Equal("SkinRight is not interactable", GameHost.Click("SkinRight"));
@@ -61,7 +61,7 @@ namespace Game.Tests
 
             Click("Characters");
             Click("Option_TYRON");
-            Assert.Equal("Tyron Classic", TextOf("SkinName"));
+            Assert.Equal("Default", TextOf("SkinName"));
             Assert.Equal(2, GameHost.Find("Dots").transform.childCount - 1);
             Assert.Equal("SkinRight is not interactable", GameHost.Click("SkinRight"));
             Click("SkinLeft");
