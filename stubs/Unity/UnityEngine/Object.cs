@@ -71,7 +71,13 @@ namespace UnityEngine
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (go == null) return;
-            Engine.MoveToDontDestroyOnLoad(go.transform.root.gameObject);
+            // As in Unity, only a root object is kept; a child's call is refused with a warning.
+            if (go.transform.parent != null)
+            {
+                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+                return;
+            }
+            Engine.MoveToDontDestroyOnLoad(go);
         }
 
         #endregion
