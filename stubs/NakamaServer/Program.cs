@@ -33,6 +33,17 @@ namespace NakamaServer
 
         public static async Task<int> Main(string[] args)
         {
+            WebApplication app = await Start(args);
+            await app.WaitForShutdownAsync();
+            return 0;
+        }
+
+        /// <summary>
+        /// Starts the server with the command line's options and returns it once it accepts
+        /// connections (its Urls hold the bound address); a test may start it in its own process.
+        /// </summary>
+        public static async Task<WebApplication> Start(string[] args)
+        {
             int port = int.Parse(Option(args, "--port", "NAKAMA_PORT", "7350"));
             string serverKey = Option(args, "--server-key", "NAKAMA_SERVER_KEY", "defaultkey");
             string signingKey = Option(args, "--encryption-key", "NAKAMA_ENCRYPTION_KEY", "defaultencryptionkey");
@@ -123,8 +134,7 @@ namespace NakamaServer
             string address = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
             // Tests wait for this line; with --port 0 it is the only place the chosen port shows.
             Console.WriteLine("Nakama stand-in listening on " + address);
-            await app.WaitForShutdownAsync();
-            return 0;
+            return app;
         }
 
         /// <summary>"--name VALUE" on the command line, else the environment variable, else the default.</summary>
