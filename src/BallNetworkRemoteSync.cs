@@ -12,7 +12,7 @@ public class BallNetworkRemoteSync : MonoBehaviour
 {
     [SerializeField]
     public float LerpTime = 0.05f;
-    List<GameObject> balls;
+    List<GameObject> balls = new List<GameObject>();
 
     float lerpTimer;
     Vector3 lerpFromPosition;
@@ -22,10 +22,12 @@ public class BallNetworkRemoteSync : MonoBehaviour
 
     void Start()
     {
-        // Subscribed in Start and removed in OnDestroy, so a destroyed object stops receiving
-        // state.
-        MultiplayerController.Singleton.NakamaConnection.Socket.ReceivedMatchState +=
-            EnqueueOnReceivedMatchState;
+        AddBallsToList(gameObject);
+        // The socket exists only once MultiplayerController has connected, so this subscribes when
+        // the match is joined; removed in OnDestroy, so a destroyed object stops receiving state.
+        MultiplayerController.Singleton.onLobbyReady.AddListener(match =>
+            MultiplayerController.Singleton.NakamaConnection.Socket.ReceivedMatchState +=
+                EnqueueOnReceivedMatchState);
     }
 
     /// <summary>

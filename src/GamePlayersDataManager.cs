@@ -54,7 +54,7 @@ public class GamePlayersDataManager : MonoBehaviour
 
     /// <summary>
     /// Sends lobby ready five times, 2 s apart, with an extra 1.6 s after the fourth send: 10 s +
-    /// 1.6 s = 11.6 s before LobbyReadyCompleted fires.
+    /// 1.6 s = 11.6 s before the players are released and shown and LobbyReadyCompleted fires.
     /// </summary>
     private IEnumerator SendGameInitializers()
     {
@@ -67,6 +67,8 @@ public class GamePlayersDataManager : MonoBehaviour
             Debug.Log($"Sent message {i} {Time.time}");
         }
         
+        SetPlayersMoveAble(true);
+        SetPlayersVisible(true);
         LobbyReadyCompleted?.Invoke();
     }
 
