@@ -25,8 +25,8 @@ namespace Host
         private static void BuildMainMenu()
         {
             MainCamera();
-            Transform canvas = Menu.canvas = Canvas();
             BuildNetworkManager();
+            Transform canvas = Menu.canvas = Canvas();
 
             BuildHeader(canvas);
             BuildMenuController(canvas);
@@ -43,6 +43,7 @@ namespace Host
             BuildShopPanels(canvas);
             BuildDailyChestPanel(canvas);
             BuildProgressPanels(canvas);
+            BuildOnlinePanels(canvas);
         }
 
         static partial void BuildDialogPanels(Transform canvas);
@@ -50,6 +51,7 @@ namespace Host
         static partial void BuildShopPanels(Transform canvas);
         static partial void BuildDailyChestPanel(Transform canvas);
         static partial void BuildProgressPanels(Transform canvas);
+        static partial void BuildOnlinePanels(Transform canvas);
 
         /// <summary>The NetworkManager is persistent, so the menu brings one only when none exists yet.</summary>
         private static void BuildNetworkManager()
