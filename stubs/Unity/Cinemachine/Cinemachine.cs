@@ -2,7 +2,8 @@
 // noise gain); nothing moves the real camera. The brain's choice of the live camera is kept: of the
 // enabled, active virtual cameras the one with the highest Priority is live (on a tie, the one
 // enabled last); when the live camera changes, checked once a frame in LateUpdate, the new live
-// camera raises m_Transitions.m_OnCameraLive(new camera, previous live camera or null).
+// camera raises m_Transitions.m_OnCameraLive(new camera, previous live camera or null). A
+// state-driven camera makes the child camera mapped to its Animator's current state the live one.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -73,6 +74,30 @@ namespace Cinemachine
     {
         /// <summary>The pipeline component of that type, on the camera's object or under it; null if there is none.</summary>
         public T GetCinemachineComponent<T>() where T : CinemachineComponentBase => GetComponentInChildren<T>(true);
+    }
+
+    /// <summary>
+    /// Follows an Animator: the child camera whose instruction names the current state (by its full
+    /// path hash) gets the top priority, the others the lowest, so the brain makes it live.
+    /// </summary>
+    public class CinemachineStateDrivenCamera : MonoBehaviour
+    {
+        [Serializable]
+        public struct Instruction
+        {
+            public int m_FullHash;
+            public CinemachineVirtualCameraBase m_VirtualCamera;
+        }
+
+        public Animator m_AnimatedTarget;
+        public Instruction[] m_Instructions = new Instruction[0];
+
+        private void Update()
+        {
+            int hash = m_AnimatedTarget.GetCurrentAnimatorStateInfo(0).fullPathHash;
+            foreach (Instruction i in m_Instructions)
+                i.m_VirtualCamera.Priority = i.m_FullHash == hash ? int.MaxValue : int.MinValue;
+        }
     }
 
     public abstract class CinemachineComponentBase : MonoBehaviour { }
