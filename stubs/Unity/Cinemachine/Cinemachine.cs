@@ -78,7 +78,8 @@ namespace Cinemachine
 
     /// <summary>
     /// Follows an Animator: the child camera whose instruction names the current state (by its full
-    /// path hash) gets the top priority, the others the lowest, so the brain makes it live.
+    /// path hash), or else the first child camera, gets the top priority and the others the lowest,
+    /// so the brain makes it live.
     /// </summary>
     public class CinemachineStateDrivenCamera : MonoBehaviour
     {
@@ -95,8 +96,11 @@ namespace Cinemachine
         private void Update()
         {
             int hash = m_AnimatedTarget.GetCurrentAnimatorStateInfo(0).fullPathHash;
+            CinemachineVirtualCameraBase live = GetComponentInChildren<CinemachineVirtualCameraBase>();
             foreach (Instruction i in m_Instructions)
-                i.m_VirtualCamera.Priority = i.m_FullHash == hash ? int.MaxValue : int.MinValue;
+                if (i.m_FullHash == hash) live = i.m_VirtualCamera;
+            foreach (CinemachineVirtualCameraBase c in GetComponentsInChildren<CinemachineVirtualCameraBase>())
+                c.Priority = c == live ? int.MaxValue : int.MinValue;
         }
     }
 

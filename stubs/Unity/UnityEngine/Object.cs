@@ -71,7 +71,12 @@ namespace UnityEngine
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (go == null) return;
-            Engine.MoveToDontDestroyOnLoad(go.transform.root.gameObject);
+            if (go.transform.parent != null)
+            {
+                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+                return;
+            }
+            Engine.MoveToDontDestroyOnLoad(go);
         }
 
         #endregion
