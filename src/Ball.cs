@@ -79,6 +79,7 @@ public class Ball : NetworkBehaviour, IAttackable
     // Update is called once per frame
     void Update()
     {
+        lastFrameVelocity = rigidbody.velocity;
     }
 
 
@@ -242,6 +243,9 @@ public class Ball : NetworkBehaviour, IAttackable
 
     private void HitAction(Vector2 force, bool groundImpact = false)
     {
+        // A player's hit starts a new series of bounces.
+        if (!groundImpact) _collideCount = 0;
+        rigidbody.velocity = force;
     }
 
     void SetHitParticle()

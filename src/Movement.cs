@@ -48,6 +48,11 @@ public class Movement : NetworkBehaviour, IMoveable
     private float speed;
     private bool lastGroundStatus;
 
+    private void Awake()
+    {
+        _character = GetComponent<Character>();
+    }
+
     /// <summary>
     /// Speed, jump force and jump mass are reset every physics step, so values set from outside
     /// last at most one step.

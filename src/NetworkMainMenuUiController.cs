@@ -90,7 +90,7 @@ public class NetworkMainMenuUiController : MonoBehaviour
             lastPlatformStaff.SetActive(true);
         }
         platform.sprite = GameManager.instance.currentArena.icon;
-        GameManager.instance.currentArena.map = Maps.Istanbul;
+        GameManager.instance.currentArena.map = Maps.Camp;
     }
 
     /// <summary>

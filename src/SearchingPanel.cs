@@ -44,5 +44,7 @@ public class SearchingPanel : MonoBehaviour
 
     public void StartGamePlay()
     {
+        // The search ends in a bot game: hosting starts and the match scene loads.
+        NetworkCanvasManager.Instance.CheckPlayerReadyUp(true);
     }
 }

@@ -151,12 +151,13 @@ namespace Host
 
             Menu.searchingPanel = network.searchingPanel = Build.UI("SearchingPanel", canvas, false);
             Menu.energyPanel = network.energyPanel = Build.UI("EnergyPanel", canvas, false);
+            BuildSearchingPanel();
         }
 
         /// <summary>The first start's name box; its field and button are wired as the scene wires them.</summary>
         private static void BuildNameBox(Transform canvas)
         {
-            GameObject go = Build.UI("NameBox", canvas);
+            GameObject go = Build.UI("NameBox", canvas, false);
             var nameBox = go.Add<NameBox>();
             TMPro.TMP_InputField field = Build.Input("NameField", go.transform);
             field.onValueChanged.AddPersistentListener(new UnityEngine.Events.UnityAction<string>(_ => nameBox.OnTextChanged()));

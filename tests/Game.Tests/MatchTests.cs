@@ -1,0 +1,103 @@
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The match against the bot, from the menu's Play to the result and back.</summary>
+    public class MatchTests : GameTest
+    {
+        /// <summary>Starts the game with a named player, presses Play and waits until the intro has ended.</summary>
+        internal static void StartMatch(System.Action prepare = null)
+        {
+            BootToMainMenu(() =>
+            {
+                PlayerPrefs.SetString("PlayerName", "Tester");
+                prepare?.Invoke();
+            });
+            Click("Play");
+            Assert.True(Engine.RunUntil(() => GameHost.Scene() == Scenes.Match, 10), "the match did not load");
+            Assert.True(Engine.RunUntil(() => UIManager.instanc != null && GameHost.Find("Begining") == null && !GameManager.instance.pause && Time.timeSinceLevelLoad > 2, 10), "the match did not start");
+        }
+
+        /// <summary>Drops the ball at x onto the ground and lets it land.</summary>
+        internal static void DropBall(float x)
+        {
+            Ball ball = Object.FindObjectOfType<Ball>();
+            ball.transform.position = new Vector3(x, 0);
+            ball.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+            GameHost.Wait(1.2f);
+        }
+
+        private static ScoreBoard Board => Object.FindObjectOfType<ScoreBoard>();
+
+        [Fact]
+        public void AWholeMatchFromPlayToTheRewards()
+        {
+            BootToMainMenu();
+            Assert.Null(GameHost.Type("NameField", "Tester"));
+            Click("SubmitName");
+            Click("Play");
+            GameHost.Wait(1);
+            Assert.Equal("Tester", TextOf("SearchingName"));
+            Assert.Equal(28, Prefs.GetEnergy(CharacterName.Nyx).energy);
+            Assert.True(Engine.RunUntil(() => GameHost.Find("ResultTitle") != null, 140), "no result");
+            Assert.Equal(Scenes.Match, GameHost.Scene());
+            Assert.Equal("DRAW", TextOf("ResultTitle"));
+            Assert.Equal("+20", TextOf("ResultCoins"));
+            Assert.Equal("Rival", TextOf("ResultOpponentName"));
+            Click("Continue");
+            Assert.True(Engine.RunUntil(() => GameHost.Scene() == Scenes.MainMenu, 5));
+            GameHost.Wait(5);
+            Assert.Equal(20, Prefs.GetIntData(PlayerPrefsKeys.Coin));
+            Assert.Equal("10/50", TextOf("Xp"));
+            Assert.Equal(10, Prefs.GetIntData(PlayerPrefsKeys.Xp));
+        }
+
+        [Fact]
+        public void ABallLandingOnASideScoresForTheOtherSide()
+        {
+            StartMatch();
+            DropBall(-8);
+            Assert.Equal("0", TextOf("LeftScore"));
+            Assert.Equal("1", TextOf("RightScore"));
+            DropBall(8);
+            DropBall(12);
+            Assert.Equal("2", TextOf("LeftScore"));
+            Assert.Equal("1", TextOf("RightScore"));
+        }
+
+        [Fact]
+        public void TheClockEndsTheMatchAndTheResultPaysByTheScore()
+        {
+            // A win pays the arena's victory coins and trophies (+3), applied back in the menu.
+            StartMatch();
+            Assert.Null(GameHost.Find("ResultTitle"));
+            DropBall(8);
+            Board.SetTimer(1);
+            Assert.True(Engine.RunUntil(() => GameHost.Find("ResultTitle") != null, 3), "the end of time did not open the result");
+            Assert.Equal("YOU WON", TextOf("ResultTitle"));
+            Assert.Equal("+40", TextOf("ResultCoins"));
+            Assert.Equal("+33", TextOf("ResultTrophies"));
+            Assert.Equal(AIPresetsScriptableObject.LastGameStatus.Win, EnemyAI.lastGameStatus);
+            Click("Continue");
+            Assert.True(Engine.RunUntil(() => GameHost.Scene() == Scenes.MainMenu, 5));
+            GameHost.Wait(5);
+            Assert.Equal(40, Prefs.GetIntData(PlayerPrefsKeys.Coin));
+            Assert.Equal(33, Prefs.GetIntData(PlayerPrefsKeys.Trophy));
+
+            // A loss pays the defeat coins and takes trophies.
+            StartMatch(() => PlayerPrefs.SetInt("Trophy", 100));
+            DropBall(-8);
+            Board.SetTimer(1);
+            Assert.True(Engine.RunUntil(() => GameHost.Find("ResultTitle") != null, 3));
+            Assert.Equal("YOU LOSE", TextOf("ResultTitle"));
+            Assert.Equal("+10", TextOf("ResultCoins"));
+            Assert.Equal("-18", TextOf("ResultTrophies"));
+            Click("Continue");
+            Assert.True(Engine.RunUntil(() => GameHost.Scene() == Scenes.MainMenu, 5));
+            GameHost.Wait(5);
+            Assert.Equal(82, Prefs.GetIntData(PlayerPrefsKeys.Trophy));
+        }
+    }
+}
