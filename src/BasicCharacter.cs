@@ -11,6 +11,8 @@ public class BasicCharacter : Character
         CollideSensor[] collideSensors = GetComponentsInChildren<CollideSensor>();
         groundCollideSensor = collideSensors[0];
         sideCollideSensor = collideSensors[1];
+        // The character's values (speed, resistance, gravity, weapon) and skin reach the body.
+        InitCharacter();
     }
 
     public override void Hit(Vector2 force, bool groundImpact = false)

@@ -112,6 +112,13 @@ public abstract class Character : NetworkBehaviour, IAttackable
         _charControl = GetComponent<CharacterControl>();
 
         charAnimController = GetComponent<CharacterAnimController>();
+
+        // The player's shield item raises and drops the shield.
+        if (!isAI && ItemController.instance != null)
+        {
+            ItemController.instance.onShieldItem += StartShield;
+            ItemController.instance.compeleteShieldItem += EndShield;
+        }
     }
 
     public void InitCharacter()

@@ -63,7 +63,7 @@ public class InputController : MonoBehaviour, IInputController
 	public void StopMove()
 	{
 		// Stops both the local network player and this character, which may be the same object.
-		NetworkManager.Singleton.SpawnManager.GetLocalPlayerObject().GetComponent<Character>()._charControl.ClientMoveInput(0);
+		NetworkManager.Singleton.SpawnManager.GetLocalPlayerObject().GetComponent<NetworkPlayerRepresenter>().playerGameObject.GetComponent<Character>()._charControl.ClientMoveInput(0);
 		_character._charControl.ClientMoveInput(0);
 		HorizontalInput = 0;
 	}

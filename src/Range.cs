@@ -26,7 +26,7 @@ public class Range : Weapon
         var sk = GameManager.instance.currentCharacter.skins.FirstOrDefault(c => c.skinKey == strSkin);
         if (sk != null)
         {
-            skinBullet = bullet.GetComponent<Bullet>();
+            skinBullet = sk.bullet;
         }
     }
 

@@ -20,6 +20,8 @@ namespace Host
         public const float IntroClipLength = 3f;
         public const float GroundTop = -8f;
         public static readonly string[] CameraStates = { "Start", "Mide", "Right", "Left" };
+        /// <summary>The characters' sensors and the bullets are on layers that do not meet, as the project's physics settings keep them.</summary>
+        public const int SensorLayer = 20, BulletLayer = 21;
 
         /// <summary>The match's shared objects, which the parts of its builder wire to.</summary>
         public static class MatchScene
@@ -28,6 +30,7 @@ namespace Host
             public static Ball ball;
             public static UIManager ui;
             public static Character bot;
+            public static GameObject leftBlocker, rightBlocker, stick, moveButtons;
         }
 
         static partial void BuildMatchScene()
@@ -40,8 +43,10 @@ namespace Host
             gm.OpponentSkinDetails = new CharacterSkinViewModel { skinName = skin.skinName, mainSkinKey = skin.skinKey, alternativeSkinKey = skin.alternativeSkinKey };
             gm.opponentName = "Rival";
 
+            Physics2D.IgnoreLayerCollision(SensorLayer, BulletLayer);
             Build.Obj("ScoreManager").Add<ScoreManager>();
             BuildField();
+            BuildGoalBlockers();
             BuildBot(opponent, skin.skinKey);
             GameObject spawner = Build.Obj("NetworkGameSceneManager");
             spawner.Add<NetworkObject>();
@@ -49,6 +54,7 @@ namespace Host
             MatchScene.canvas = Canvas();
             BuildMatchUI(MatchScene.canvas);
             BuildCameraRig();
+            BuildSettingsPanel(MatchScene.canvas);
         }
 
         private static GameObject Box(string name, Transform parent, Vector2 position, Vector2 size, string tag = "Untagged", bool trigger = false)
@@ -90,7 +96,7 @@ namespace Host
         /// A character as the player's prefab and the bot share it: body, sensors (ground first, then
         /// side), the shield as child 0 and the weapon and power-up weapon as the last two children.
         /// </summary>
-        private static T CharacterBody<T>(string name, CreatCharacterScriptableObject data, string skinKey, float x) where T : Character
+        private static T CharacterBody<T>(string name, CreatCharacterScriptableObject data, string skinKey, float x, System.Action<GameObject> controls = null) where T : Character
         {
             GameObject go = Build.Obj(name);
             go.tag = "Player";
@@ -104,28 +110,31 @@ namespace Host
             skeleton.skeletonDataAsset = data.characterAsset;
             skeleton.initialSkinName = skinKey;
             Build.Obj("Shield", go.transform, false);
-            Box("GroundSensor", go.transform, new Vector2(0, -1.5f), new Vector2(1.2f, 0.3f), trigger: true).Add<CollideSensor>();
-            Box("SideSensor", go.transform, new Vector2(0.9f, 0.3f), new Vector2(0.4f, 2), trigger: true).Add<CollideSensor>();
+            Box("GroundSensor", go.transform, new Vector2(0, -1.5f), new Vector2(1.2f, 0.3f), trigger: true).Add<CollideSensor>().gameObject.layer = SensorLayer;
+            Box("SideSensor", go.transform, new Vector2(0.9f, 0.3f), new Vector2(0.4f, 2), trigger: true).Add<CollideSensor>().gameObject.layer = SensorLayer;
+            go.Add<Movement>();
+            go.Add<CharacterControl>();
+            go.Add<InputController>();
+            go.Add<CharacterAnimController>();
+            controls?.Invoke(go);
             var character = go.Add<T>();
             character.characterScriptableCharacterData = data;
+            character.skinName = skinKey;
             Weapon weapon = Object.Instantiate(data.myWeapon.gameObject, go.transform).GetComponent<Weapon>();
             GameObject powerUp = Object.Instantiate(data.myWeapon.gameObject, go.transform);
             powerUp.SetActive(false);
             character.equippedWeapon = character.defaultWeapon = weapon;
             character.powerUpWeapon = powerUp.GetComponent<Weapon>();
-            go.Add<Movement>();
-            go.Add<CharacterControl>();
-            go.Add<InputController>();
-            go.Add<CharacterAnimController>();
             return character;
         }
 
         /// <summary>The player's character as NetworkGameSceneManager spawns it for each client, on the left half.</summary>
         private static GameObject PlayerPrefab(CreatCharacterScriptableObject data, string skinKey) => Engine.Asset(() =>
         {
-            BasicCharacter player = CharacterBody<BasicCharacter>("Player", data, skinKey, -10);
+            BasicCharacter player = CharacterBody<BasicCharacter>("Player", data, skinKey, -10, PlayerControls);
             player.Add<NetworkObject>();
             player.Add<NetworkPlayer>();
+            PowerUpControls(player);
             return player.gameObject;
         });
 
@@ -201,6 +210,7 @@ namespace Host
             guard.Add<TouchDeactivatorPanel>().panel = Build.Image("TouchGuard", guard.transform).gameObject;
             Build.Obj("VFX").Add<VFXController>().Set("paperFalling", Build.Obj("PaperFalling").Add<ParticleSystem>());
             Button resultButton = BuildResultPanel(canvas);
+            BuildOnScreenControls(canvas, controls.transform);
 
             var ui = MatchScene.ui = Build.UI("UIManager", canvas).Add<UIManager>();
             ui.rageBar = rage;

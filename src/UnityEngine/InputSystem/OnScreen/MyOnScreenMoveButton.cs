@@ -24,15 +24,33 @@ namespace UnityEngine.InputSystem.OnScreen
             inputController = localPlayer.GetComponentInChildren<InputController>();
         }
 
+        /// <summary>
+        /// In the Netcode match the local player is the one the host's representer spawned, once all
+        /// players are ready.
+        /// </summary>
+        private void GetLocalPlayer(float wait)
+        {
+            localPlayer = Unity.Netcode.NetworkManager.Singleton.SpawnManager.GetLocalPlayerObject().GetComponent<NetworkPlayerRepresenter>().playerGameObject;
+            inputController = localPlayer.GetComponentInChildren<InputController>();
+        }
+
         private void OnEnable()
         {
+            // Online (Nakama) the local player is known when the lobby is ready; without a
+            // MultiplayerController it is the Netcode match.
+            if (MultiplayerController.Singleton != null)
+                MultiplayerController.Singleton.onLobbyReady.AddListener(GetInputController);
+            else
+                ScoreManager.AllPlayersAreReady.AddListener(GetLocalPlayer);
         }
 
         private void OnDisable()
         {
             // Unsubscribes on disable so a disabled button no longer reacts to the lobby becoming
             // ready.
-            MultiplayerController.Singleton.onLobbyReady.RemoveListener(GetInputController);
+            if (MultiplayerController.Singleton != null)
+                MultiplayerController.Singleton.onLobbyReady.RemoveListener(GetInputController);
+            ScoreManager.AllPlayersAreReady.RemoveListener(GetLocalPlayer);
         }
 
         public void MoveLeft()
