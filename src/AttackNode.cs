@@ -75,13 +75,14 @@ public class AttackNode : Node
                         if (_ai.myCharacter.grounded)
                         {
                             Debug.Log("AI CURVE ATTACK");
+                            _ai.myCharacter.equippedWeapon.Attack(Weapon.AttackType.CurveAttack);
                         }
 
                         _attackLastTime = Time.time;
                     }
                     else
                     {
-                        RandomizeBetweenAttackTypes();
+                        _ai.myCharacter.equippedWeapon.Attack((Weapon.AttackType)RandomizeBetweenAttackTypes());
 
                         _attackLastTime = Time.time;
                     }
@@ -112,7 +113,7 @@ public class AttackNode : Node
 
     private int RandomizeBetweenAttackTypes()
     {
-        // Picks 0 or 1, weighted by 0.7. The caller ignores the result.
+        // Picks 0 (basic) or 1 (curve), weighted by 0.7.
         return RandomPick.Pick(0, 0.7f, 1);
     }
 }

@@ -260,9 +260,11 @@ public class EnemyAI : NetworkBehaviour
 
         Sequence stopSequence = new Sequence(new List<Node> { checkStopNode, stopNode });
         Sequence moveSequence = new Sequence(new List<Node> { checkRightNode, moveNode_Right });
-        new Selector(new List<Node> { stopSequence, moveSequence, moveNode_Left });
+        Selector moveSelector = new Selector(new List<Node> { stopSequence, moveSequence, moveNode_Left });
 
-        new Sequence(new List<Node> { rangeNodeAttack, attackNode });
+        Sequence attackSequence = new Sequence(new List<Node> { rangeNodeAttack, attackNode });
+        // Each tick moves (or stops) and then attacks when the ball is in range.
+        _chaseTopNode = new Sequence(new List<Node> { moveSelector, attackSequence });
     }
 
 
@@ -285,5 +287,6 @@ public class EnemyAI : NetworkBehaviour
             return;
         
         _strategyTopNode.Evaluate(_strategyTopNode);
+        _chaseTopNode.Evaluate(_chaseTopNode);
     }
 }

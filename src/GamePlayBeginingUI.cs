@@ -16,6 +16,7 @@ public class GamePlayBeginingUI : MonoBehaviour
     void Start()
     {
         _animator = GetComponent<Animator>();
+        _ai = FindObjectOfType<EnemyAI>();
     }
 
     public void Shake()
@@ -35,5 +36,7 @@ public class GamePlayBeginingUI : MonoBehaviour
 
     public void EndOfBegining()
     {
+        // The bot starts playing as the intro ends.
+        _ai.isActive = true;
     }
 }

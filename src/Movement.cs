@@ -84,8 +84,9 @@ public class Movement : NetworkBehaviour, IMoveable
 
         if (NetworkManager.Singleton.IsServer || IsOwner)
         {
-            inputX.Value = 0;
+            inputX.Value = inputXVal;
             IsMoving = true;
+            _character._charControl.ClientMoveInput(inputXVal);
         }
         else if (NetworkManager.Singleton.IsClient && !NetworkManager.Singleton.IsServer)
         {
@@ -141,6 +142,7 @@ public class Movement : NetworkBehaviour, IMoveable
     {
         OnMoveMentChanged?.Invoke(0);
         IsMoving = false;
+        _character._charControl.ClientMoveInput(0);
         var position = transform.position;
         if (!_character.isAI)
         {

@@ -71,7 +71,7 @@ namespace Game.Tests
         [Fact]
         public void AnAttackMovesTheBallAndABulletKnocksTheBotBack()
         {
-            StartMatch();
+            StartMatch(bot: false);
             Ball ball = Object.FindObjectOfType<Ball>();
             ball.transform.position = Player.transform.position + new Vector3(1.5f, -1);
             GameHost.Wait(0.1f);
@@ -80,7 +80,7 @@ namespace Game.Tests
             Assert.True(ball.transform.position.x > Player.transform.position.x + 4, "the ball was not hit");
             Assert.True(ball.transform.position.y > Scenes.GroundTop + 2);
 
-            StartMatch(() => PlayerPrefs.SetString("ActiveCharacter", "Emma"));
+            StartMatch(() => PlayerPrefs.SetString("ActiveCharacter", "Emma"), false);
             Assert.NotNull(Player.GetComponentInChildren<Handgun>());
             GameObject bot = Object.FindObjectOfType<EnemyAI>().gameObject;
             bot.transform.position = Player.transform.position + new Vector3(4, 0);
@@ -94,7 +94,7 @@ namespace Game.Tests
         [Fact]
         public void AnItemIsSpentAndTakesEffect()
         {
-            StartMatch(() => PlayerPrefs.SetString("ItemInUseName", "{\"shield\":2,\"goalBlocker\":1}"));
+            StartMatch(() => PlayerPrefs.SetString("ItemInUseName", "{\"shield\":2,\"goalBlocker\":1}"), false);
             Assert.Equal("Shield", TextOf("ItemSlot0Name"));
             Assert.Equal("2", TextOf("ItemSlot0Count"));
             Click("ItemSlot0");

@@ -7,16 +7,21 @@ namespace Game.Tests
     /// <summary>The match against the bot, from the menu's Play to the result and back.</summary>
     public class MatchTests : GameTest
     {
-        /// <summary>Starts the game with a named player, presses Play and waits until the intro has ended.</summary>
-        internal static void StartMatch(System.Action prepare = null)
+        /// <summary>
+        /// Starts the game with a named player, presses Play and waits until the intro has ended;
+        /// without the bot its thinking is off, for rules the bot's play would blur.
+        /// </summary>
+        internal static void StartMatch(System.Action prepare = null, bool bot = true)
         {
             BootToMainMenu(() =>
             {
                 PlayerPrefs.SetString("PlayerName", "Tester");
                 prepare?.Invoke();
             });
+            Random.InitState(1);
             Click("Play");
             Assert.True(Engine.RunUntil(() => GameHost.Scene() == Scenes.Match, 10), "the match did not load");
+            Object.FindObjectOfType<EnemyAI>().enabled = bot;
             Assert.True(Engine.RunUntil(() => UIManager.instanc != null && GameHost.Find("Begining") == null && !GameManager.instance.pause && Time.timeSinceLevelLoad > 2, 10), "the match did not start");
         }
 
@@ -43,21 +48,22 @@ namespace Game.Tests
             Assert.Equal(28, Prefs.GetEnergy(CharacterName.Nyx).energy);
             Assert.True(Engine.RunUntil(() => GameHost.Find("ResultTitle") != null, 140), "no result");
             Assert.Equal(Scenes.Match, GameHost.Scene());
-            Assert.Equal("DRAW", TextOf("ResultTitle"));
-            Assert.Equal("+20", TextOf("ResultCoins"));
+            int left = int.Parse(TextOf("ResultLeft")), right = int.Parse(TextOf("ResultRight"));
+            (string title, int coins, int xp) = left > right ? ("YOU WON", 40, 30) : left < right ? ("YOU LOSE", 10, 5) : ("DRAW", 20, 10);
+            Assert.Equal(title, TextOf("ResultTitle"));
+            Assert.Equal("+" + coins, TextOf("ResultCoins"));
             Assert.Equal("Rival", TextOf("ResultOpponentName"));
             Click("Continue");
             Assert.True(Engine.RunUntil(() => GameHost.Scene() == Scenes.MainMenu, 5));
             GameHost.Wait(5);
-            Assert.Equal(20, Prefs.GetIntData(PlayerPrefsKeys.Coin));
-            Assert.Equal("10/50", TextOf("Xp"));
-            Assert.Equal(10, Prefs.GetIntData(PlayerPrefsKeys.Xp));
+            Assert.Equal(coins, Prefs.GetIntData(PlayerPrefsKeys.Coin));
+            Assert.Equal(xp + "/50", TextOf("Xp"));
         }
 
         [Fact]
         public void ABallLandingOnASideScoresForTheOtherSide()
         {
-            StartMatch();
+            StartMatch(bot: false);
             DropBall(-8);
             Assert.Equal("0", TextOf("LeftScore"));
             Assert.Equal("1", TextOf("RightScore"));
@@ -71,7 +77,7 @@ namespace Game.Tests
         public void TheClockEndsTheMatchAndTheResultPaysByTheScore()
         {
             // A win pays the arena's victory coins and trophies (+3), applied back in the menu.
-            StartMatch();
+            StartMatch(bot: false);
             Assert.Null(GameHost.Find("ResultTitle"));
             DropBall(8);
             Board.SetTimer(1);
@@ -87,7 +93,7 @@ namespace Game.Tests
             Assert.Equal(33, Prefs.GetIntData(PlayerPrefsKeys.Trophy));
 
             // A loss pays the defeat coins and takes trophies.
-            StartMatch(() => PlayerPrefs.SetInt("Trophy", 100));
+            StartMatch(() => PlayerPrefs.SetInt("Trophy", 100), false);
             DropBall(-8);
             Board.SetTimer(1);
             Assert.True(Engine.RunUntil(() => GameHost.Find("ResultTitle") != null, 3));
