@@ -1,7 +1,6 @@
 // The match's controls and tools: the player's keys and attack buttons (on the player's prefab, so
 // they reach its own character), the on-screen move buttons and joystick, the item slots with the
 // goal blockers, and the in-match settings panel.
-using Unity.Netcode;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

@@ -4,12 +4,9 @@
 using System.Linq;
 using Cinemachine;
 using Spine.Unity;
-using TMPro;
 using Unity.Netcode;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.InputSystem.OnScreen;
 using UnityEngine.UI;
 
 namespace Host
@@ -184,6 +181,7 @@ namespace Host
         {
             GameObject boardObject = Build.UI("ScoreBoard", canvas);
             var board = boardObject.Add<ScoreBoard>();
+            boardObject.Add<OnEndTimeDisabler>();
             board.Set("leftGoal", Build.Text("LeftScore", boardObject.transform, "0"))
                 .Set("rightGoal", Build.Text("RightScore", boardObject.transform, "0"))
                 .Set("gameTimer", Build.Text("Timer", boardObject.transform));
