@@ -153,6 +153,7 @@ namespace Host
 
             Menu.searchingPanel = network.searchingPanel = Build.UI("SearchingPanel", canvas, false);
             Menu.energyPanel = network.energyPanel = Build.UI("EnergyPanel", canvas, false);
+            BuildSearchingPanel();
         }
 
         /// <summary>The first start's name box, saved inactive (Initialization shows it); its field and button are wired as the scene wires them.</summary>
