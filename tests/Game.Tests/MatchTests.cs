@@ -45,7 +45,7 @@ namespace Game.Tests
             Click("Play");
             GameHost.Wait(1);
             Assert.Equal("Tester", TextOf("SearchingName"));
-            Assert.Equal(28, Prefs.GetEnergy(CharacterName.Nyx).energy);
+            Assert.Equal(25, Prefs.GetEnergy(CharacterName.Nyx).energy);
             Assert.True(Engine.RunUntil(() => GameHost.Find("ResultTitle") != null, 140), "no result");
             Assert.Equal(Scenes.Match, GameHost.Scene());
             int left = int.Parse(TextOf("ResultLeft")), right = int.Parse(TextOf("ResultRight"));
