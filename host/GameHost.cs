@@ -75,36 +75,45 @@ namespace Host
             var data = new PointerEventData(EventSystem.current) { pointerPress = go };
             Button button = go.GetComponent<Button>();
             if (button != null && !button.IsInteractable()) return $"{name} is not interactable";
-            foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+            foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) Deliver(() => h.OnPointerDown(data));
             if (holdSeconds > 0) Engine.Run(holdSeconds);
-            foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) if (go != null) h.OnPointerUp(data);
-            foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>()) if (go != null) h.OnPointerClick(data);
+            foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) if (go != null) Deliver(() => h.OnPointerUp(data));
+            foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>()) if (go != null) Deliver(() => h.OnPointerClick(data));
             Engine.Step();
             return null;
+        }
+
+        /// <summary>Runs an input event's handlers; an exception is logged, as Unity's event system does.</summary>
+        private static void Deliver(Action handler)
+        {
+            try { handler(); }
+            catch (Exception e) { Debug.LogException(e); }
         }
 
         /// <summary>Types into the input field of that name and submits it; a slider takes the number, a dropdown the option.</summary>
         public static string Type(string name, string text)
         {
             GameObject go = Find(name);
-            var tmp = go != null ? go.GetComponent<TMP_InputField>() : null;
-            var legacy = go != null ? go.GetComponent<InputField>() : null;
-            if (tmp != null)
-            {
-                tmp.text = text;
-                tmp.onEndEdit.Invoke(tmp.text);
-                tmp.onSubmit.Invoke(tmp.text);
-            }
-            else if (legacy != null)
-            {
-                legacy.text = text;
-                legacy.onEndEdit.Invoke(legacy.text);
-            }
-            else if (go != null && go.GetComponent<Slider>() != null)
-                go.GetComponent<Slider>().value = float.Parse(text, CultureInfo.InvariantCulture);
+            Action input = null;
+            if (go != null && go.GetComponent<TMP_InputField>() is TMP_InputField tmp)
+                input = () =>
+                {
+                    tmp.text = text;
+                    tmp.onEndEdit.Invoke(tmp.text);
+                    tmp.onSubmit.Invoke(tmp.text);
+                };
+            else if (go != null && go.GetComponent<InputField>() is InputField legacy)
+                input = () =>
+                {
+                    legacy.text = text;
+                    legacy.onEndEdit.Invoke(legacy.text);
+                };
+            else if (go != null && go.GetComponent<Slider>() is Slider slider)
+                input = () => slider.value = float.Parse(text, CultureInfo.InvariantCulture);
             else if (go != null && go.GetComponent<TMP_Dropdown>() is TMP_Dropdown dropdown && dropdown.options.FindIndex(o => o.text == text) is int i && i >= 0)
-                dropdown.value = i;
-            else return $"no input field named {name}";
+                input = () => dropdown.value = i;
+            if (input == null) return $"no input field named {name}";
+            Deliver(input);
             Engine.Step();
             return null;
         }

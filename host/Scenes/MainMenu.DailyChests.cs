@@ -45,11 +45,8 @@ namespace Host
             foreach (string sprite in new[] { "lockSprite", "unlockSprite", "goldFrame", "notReadyFram", "doneArrow", "readyArrow", "toDoArrow" })
                 board.Set(sprite, Assets.Sprite(sprite));
 
-            // The badges' helper checks these chests; the card rewards ask it and the notification
-            // manager whether a character can level up (the dialogs' part may have built them).
-            var helper = Object.FindObjectOfType<NotificationHelper>(true) ?? Build.Obj("NotificationHelper").Add<NotificationHelper>();
-            helper.Set("line1", lines[0]).Set("line2", lines[1]).Set("line3", lines[2]);
-            if (Object.FindObjectOfType<NotificationManager>(true) == null) Build.Obj("NotificationManager").Add<NotificationManager>();
+            // The badges' helper checks these chests.
+            Menu.notificationHelper.Set("line1", lines[0]).Set("line2", lines[1]).Set("line3", lines[2]);
         }
 
         /// <summary>A chest: child 0 the opened visual, child 1 the lock info (lock, cost, key), child 2 the flow arrow with the chest object.</summary>

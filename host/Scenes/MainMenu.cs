@@ -35,7 +35,10 @@ namespace Host
 
             GameObject guard = Build.UI("TouchDeactivatorPanel", canvas);
             guard.Add<TouchDeactivatorPanel>().panel = Build.Image("TouchGuard", guard.transform).gameObject;
-            Build.UI("TouchBlocker", canvas).Add<TouchBlocker>().Set("delay", 0.5f);
+            // The touch blocker is a root object of its own: it keeps itself across scene loads.
+            GameObject blocker = Build.UI("TouchBlocker");
+            blocker.Add<Canvas>();
+            blocker.Add<TouchBlocker>().Set("delay", 0.5f);
 
             // The panels of the menu's jobs, each in its own file; a later one may use an earlier one's objects.
             BuildDialogPanels(canvas);
