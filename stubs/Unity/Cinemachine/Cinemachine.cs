@@ -44,9 +44,6 @@ namespace Cinemachine
 
         public bool IsValid => this != null;
 
-        /// <summary>Whether this is the live camera.</summary>
-        public bool IsLive => (object)s_Live == this && this != null;
-
         protected virtual void OnEnable()
         {
             s_Active.Remove(this);

@@ -30,8 +30,6 @@ public abstract class Joystick : MonoBehaviour, IPointerDownHandler, IDragHandle
 
     public float HandleRange { get => handleRange; set => handleRange = Mathf.Abs(value); }
     public float DeadZone { get => deadZone; set => deadZone = Mathf.Abs(value); }
-    public bool SnapX { get => snapX; set => snapX = value; }
-    public bool SnapY { get => snapY; set => snapY = value; }
 
     protected virtual void Start()
     {

@@ -16,8 +16,6 @@ namespace TMPro
 
     public class TMP_FontAsset : ScriptableObject { }
 
-    public class TMP_SpriteAsset : ScriptableObject { }
-
     public class TMP_Text : MaskableGraphic
     {
         private string m_Text = "";
@@ -30,17 +28,9 @@ namespace TMPro
         public bool enableAutoSizing { get; set; }
         public TextAlignmentOptions alignment { get; set; } = TextAlignmentOptions.TopLeft;
         public bool enableCulling { get; set; }
-        public bool isRightToLeftText { get; set; }
-        public bool richText { get; set; } = true;
-        public bool enableWordWrapping { get; set; } = true;
-        public float characterSpacing { get; set; }
-        public int maxVisibleCharacters { get; set; } = 99999;
-        public Color32 faceColor { get; set; }
 
         public void SetText(string sourceText) => text = sourceText;
         public void SetText(string sourceText, float arg0) => text = string.Format(sourceText.Replace("{0}", "{0:0.##}"), arg0);
-        public void ForceMeshUpdate() { }
-        public Vector2 GetPreferredValues() => new Vector2(m_Text.Length * fontSize / 2, fontSize);
     }
 
     public class TextMeshProUGUI : TMP_Text { }
@@ -53,15 +43,11 @@ namespace TMPro
         public class OnChangeEvent : UnityEvent<string> { }
         [Serializable]
         public class SubmitEvent : UnityEvent<string> { }
-        [Serializable]
-        public class SelectionEvent : UnityEvent<string> { }
 
         private string m_Text = "";
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
         public SubmitEvent onSubmit { get; set; } = new SubmitEvent();
-        public SelectionEvent onSelect { get; set; } = new SelectionEvent();
-        public SelectionEvent onDeselect { get; set; } = new SelectionEvent();
         public int characterLimit { get; set; }
         public TMP_Text textComponent { get; set; }
         public Graphic placeholder { get; set; }
@@ -79,10 +65,6 @@ namespace TMPro
                 onValueChanged.Invoke(v);
             }
         }
-
-        public void SetTextWithoutNotify(string input) => m_Text = input ?? "";
-        public void ActivateInputField() { }
-        public void DeactivateInputField() { }
     }
 
     public class TMP_Dropdown : Selectable

@@ -14,9 +14,6 @@ namespace UnityEngine
         public float time;
         public string functionName;
         public string stringParameter;
-        public int intParameter;
-        public float floatParameter;
-        public Object objectReferenceParameter;
     }
 
     public class AnimationClip : Object
@@ -24,15 +21,8 @@ namespace UnityEngine
         public AnimationClip() { }
         public AnimationClip(string name, float length) { this.name = name; this.length = length; }
         public float length { get; set; }
-        public bool isLooping { get; set; }
-        public float frameRate { get; set; } = 60;
         public AnimationEvent[] events { get; set; } = Array.Empty<AnimationEvent>();
         public void AddEvent(AnimationEvent evt) => events = events.Append(evt).ToArray();
-    }
-
-    public class RuntimeAnimatorController : Object
-    {
-        public AnimationClip[] animationClips { get; set; } = Array.Empty<AnimationClip>();
     }
 
     public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
@@ -50,11 +40,9 @@ namespace UnityEngine
         internal string m_Name;
         public float length { get; internal set; }
         public float normalizedTime { get; internal set; }
-        public int shortNameHash => Animator.StringToHash(m_Name ?? "");
         public int fullPathHash => Animator.StringToHash("Base Layer." + (m_Name ?? ""));
         public bool loop => false;
         public bool IsName(string name) => name == m_Name || name == "Base Layer." + m_Name;
-        public bool IsTag(string tag) => false;
     }
 
     /// <summary>A state the host gives an Animator: its length, the events its clip fires and where it goes next.</summary>
@@ -85,12 +73,8 @@ namespace UnityEngine
         /// <summary>The triggers set on this Animator, in order.</summary>
         public List<string> triggers = new List<string>();
 
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public AnimatorUpdateMode updateMode { get; set; }
         public float speed { get; set; } = 1;
-        public bool applyRootMotion { get; set; }
-        public bool isInitialized => true;
-        public int layerCount => 1;
         public AnimatorControllerParameter[] parameters =>
             m_Parameters.Select(p => new AnimatorControllerParameter { name = p.Key }).ToArray();
 
@@ -123,8 +107,6 @@ namespace UnityEngine
             if (s != null) Play(s.name, layer, normalizedTime);
         }
 
-        public void CrossFade(string stateName, float normalizedTransitionDuration) => Play(stateName);
-
         public void SetTrigger(string name)
         {
             triggers.Add(name);
@@ -134,13 +116,10 @@ namespace UnityEngine
         }
 
         public void SetTrigger(int id) { }
-        public void ResetTrigger(string name) => m_Parameters[name] = false;
         public void SetBool(string name, bool value) => m_Parameters[name] = value;
-        public bool GetBool(string name) => m_Parameters.TryGetValue(name, out object v) && v is bool b && b;
         public void SetFloat(string name, float value) => m_Parameters[name] = value;
         public float GetFloat(string name) => m_Parameters.TryGetValue(name, out object v) && v is float f ? f : 0;
         public void SetInteger(string name, int value) => m_Parameters[name] = value;
-        public int GetInteger(string name) => m_Parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
         public void Rebind() { m_State = null; m_Parameters.Clear(); }
         public void Update(float deltaTime) { }
 

@@ -85,11 +85,7 @@ namespace UnityEngine
 
     public sealed class ExecuteInEditMode : Attribute { }
 
-    public sealed class ExecuteAlways : Attribute { }
-
     public sealed class DisallowMultipleComponent : Attribute { }
-
-    public sealed class SelectionBaseAttribute : Attribute { }
 
     public sealed class DefaultExecutionOrder : Attribute
     {
@@ -105,8 +101,6 @@ namespace UnityEngine
     {
         public ContextMenuItemAttribute(string name, string function) { }
     }
-
-    public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 }
 
 namespace UnityEngine.Serialization

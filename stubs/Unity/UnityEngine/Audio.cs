@@ -9,14 +9,7 @@ namespace UnityEngine
         public AudioClip() { }
         public AudioClip(string name, float length) { this.name = name; this.length = length; }
         public float length { get; set; }
-        public int samples => (int)(length * frequency);
         public int frequency => 44100;
-    }
-
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1;
-        public static bool pause { get; set; }
     }
 
     public class AudioSource : Behaviour
@@ -26,10 +19,7 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
-        public float pitch { get; set; } = 1;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public float time => m_Playing ? (float)(Time.unscaledTimeAsDouble - m_StartedAt) : 0;
 
         /// <summary>The clips this source was asked to play, in order (one-shots included).</summary>
@@ -46,10 +36,8 @@ namespace UnityEngine
         }
 
         public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) => Play();
         public void Stop() => m_Playing = false;
         public void Pause() => m_Playing = false;
-        public void UnPause() => m_Playing = true;
         public void PlayOneShot(AudioClip c) => played.Add(c);
         public void PlayOneShot(AudioClip c, float volumeScale) => played.Add(c);
     }

@@ -58,8 +58,6 @@ namespace UnityEngine
         /// <summary>Registers a scene under its name, in build order; its builder creates the scene's objects.</summary>
         public static void AddScene(string name, Action build) => s_SceneBuilders.Add((name, build));
 
-        internal static int SceneCount => s_SceneBuilders.Count;
-
         internal static int SceneIndex(string name) => s_SceneBuilders.FindIndex(s => s.name == name);
 
         internal static string SceneName(int index) => index >= 0 && index < s_SceneBuilders.Count ? s_SceneBuilders[index].name : null;
@@ -190,10 +188,6 @@ namespace UnityEngine
         #region Registry
 
         internal static SceneData ActiveScene => s_ActiveScene;
-
-        internal static SceneData DontDestroyScene => s_DontDestroyScene;
-
-        internal static IEnumerable<SceneData> LoadedScenes => s_LoadedScenes;
 
         internal static SceneData SceneForNewObject() => s_AssetMode > 0 ? null : s_BuildingScene ?? EnsureActiveScene();
 

@@ -27,8 +27,6 @@ namespace UnityEngine.Events
         internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         [NonSerialized] internal List<Delegate> m_Listeners = new List<Delegate>();
 
-        public int GetPersistentEventCount() => m_PersistentCalls.Count;
-
         public void RemoveAllListeners() => Listeners.Clear();
 
         internal List<Delegate> Listeners => m_Listeners ??= new List<Delegate>();

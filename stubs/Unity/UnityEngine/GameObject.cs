@@ -35,7 +35,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool isStatic { get; set; }
         public Scene scene => new Scene(m_Scene);
 
         public bool activeSelf => m_ActiveSelf;
@@ -182,14 +181,6 @@ namespace UnityEngine
             }
             return Engine.LoadedGameObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
         }
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-        public static GameObject FindGameObjectWithTag(string tag) =>
-            Engine.LoadedGameObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Engine.LoadedGameObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
 
         #endregion
     }

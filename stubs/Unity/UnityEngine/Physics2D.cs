@@ -16,8 +16,6 @@ namespace UnityEngine
 
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
-    public enum CollisionDetectionMode2D { Discrete, Continuous }
-
     [Flags]
     public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
 
@@ -30,14 +28,12 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
         public float gravityScale { get; set; } = 1;
         public float mass { get; set; } = 1;
         public float drag { get; set; }
         public bool simulated { get; set; } = true;
         public RigidbodyType2D bodyType { get; set; }
         public RigidbodyConstraints2D constraints { get; set; }
-        public CollisionDetectionMode2D collisionDetectionMode { get; set; }
         public bool freezeRotation { get; set; }
 
         public bool isKinematic
@@ -59,9 +55,7 @@ namespace UnityEngine
         public void AddForce(Vector2 force, ForceMode2D mode) =>
             velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
 
-        public void MovePosition(Vector2 p) => position = p;
         public void Sleep() { }
-        public void WakeUp() { }
     }
 
     public class Collider2D : Behaviour
@@ -76,10 +70,6 @@ namespace UnityEngine
         internal virtual Vector2 Extents => Vector2.zero;
 
         public Bounds bounds => new Bounds(Center, Extents * 2);
-
-        public bool OverlapPoint(Vector2 point) => Physics2D.Overlaps(this, point, Vector2.zero, 0);
-
-        public bool IsTouching(Collider2D other) => Physics2D.Overlaps(this, other);
     }
 
     public class BoxCollider2D : Collider2D
@@ -116,13 +106,10 @@ namespace UnityEngine
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
-        public Rigidbody2D otherRigidbody => otherCollider != null ? otherCollider.attachedRigidbody : null;
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
         public Vector2 relativeVelocity { get; internal set; }
         public ContactPoint2D[] contacts => m_Contacts;
-        public int contactCount => m_Contacts.Length;
-        public ContactPoint2D GetContact(int index) => m_Contacts[index];
         public bool CompareTag(string tag) => gameObject.CompareTag(tag);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
     }
@@ -157,16 +144,10 @@ namespace UnityEngine
         public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask) =>
             Colliders().Where(c => InMask(c, layerMask) && Overlaps(c, point, size / 2, 0)).ToArray();
 
-        public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask = -1) =>
-            OverlapBoxAll(point, size, angle, layerMask).FirstOrDefault();
-
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) => OverlapCircleAll(point, radius, -1);
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) =>
             Colliders().Where(c => InMask(c, layerMask) && Overlaps(c, point, Vector2.zero, radius)).ToArray();
-
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = -1) =>
-            OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
 
         private static bool InMask(Collider2D c, int layerMask) =>
             (layerMask & (1 << c.gameObject.layer)) != 0 && (queriesHitTriggers || !c.isTrigger);

@@ -58,8 +58,6 @@ namespace UnityEngine
 
         public static void DeleteKey(string key) { if (Values.Remove(key)) s_Dirty = true; }
 
-        public static void DeleteAll() { Values.Clear(); s_Dirty = true; }
-
         public static void Save() { s_Dirty = true; Flush(); }
 
         internal static void Flush()
@@ -113,13 +111,6 @@ namespace UnityEngine
             catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
             if (result != null && !type.IsValueType) Serializer.FillSerializedFields(result);
             return result ?? (type.IsValueType ? Activator.CreateInstance(type) : null);
-        }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            try { JsonConvert.PopulateObject(json, objectToOverwrite, s_Settings); }
-            catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
-            Serializer.FillSerializedFields(objectToOverwrite);
         }
     }
 }

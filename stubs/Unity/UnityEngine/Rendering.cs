@@ -18,8 +18,6 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
-    public class RenderTexture : Texture { }
-
     /// <summary>A sprite is a blank placeholder with a name and, for the UI, a texture.</summary>
     public class Sprite : Object
     {
@@ -65,13 +63,10 @@ namespace UnityEngine
         public Texture mainTexture { get; set; }
 
         public void SetTexture(string name, Texture value) => m_Properties[name] = value;
-        public Texture GetTexture(string name) => m_Properties.TryGetValue(name, out object v) ? v as Texture : null;
         public void SetFloat(string name, float value) => m_Properties[name] = value;
         public float GetFloat(string name) => m_Properties.TryGetValue(name, out object v) && v is float f ? f : 0;
         public void SetColor(string name, Color value) => m_Properties[name] = value;
-        public Color GetColor(string name) => m_Properties.TryGetValue(name, out object v) && v is Color c ? c : Color.white;
         public void SetInt(string name, int value) => m_Properties[name] = value;
-        public bool HasProperty(string name) => true;
     }
 
     public class Renderer : Component
@@ -80,22 +75,17 @@ namespace UnityEngine
         public Material material { get; set; }
         public Material sharedMaterial { get => material; set => material = value; }
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public bool isStopped => !isPlaying;
         public void Play() => isPlaying = true;
         public void Play(bool withChildren) => isPlaying = true;
         public void Stop() => isPlaying = false;
@@ -111,21 +101,8 @@ namespace UnityEngine
         public Camera worldCamera { get; set; }
         public RenderMode renderMode { get; set; }
         public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
-        public float planeDistance { get; set; } = 100;
         public float scaleFactor { get; set; } = 1;
-        public static void ForceUpdateCanvases() { }
     }
-
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha { get; set; } = 1;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
-    }
-
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public class Camera : Behaviour
     {
@@ -145,16 +122,8 @@ namespace UnityEngine
 
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5;
-        public float fieldOfView { get; set; } = 60;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000;
-        public Color backgroundColor { get; set; }
-        public CameraClearFlags clearFlags { get; set; }
-        public int cullingMask { get; set; } = -1;
         public float depth { get; set; }
-        public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
 
         private float UnitsPerPixel => orthographicSize * 2 / Screen.height;
 
@@ -169,15 +138,6 @@ namespace UnityEngine
             Vector3 c = transform.position;
             return new Vector3(c.x + (position.x - Screen.width / 2f) * UnitsPerPixel, c.y + (position.y - Screen.height / 2f) * UnitsPerPixel, c.z + position.z);
         }
-
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Vector3 s = WorldToScreenPoint(position);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-        }
-
-        public Vector3 ViewportToWorldPoint(Vector3 position) =>
-            ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
     }
 
     public class Light : Behaviour
@@ -185,14 +145,6 @@ namespace UnityEngine
         public float intensity { get; set; } = 1;
         public Color color { get; set; } = Color.white;
     }
-
-    [Serializable]
-    public class Gradient
-    {
-        public Color Evaluate(float time) => Color.white;
-    }
-
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
 
     [Serializable]
     public struct Keyframe
@@ -213,9 +165,6 @@ namespace UnityEngine
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
             new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-            Linear(timeStart, valueStart, timeEnd, valueEnd);
 
         public int length => keys.Length;
 

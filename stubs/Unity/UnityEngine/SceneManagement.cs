@@ -16,15 +16,8 @@ namespace UnityEngine.SceneManagement
 
         public string name => m_Data?.name;
         public int buildIndex => m_Data?.buildIndex ?? -1;
-        public bool isLoaded => m_Data != null && (Engine.LoadedScenes.Contains(m_Data) || m_Data == Engine.DontDestroyScene);
         public bool IsValid() => m_Data != null;
         public int handle => m_Data?.GetHashCode() ?? 0;
-
-        public GameObject[] GetRootGameObjects()
-        {
-            SceneData data = m_Data;
-            return Engine.LoadedRoots().Where(g => g.m_Scene == data).ToArray();
-        }
 
         public static bool operator ==(Scene a, Scene b) => a.m_Data == b.m_Data;
         public static bool operator !=(Scene a, Scene b) => a.m_Data != b.m_Data;
@@ -35,15 +28,9 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCountInBuildSettings => Engine.SceneCount;
-        public static int sceneCount => Engine.LoadedScenes.Count();
-
         public static Scene GetActiveScene() => new Scene(Engine.ActiveScene);
-
-        public static Scene GetSceneByName(string name) => new Scene(Engine.LoadedScenes.FirstOrDefault(s => s.name == name));
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex, LoadSceneMode.Single);

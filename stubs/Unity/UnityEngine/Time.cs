@@ -13,15 +13,11 @@ namespace UnityEngine
 
         public static float time => (float)s_Time;
         public static double timeAsDouble => s_Time;
-        public static float unscaledTime => (float)s_Unscaled;
         public static double unscaledTimeAsDouble => s_Unscaled;
-        public static float realtimeSinceStartup => (float)s_Unscaled;
         public static float timeSinceLevelLoad => (float)(s_Time - s_LevelLoad);
         public static float deltaTime => inFixedTimeStep ? fixedDeltaTime : s_DeltaTime;
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = 1f / 60f;
-        public static float fixedTime => (float)s_Time;
         public static int frameCount { get; private set; }
         public static bool inFixedTimeStep { get; internal set; }
         private static float s_DeltaTime;
@@ -62,8 +58,6 @@ namespace UnityEngine
         Arabic = 1, Chinese = 6, English = 10, French = 14, German = 15, Greek = 16, Hebrew = 17, Italian = 21, Persian = 41, Russian = 30, Spanish = 34, Turkish = 37, Unknown = 42
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-
     public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -86,16 +80,11 @@ namespace UnityEngine
             }
         }
 
-        public static string dataPath => AppContext.BaseDirectory;
         public static string version => "1.0";
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage => SystemLanguage.English;
-        public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static bool isMobilePlatform => false;
-        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         public static event LogCallback logMessageReceived;
 
@@ -117,29 +106,22 @@ namespace UnityEngine
     {
         public static int width => 1920;
         public static int height => 1080;
-        public static float dpi => 96;
         public static int sleepTimeout { get; set; }
-        public static bool fullScreen { get; set; }
     }
 
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
-
         public static void Log(object message) => Write(LogType.Log, message, null);
         public static void Log(object message, Object context) => Write(LogType.Log, message, context);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args), null);
         public static void LogWarning(object message) => Write(LogType.Warning, message, null);
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message, context);
         public static void LogError(object message) => Write(LogType.Error, message, null);
         public static void LogError(object message, Object context) => Write(LogType.Error, message, context);
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args), null);
         public static void LogException(Exception exception) => LogException(exception, null);
 
         public static void LogException(Exception exception, Object context)
@@ -187,25 +169,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => s_Current.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_Current.Contains(key) && !s_Previous.Contains(key);
         public static bool GetKeyUp(KeyCode key) => !s_Current.Contains(key) && s_Previous.Contains(key);
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
-        public static Vector3 mousePosition => Vector3.zero;
-        public static int touchCount => 0;
-        public static bool anyKey => s_Current.Count > 0;
-        public static bool anyKeyDown => s_Current.Count > s_Previous.Count;
-
-        public static float GetAxis(string axisName) => GetAxisRaw(axisName);
-
-        public static float GetAxisRaw(string axisName)
-        {
-            switch (axisName)
-            {
-                case "Horizontal": return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1 : 0) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1 : 0);
-                case "Vertical": return (GetKey(KeyCode.UpArrow) || GetKey(KeyCode.W) ? 1 : 0) - (GetKey(KeyCode.DownArrow) || GetKey(KeyCode.S) ? 1 : 0);
-                default: return 0;
-            }
-        }
     }
 
     public enum KeyCode

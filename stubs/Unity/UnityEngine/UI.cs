@@ -15,39 +15,26 @@ namespace UnityEngine.UI
         public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform => transform as RectTransform;
         public Canvas canvas => GetComponentInParent<Canvas>();
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => color = new Color(color.r, color.g, color.b, alpha);
-        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) => color = targetColor;
-        public virtual void SetAllDirty() { }
-        public virtual void SetVerticesDirty() { }
-        public virtual void SetMaterialDirty() { }
     }
 
     public class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
         public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get => sprite; set => sprite = value; }
         public Type type { get; set; }
-        public FillMethod fillMethod { get; set; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
         private float m_FillAmount = 1;
-        public bool fillClockwise { get; set; } = true;
-        public bool preserveAspect { get; set; }
         public Texture mainTexture => sprite != null ? sprite.texture : null;
-        public void SetNativeSize() { }
     }
 
     public class RawImage : MaskableGraphic
     {
         public Texture texture { get; set; }
-        public Rect uvRect { get; set; } = new Rect(0, 0, 1, 1);
     }
 
     public class Font : Object { }
@@ -59,21 +46,9 @@ namespace UnityEngine.UI
         public int fontSize { get; set; } = 14;
         public Font font { get; set; }
         public TextAnchor alignment { get; set; }
-        public bool resizeTextForBestFit { get; set; }
     }
 
-    public class Outline : UIBehaviour { public Color effectColor { get; set; } }
     public class Shadow : UIBehaviour { public Color effectColor { get; set; } }
-    public class Mask : UIBehaviour { public bool showMaskGraphic { get; set; } = true; }
-    public class RectMask2D : UIBehaviour { }
-
-    [Serializable]
-    public struct ColorBlock
-    {
-        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
-        public float colorMultiplier, fadeDuration;
-        public static ColorBlock defaultColorBlock => new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.white, selectedColor = Color.white, disabledColor = Color.gray, colorMultiplier = 1 };
-    }
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
     {
@@ -83,7 +58,6 @@ namespace UnityEngine.UI
         public bool interactable { get; set; } = true;
         public Graphic targetGraphic { get; set; }
         public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
-        public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
         public virtual void Select() { }
         public bool IsInteractable() => interactable && isActiveAndEnabled;
         public virtual void OnPointerDown(PointerEventData eventData) { }
@@ -106,7 +80,6 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : UIBehaviour
     {
-        public bool allowSwitchOff { get; set; }
     }
 
     public class Toggle : Selectable, IPointerClickHandler
@@ -117,15 +90,12 @@ namespace UnityEngine.UI
         private bool m_IsOn;
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
         public ToggleGroup group { get; set; }
-        public Graphic graphic { get; set; }
 
         public bool isOn
         {
             get => m_IsOn;
             set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
         }
-
-        public void SetIsOnWithoutNotify(bool value) => m_IsOn = value;
 
         public void OnPointerClick(PointerEventData eventData)
         {
@@ -146,7 +116,6 @@ namespace UnityEngine.UI
         public float maxValue { get; set; } = 1;
         public bool wholeNumbers { get; set; }
         public RectTransform fillRect { get; set; }
-        public RectTransform handleRect { get; set; }
         public Direction direction { get; set; }
 
         public float value
@@ -171,15 +140,6 @@ namespace UnityEngine.UI
             m_Value = v;
             if (notify) onValueChanged.Invoke(v);
         }
-    }
-
-    public class Scrollbar : Selectable
-    {
-        [Serializable]
-        public class ScrollEvent : UnityEvent<float> { }
-        public float value { get; set; }
-        public float size { get; set; }
-        public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
     }
 
     public class InputField : Selectable
@@ -255,7 +215,6 @@ namespace UnityEngine.UI
 
         private Vector2 m_NormalizedPosition;
         public RectTransform content { get; set; }
-        public RectTransform viewport { get; set; }
         public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
         public Vector2 velocity { get; set; }
@@ -295,51 +254,16 @@ namespace UnityEngine.UI
     [Serializable]
     public class RectOffset
     {
-        public int left, right, top, bottom;
     }
 
     public abstract class LayoutGroup : UIBehaviour
     {
         public RectOffset padding { get; set; } = new RectOffset();
-        public TextAnchor childAlignment { get; set; }
     }
 
     public class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         public float spacing { get; set; }
-        public bool childControlWidth { get; set; }
-        public bool childControlHeight { get; set; }
-        public bool childForceExpandWidth { get; set; }
-        public bool childForceExpandHeight { get; set; }
-    }
-
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-
-    public class GridLayoutGroup : LayoutGroup
-    {
-        public Vector2 cellSize { get; set; } = new Vector2(100, 100);
-        public Vector2 spacing { get; set; }
-    }
-
-    public class ContentSizeFitter : UIBehaviour { }
-
-    public class LayoutElement : UIBehaviour
-    {
-        public float minWidth { get; set; }
-        public float minHeight { get; set; }
-        public float preferredWidth { get; set; }
-        public float preferredHeight { get; set; }
-        public bool ignoreLayout { get; set; }
-    }
-
-    public class CanvasScaler : UIBehaviour { }
-    public class GraphicRaycaster : UIBehaviour { }
-
-    public static class LayoutRebuilder
-    {
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
-        public static void MarkLayoutForRebuild(RectTransform rect) { }
     }
 }
 
