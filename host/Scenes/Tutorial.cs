@@ -2,6 +2,7 @@
 // ground and side sensors, the on-screen Left/Right/Jump buttons, the ball waves, the lives, clock
 // and score labels, the hints and the GameplayToturialManger that runs them.
 using System.Linq;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -44,6 +45,7 @@ namespace Host
                 ball.layer = ballLayer;
                 ball.Add<SpriteRenderer>();
                 ball.Add<CircleCollider2D>().isTrigger = true;
+                ball.Add<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
                 ball.Add<Ball>();
                 ball.Add<LifeHandler>();
                 return ball;
@@ -106,7 +108,11 @@ namespace Host
             go.tag = "Player";
             go.layer = playerLayer;
             go.transform.position = new Vector3(0, TutorialPlayerY, 0);
-            go.Add<BasicCharacter>();
+            CreatCharacterScriptableObject data = Assets.Data<CharactersScriptableObject>("Characters").characters[0];
+            go.Add<SkeletonMecanim>().skeletonDataAsset = data.characterAsset;
+            var character = go.Add<BasicCharacter>();
+            character.characterScriptableCharacterData = data;
+            character.equippedWeapon = character.defaultWeapon = Object.Instantiate(data.myWeapon.gameObject, go.transform).GetComponent<Weapon>();
             var body = go.Add<Rigidbody2D>();
             body.gravityScale = 7;
             body.freezeRotation = true;

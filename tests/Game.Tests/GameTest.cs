@@ -20,21 +20,33 @@ namespace Game.Tests
         {
             m_SaveFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", m_SaveFolder);
+            s_Exceptions.Clear();
         }
 
         public void Dispose()
         {
+            Assert.True(s_Exceptions.Count == 0, $"the game logged {s_Exceptions.Count} exceptions: " + string.Join("; ", System.Linq.Enumerable.Distinct(s_Exceptions)));
             try { Directory.Delete(m_SaveFolder, true); }
             catch (IOException) { }
         }
 
         /// <summary>Starts the game on a fresh save, or on one the given call prepares.</summary>
-        protected static void Boot(Action prepare = null) => GameHost.Boot(prepare);
+        protected static void Boot(Action prepare = null)
+        {
+            GameHost.Boot(prepare);
+            Application.logMessageReceived += (message, stack, type) =>
+            {
+                if (type == LogType.Exception) s_Exceptions.Add(message);
+            };
+        }
+
+        /// <summary>What the game logged as exceptions; a test fails on any.</summary>
+        private static readonly System.Collections.Generic.List<string> s_Exceptions = new System.Collections.Generic.List<string>();
 
         /// <summary>Starts the game on a save where the tutorial was shown and waits for the main menu.</summary>
         protected static void BootToMainMenu(Action prepare = null)
         {
-            GameHost.Boot(() =>
+            Boot(() =>
             {
                 PlayerPrefs.SetInt("TutorialShown", 1);
                 prepare?.Invoke();

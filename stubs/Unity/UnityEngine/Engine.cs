@@ -379,10 +379,19 @@ namespace UnityEngine
             {
                 MonoBehaviour mb = s_StartQueue[0];
                 s_StartQueue.RemoveAt(0);
-                if (mb.m_Started || !Object.IsAlive(mb) || !mb.m_EnableState) continue;
+                if (mb.m_Started || !Object.IsAlive(mb) || !mb.m_EnableState || DestroyPending(mb)) continue;
                 mb.m_Started = true;
                 InvokeMessage(mb, "Start", null);
             }
+        }
+
+        /// <summary>A behaviour destroyed before its first frame (e.g. in Awake) never starts, as in Unity.</summary>
+        private static bool DestroyPending(MonoBehaviour mb)
+        {
+            if (mb.m_DestroyPending) return true;
+            for (Transform t = mb.transform; t != null; t = t.parent)
+                if (t.gameObject.m_DestroyPending) return true;
+            return false;
         }
 
         #endregion
