@@ -55,6 +55,18 @@ namespace Host
         {
             Key(player.GetComponent<KeyboardActions>(), KeyCode.L, null, player.StartPowerUp);
             Build.Button("PowerUp", player.transform.Find("PlayerControls"), player.StartPowerUp);
+
+            // The elemental rain: its button releases the chosen elemental's bullets, which spare the player.
+            var releaser = player.gameObject.Add<ElementalReleaser>();
+            releaser.elementalBullet = Engine.Asset(() =>
+            {
+                GameObject bullet = Build.Obj("ElementalBullet");
+                bullet.layer = BulletLayer;
+                bullet.Add<Rigidbody2D>();
+                bullet.Add<CircleCollider2D>().isTrigger = true;
+                return bullet.Add<ElementalBullet>().Set("range", 3f).gameObject;
+            });
+            Build.Button<Transform>("Elemental", player.transform.Find("PlayerControls"), releaser.StartRelease, player.transform);
         }
 
         /// <summary>The goal blockers: inactive covers over each half that the item raises; their close clip hides them.</summary>

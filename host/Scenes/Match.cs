@@ -72,7 +72,8 @@ namespace Host
             Box("Ground", field, new Vector2(0, GroundTop - 1), new Vector2(46, 2), "Ground");
             Box("LeftWall", field, new Vector2(-22, 5), new Vector2(2, 30), "Ground");
             Box("RightWall", field, new Vector2(22, 5), new Vector2(2, 30), "Ground");
-            Box("Ceiling", field, new Vector2(0, 19), new Vector2(46, 2), "Ground");
+            // Above the height the elemental rain starts from (ElementalReleaser drops it from y 23).
+            Box("Ceiling", field, new Vector2(0, 25), new Vector2(46, 2), "Ground");
             Box("LeftSensor", field, new Vector2(-11, GroundTop + 0.4f), new Vector2(20, 0.8f), trigger: true).Add<BallCollideSensor>();
             Box("RightSensor", field, new Vector2(11, GroundTop + 0.4f), new Vector2(20, 0.8f), trigger: true).Add<BallCollideSensor>();
 

@@ -92,6 +92,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheElementalRainFreezesTheBotButSparesThePlayer()
+        {
+            StartMatch(() => PlayerPrefs.SetString("ChoosenElementalName", "Frost"), bot: false);
+            Character bot = Object.FindObjectOfType<EnemyAI>().GetComponent<Character>();
+            Character player = Player.GetComponent<Character>();
+            // Each rain drops bullets at random across the field; one landing by the bot freezes it.
+            for (int rain = 0; rain < 5 && !bot.Stun; rain++)
+            {
+                Click("Elemental");
+                Engine.RunUntil(() => bot.Stun || player.Stun, 5);
+            }
+            Assert.True(bot.Stun);
+            Assert.False(player.Stun);
+        }
+
+        [Fact]
         public void AnItemIsSpentAndTakesEffect()
         {
             StartMatch(() => PlayerPrefs.SetString("ItemInUseName", "{\"shield\":2,\"goalBlocker\":1}"), false);
