@@ -24,13 +24,8 @@ namespace Host
         private static GameObject HoldButton(string name, Transform parent, UnityAction down, UnityAction up)
         {
             GameObject go = Build.Image(name, parent).gameObject;
-            var trigger = go.Add<EventTrigger>();
-            foreach ((EventTriggerType id, UnityAction call) in new[] { (EventTriggerType.PointerDown, down), (EventTriggerType.PointerUp, up) })
-            {
-                var entry = new EventTrigger.Entry { eventID = id };
-                entry.callback.AddPersistentListener(call);
-                trigger.triggers.Add(entry);
-            }
+            Build.OnPointer(go, EventTriggerType.PointerDown, down);
+            Build.OnPointer(go, EventTriggerType.PointerUp, up);
             return go;
         }
 

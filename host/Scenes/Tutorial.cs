@@ -145,16 +145,8 @@ namespace Host
         {
             GameObject go = Build.Image(name, canvas).gameObject;
             var button = go.Add<TutorialMyOnScreenMoveButton>();
-            var trigger = go.Add<EventTrigger>();
-            TutorialEntry(trigger, EventTriggerType.PointerDown, name == "Jump" ? button.Jump : name == "Left" ? button.MoveLeft : button.MoveRight);
-            if (name != "Jump") TutorialEntry(trigger, EventTriggerType.PointerUp, button.Stop);
-        }
-
-        private static void TutorialEntry(EventTrigger trigger, EventTriggerType id, UnityAction call)
-        {
-            var entry = new EventTrigger.Entry { eventID = id };
-            entry.callback.AddPersistentListener(call);
-            trigger.triggers.Add(entry);
+            Build.OnPointer(go, EventTriggerType.PointerDown, name == "Jump" ? button.Jump : name == "Left" ? button.MoveLeft : button.MoveRight);
+            if (name != "Jump") Build.OnPointer(go, EventTriggerType.PointerUp, button.Stop);
         }
     }
 }
