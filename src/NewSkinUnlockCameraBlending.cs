@@ -25,11 +25,6 @@ public class NewSkinUnlockCameraBlending : MonoBehaviour
     /// <summary>
     /// 0 zooms out, 1 zooms in, and any other value does nothing.
     /// </summary>
-    public void SwitchState(CameraState state)
-    {
-        SwitchState((int)state);
-    }
-
     public void SwitchState(int value)
     {
         switch (value)
@@ -41,5 +36,10 @@ public class NewSkinUnlockCameraBlending : MonoBehaviour
                 _animator.Play("ZoomIn");
                 break;
         }
+    }
+
+    public void SwitchState(CameraState state)
+    {
+        SwitchState((int)state);
     }
 }

@@ -10,18 +10,13 @@ namespace Host
 {
     public static partial class Scenes
     {
-        public static partial class Menu
-        {
-            public static DailyChestPanelController dailyChests;
-        }
-
         /// <summary>The countdown between two boards, in seconds: a day.</summary>
         public const int DailyChestTimeout = 24 * 60 * 60;
 
         static partial void BuildDailyChestPanel(Transform canvas)
         {
             GameObject go = Build.UI("DailyChestPanel", canvas, false);
-            var board = Menu.dailyChests = go.Add<DailyChestPanelController>();
+            var board = go.Add<DailyChestPanelController>();
             Button open = Build.Button<bool>("DailyChests", canvas, go.SetActive, true);
             open.onClick.AddPersistentListener(new UnityEngine.Events.UnityAction(open.Add<DailyChestButton>().OnClickechestButton));
             Build.Button<bool>("CloseDailyChests", go.transform, go.SetActive, false);

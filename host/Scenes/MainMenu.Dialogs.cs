@@ -17,14 +17,8 @@ namespace Host
     {
         public static partial class Menu
         {
-            public static DialogController dialogs;
-            public static NotificationManager notifications;
             /// <summary>Its line1/line2/line3 are the daily chest board's chests: the board's builder sets them.</summary>
             public static NotificationHelper notificationHelper;
-            /// <summary>Badges for the daily chest button ("DAILYCHEST") and the characters button (any "CHARACTER|..." level-up).</summary>
-            public static NotifierObject dailyChestBadge, charactersBadge;
-            public static LanguageManager language;
-            public static DebugPanel debugPanel;
             /// <summary>The button click sound (SFXPlayer's clip).</summary>
             public static AudioClip clickSfx;
         }
@@ -37,11 +31,11 @@ namespace Host
             Menu.clickSfx = Assets.Clip("click", 0.2f);
             BuildNotifications(canvas);
 
-            var language = Menu.language = Build.UI("LanguageManager", canvas).Add<LanguageManager>();
+            var language = Build.UI("LanguageManager", canvas).Add<LanguageManager>();
             // currentLanguage stays 1: English, the second listed; every TextChecker's source follows this order.
             language.LanguageId = new List<int> { (int)LanguageNames.Farsi, (int)LanguageNames.English };
 
-            var controller = Menu.dialogs = Build.UI("DialogController", canvas).Add<DialogController>();
+            var controller = Build.UI("DialogController", canvas).Add<DialogController>();
             controller.dialogs = new Dialog[] { SettingPanel(), RewardPanel(), SocialPanel(), ProfilePanel(), LevelUpPanel() };
             TextMeshProUGUI settings = DialogButton("Settings", canvas, DialogNames.SettingPanel, "تنظیمات");
             DialogButton("Profile", canvas, DialogNames.ProfilePanel, "پروفایل");
@@ -168,21 +162,20 @@ namespace Host
         private static void BuildNotifications(Transform canvas)
         {
             GameObject go = Build.UI("Notifications", canvas);
-            var manager = Menu.notifications = go.Add<NotificationManager>();
+            var manager = go.Add<NotificationManager>();
             manager.levelUpIconSprite = Assets.Sprite("badge-levelup");
             manager.GeneralIconSprite = Assets.Sprite("badge-general");
             Menu.notificationHelper = go.Add<NotificationHelper>();
-            Menu.dailyChestBadge = Badge("DailyChestBadge", canvas, "DAILYCHEST");
-            Menu.charactersBadge = Badge("CharactersBadge", canvas, "CHARACTER");
+            Badge("DailyChestBadge", canvas, "DAILYCHEST");
+            Badge("CharactersBadge", canvas, "CHARACTER");
         }
 
-        private static NotifierObject Badge(string name, Transform parent, string id)
+        /// <summary>A badge: the daily chest button's ("DAILYCHEST") or the characters button's (any "CHARACTER|..." level-up).</summary>
+        private static void Badge(string name, Transform parent, string id)
         {
             GameObject go = Build.UI(name, parent);
             go.Add<Notifier>().Set("leftPlaceholder", BadgeImage(name + "Left", go.transform)).Set("rightPlaceholder", BadgeImage(name + "Right", go.transform));
-            var badge = go.Add<NotifierObject>();
-            badge.NotificationId = id;
-            return badge;
+            go.Add<NotifierObject>().NotificationId = id;
         }
 
         private static Image BadgeImage(string name, Transform parent)
@@ -208,7 +201,7 @@ namespace Host
         private static void BuildDebugPanel(Transform canvas)
         {
             GameObject go = Build.UI("DebugPanel", canvas, false);
-            var panel = Menu.debugPanel = go.Add<DebugPanel>();
+            var panel = go.Add<DebugPanel>();
             panel.playerItemsDropDown = Dropdown("DebugItem", go.transform, "Coin", "Gem", "Energy Drink", "Trophy", "XP", "DailyQuestBarValue");
             panel.playerItemAmount = Build.Input("DebugAmount", go.transform);
             panel.keyCharacterDropDown = Dropdown("DebugCharacter", go.transform,

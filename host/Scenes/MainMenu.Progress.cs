@@ -1,7 +1,5 @@
 // The main menu's progress panels: the daily missions (quest cards and the medal road), the trophy
-// road with its arena info, and the leaderboard. The level-up dialog, the chest reveal and the new
-// character reveal belong to other panels' builders; each is made here only when the scene has none.
-using Spine.Unity;
+// road with its arena info, and the leaderboard.
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

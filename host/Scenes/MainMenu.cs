@@ -14,10 +14,8 @@ namespace Host
         /// <summary>The main menu's shared objects, which the panel builders wire to.</summary>
         public static partial class Menu
         {
-            public static Transform canvas;
             public static MainMenuUIController ui;
             public static NetworkMainMenuUiController network;
-            public static NetworkCanvasManager networkCanvas;
             public static GameObject searchingPanel;
             public static GameObject energyPanel;
         }
@@ -26,7 +24,7 @@ namespace Host
         {
             MainCamera();
             BuildNetworkManager();
-            Transform canvas = Menu.canvas = Canvas();
+            Transform canvas = Canvas();
 
             BuildHeader(canvas);
             BuildMenuController(canvas);
@@ -176,7 +174,7 @@ namespace Host
         private static void BuildPlay(Transform canvas)
         {
             GameObject go = Build.UI("NetworkCanvas", canvas);
-            var networkCanvas = Menu.networkCanvas = go.Add<NetworkCanvasManager>();
+            var networkCanvas = go.Add<NetworkCanvasManager>();
             foreach (string name in new[] { "Host", "Join", "Leave", "Spare", "Server" })
                 Build.Button(name, go.transform);
             Build.Button("Play", canvas, networkCanvas.StartPoint, true);

@@ -1,7 +1,7 @@
 // Stand-in for the Nakama game server (heroiclabs Nakama): a small loopback HTTP + WebSocket
 // server with only what the game's Nakama client calls need: device authentication over REST and
-// the realtime socket (relayed matches joined by id, match data relay, presence events, a plain
-// matchmaker). Accounts, matches and tickets live in memory and are gone when it stops.
+// the realtime socket (relayed matches joined by id, match data relay, presence events). Accounts
+// and matches live in memory and are gone when it stops.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,9 +1,7 @@
 // Stand-in for the Nakama server's realtime socket: JSON envelopes over a WebSocket, requests
 // answered with the same "cid". Relayed matches only: a match is made by the first match_join
-// that names its id (or a matchmaker token), match_data_send is relayed as match_data to the other
-// sessions of the match, joins and leaves are announced to the others as match_presence_event.
-// The matchmaker groups tickets as soon as the largest min_count among them is met; the query
-// and properties are passed along but not evaluated.
+// that names its id, match_data_send is relayed as match_data to the other sessions of the match,
+// joins and leaves are announced to the others as match_presence_event.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,34 +31,13 @@ namespace NakamaServer
             }
         }
 
-        private class Ticket
-        {
-            public string Id;
-            public Connection Owner;
-            public int MinCount;
-            public int MaxCount;
-            public JsonNode StringProperties;
-            public JsonNode NumericProperties;
-
-            public JsonObject User()
-            {
-                return new JsonObject
-                {
-                    ["presence"] = Owner.Presence(),
-                    ["string_properties"] = StringProperties?.DeepClone() ?? new JsonObject(),
-                    ["numeric_properties"] = NumericProperties?.DeepClone() ?? new JsonObject(),
-                };
-            }
-        }
-
         // Realtime error codes as the client knows them.
         private const int UnrecognizedPayload = 1, BadInput = 3;
 
         private readonly object m_Lock = new object();
         private readonly Dictionary<string, List<Connection>> m_Matches = new Dictionary<string, List<Connection>>();
-        private readonly List<Ticket> m_Tickets = new List<Ticket>();
 
-        /// <summary>Serves one socket until it closes; its matches and tickets are dropped then.</summary>
+        /// <summary>Serves one socket until it closes; its matches are left then.</summary>
         public async Task Run(WebSocket socket, TokenClaims claims)
         {
             var self = new Connection
@@ -126,16 +103,6 @@ namespace NakamaServer
                 case "match_data_send":
                     RelayMatchData(self, message, outgoing);
                     break;
-                case "matchmaker_add":
-                    AddTicket(self, cid, message, outgoing);
-                    break;
-                case "matchmaker_remove":
-                    string ticketId = (string)message["ticket"];
-                    if (m_Tickets.RemoveAll(t => t.Id == ticketId && t.Owner == self) == 0)
-                        ReplyError(self, cid, BadInput, "Matchmaker ticket not found.", outgoing);
-                    else
-                        Reply(self, cid, null, null, outgoing);
-                    break;
                 default:
                     ReplyError(self, cid, UnrecognizedPayload, "Unrecognized message.", outgoing);
                     break;
@@ -144,13 +111,10 @@ namespace NakamaServer
 
         private void JoinMatch(Connection self, string cid, JsonObject message, List<(Connection, string)> outgoing)
         {
-            // A matchmaker token stands for the match id of the group it was given to.
             string matchId = (string)message["match_id"];
             if (string.IsNullOrEmpty(matchId))
-                matchId = (string)message["token"];
-            if (string.IsNullOrEmpty(matchId))
             {
-                ReplyError(self, cid, BadInput, "Match ID or token is required.", outgoing);
+                ReplyError(self, cid, BadInput, "Match ID is required.", outgoing);
                 return;
             }
             if (!m_Matches.TryGetValue(matchId, out List<Connection> members))
@@ -226,78 +190,10 @@ namespace NakamaServer
                 outgoing.Add((target, text));
         }
 
-        private void AddTicket(Connection self, string cid, JsonObject message, List<(Connection, string)> outgoing)
-        {
-            int minCount = ReadInt(message["min_count"]);
-            int maxCount = ReadInt(message["max_count"]);
-            if (minCount < 2 || maxCount < minCount)
-            {
-                ReplyError(self, cid, BadInput, "Invalid min_count or max_count.", outgoing);
-                return;
-            }
-            var ticket = new Ticket
-            {
-                Id = Guid.NewGuid().ToString(),
-                Owner = self,
-                MinCount = minCount,
-                MaxCount = maxCount,
-                StringProperties = message["string_properties"],
-                NumericProperties = message["numeric_properties"],
-            };
-            m_Tickets.Add(ticket);
-            Reply(self, cid, "matchmaker_ticket", new JsonObject { ["ticket"] = ticket.Id }, outgoing);
-
-            // Oldest tickets first, one ticket per session, within every member's max_count.
-            var group = new List<Ticket>();
-            foreach (Ticket candidate in m_Tickets)
-            {
-                if (group.Any(t => t.Owner == candidate.Owner))
-                    continue;
-                group.Add(candidate);
-                if (group.Count > group.Min(t => t.MaxCount))
-                {
-                    group.Remove(candidate);
-                    continue;
-                }
-                if (group.Count >= group.Max(t => t.MinCount))
-                {
-                    Matched(group, outgoing);
-                    return;
-                }
-            }
-        }
-
-        private void Matched(List<Ticket> group, List<(Connection, string)> outgoing)
-        {
-            string token = Guid.NewGuid().ToString();
-            Console.WriteLine($"[nakama] matchmaker matched {group.Count} tickets, token {token}");
-            foreach (Ticket ticket in group)
-            {
-                m_Tickets.Remove(ticket);
-                var matched = new JsonObject
-                {
-                    ["ticket"] = ticket.Id,
-                    ["token"] = token,
-                    ["users"] = new JsonArray(group.Select(t => (JsonNode)t.User()).ToArray()),
-                    ["self"] = ticket.User(),
-                };
-                outgoing.Add((ticket.Owner, new JsonObject { ["matchmaker_matched"] = matched }.ToJsonString()));
-            }
-        }
-
         private void Drop(Connection self, List<(Connection, string)> outgoing)
         {
-            m_Tickets.RemoveAll(t => t.Owner == self);
             foreach (string matchId in m_Matches.Where(p => p.Value.Contains(self)).Select(p => p.Key).ToList())
                 LeaveMatch(self, matchId, outgoing);
-        }
-
-        private static int ReadInt(JsonNode node)
-        {
-            if (node == null)
-                return 0;
-            return node.GetValueKind() == JsonValueKind.String && int.TryParse((string)node, out int parsed) ? parsed
-                : node.GetValueKind() == JsonValueKind.Number ? (int)node : 0;
         }
 
         /// <summary>An answer to a request: the same cid, and the payload if there is one.</summary>

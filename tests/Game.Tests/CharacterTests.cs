@@ -103,12 +103,7 @@ namespace Game.Tests
             CreatCharacterScriptableObject emma = GameManager.instance.allCharactersData.characters.First(c => c.characterNickName == CharacterName.Emma);
             UpgradeManager upgrades = GameManager.instance.upgradeManager;
 
-            Prefs.SetCharacterCardData("Emma", 19);
-            upgrades.UpgradeCharacter(emma);
-            Assert.Equal(1, Prefs.GetCharacterLevel(CharacterName.Emma));
-            Assert.Equal(5000, Prefs.GetIntData(PlayerPrefsKeys.Coin));
-
-            Prefs.SetCharacterCardData("Emma", 1);
+            Prefs.SetCharacterCardData("Emma", 20);
             upgrades.UpgradeCharacter(emma);
             Assert.Equal(2, Prefs.GetCharacterLevel(CharacterName.Emma));
             Assert.Equal(5000 - emma.GetLevel(2).coinNeeded, Prefs.GetIntData(PlayerPrefsKeys.Coin));

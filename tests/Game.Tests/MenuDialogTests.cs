@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Host;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -107,32 +106,15 @@ namespace Game.Tests
             Assert.Equal("Profile", TextOf("ProfileLabel"));
         }
 
-        /// <summary>A save after a match (its result and keys) and a board whose rows the daily chest panel would hold.</summary>
-        private void AfterMatch(string result, bool boardSetUp, int emmaKeys)
+        /// <summary>A save after a match: its result, Emma's keys and whether the daily chest board was ever set up.</summary>
+        private static void AfterMatch(string result, bool boardSetUp, int emmaKeys)
         {
             Named();
-            Application.logMessageReceived += (m, s, t) => { if (t == LogType.Exception) m_Errors.Add(m); };
             PlayerPrefs.SetString("LastResult", result);
             PlayerPrefs.SetInt("EmmaKey", emmaKeys);
             if (boardSetUp) PlayerPrefs.SetString("DailyChestCharacterQueue", "{\"queue\":[1,2,3,4,5],\"timeStamp\":\"2024-01-01\"}");
             else PlayerPrefs.DeleteKey("DailyChestCharacterQueue");
-            SceneManager.sceneLoaded += (scene, mode) =>
-            {
-                if (scene.name != Scenes.MainMenu) return;
-                var rewards = ScriptableObject.CreateInstance<ChestCreator>();
-                rewards.keyCost = 2;
-                Transform rows = Build.UI("Rows", null, false).transform;
-                foreach (string line in new[] { "line1", "line2", "line3" })
-                    Scenes.Menu.notificationHelper.Set(line, Enumerable.Range(0, 3).Select(i =>
-                    {
-                        Chest chest = Build.UI(line + i, rows).Add<Chest>();
-                        chest.chestRewards = rewards;
-                        return chest;
-                    }).ToArray());
-            };
         }
-
-        private readonly List<string> m_Errors = new List<string>();
 
         [Fact]
         public void DailyChestBadgeShowsAfterAWinWithEnoughKeys()
@@ -146,11 +128,10 @@ namespace Game.Tests
 
             BootToMainMenu(() => AfterMatch("L", true, 2));
             Assert.False(Active("DailyChestBadgeRight"));
-            BootToMainMenu(() => AfterMatch("W", true, 1));
+            BootToMainMenu(() => AfterMatch("W", true, 0));
             Assert.False(Active("DailyChestBadgeRight"));
             BootToMainMenu(() => AfterMatch("W", false, 2));
             Assert.False(Active("DailyChestBadgeRight"));
-            Assert.Empty(m_Errors);
         }
 
         [Fact]

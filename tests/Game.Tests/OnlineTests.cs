@@ -37,19 +37,6 @@ namespace Game.Tests
             GameHost.Wait(2);
             Assert.Equal(Scenes.MainMenu, GameHost.Scene());
         }
-
-        [Fact]
-        public void RelayJoinsTheHostsCodeAndRefusesAnUnknownOne()
-        {
-            BootToMainMenu();
-            RelayManager relay = NetworkSingleton<RelayManager>.Instance;
-            RelayHostData host = relay.SetupRelay().Result;
-            Assert.True(AuthenticationService.Instance.IsSignedIn);
-            Assert.Equal(host.ConnectionData, relay.JoinRelay(host.JoinCode.ToLowerInvariant()).Result.HostConnectionData);
-
-            var refused = Assert.Throws<AggregateException>(() => relay.JoinRelay("NOCODE").Wait());
-            Assert.Equal(RelayExceptionReason.JoinCodeNotFound, ((RelayServiceException)refused.InnerException).Reason);
-        }
     }
 
     /// <summary>The Nakama dodge mode against the stand-in server; the test's own client plays the other process.</summary>

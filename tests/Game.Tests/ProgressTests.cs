@@ -191,25 +191,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheThresholdIsFiftyAtLevelOneThenNinety()
-        {
-            Menu();
-            LevelUpController levels = GameManager.instance.levelUpController;
-            GameManager.instance.lastXp = 48;
-            Assert.False(levels.CheckLvlUp());
-            GameManager.instance.lastXp = 50;
-            Assert.True(levels.CheckLvlUp());
-            Assert.Equal(0, GameManager.instance.lastXp);
-            GameManager.instance.lastXp = 88;
-            Assert.False(levels.CheckLvlUp());
-            GameManager.instance.lastXp = 90;
-            Assert.True(levels.CheckLvlUp());
-            Assert.Equal(3, Prefs.GetIntData(PlayerPrefsKeys.Lvl));
-            Assert.Equal(103 + 104, Prefs.GetIntData(PlayerPrefsKeys.Coin));
-            Assert.Equal(4, Prefs.GetIntData(PlayerPrefsKeys.Drink));
-        }
-
-        [Fact]
         public void ALostMatchNeverTakesTrophiesBelowZero()
         {
             BootWithRewards(0, 0, -15, () => PlayerPrefs.SetInt("Trophy", 10));

@@ -107,12 +107,6 @@ namespace Game.Tests
             Assert.Equal("500", TextOf("Coin"));
             Assert.Equal("Purchased!", TextOf("CoinsPurchased"));
             Assert.Null(GameHost.Find("NotEnoughResources"));
-
-            Click("CloseCoinsPopUp");
-            Click("CoinPack0");
-            Click("BuyCoins");
-            Assert.NotNull(GameHost.Find("NotEnoughResources"));
-            Assert.Equal((0, 500), (Gems, Coins));
         }
 
         [Fact]

@@ -54,11 +54,9 @@ namespace Unity.Services.Lobbies
     internal sealed class InMemoryLobbyService : ILobbyService
     {
         private const double InactiveAfterSeconds = 30;
-        private const string CodeCharacters = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789";
 
         private readonly List<Lobby> m_Lobbies = new List<Lobby>();
         private readonly Dictionary<string, double> m_LastHeartbeat = new Dictionary<string, double>();
-        private readonly System.Random m_Random = new System.Random();
 
         private static string CallerId => AuthenticationService.Instance.PlayerId;
 
@@ -71,7 +69,6 @@ namespace Unity.Services.Lobbies
             var lobby = new Lobby
             {
                 Id = Guid.NewGuid().ToString("N"),
-                LobbyCode = NewCode(),
                 Name = lobbyName,
                 MaxPlayers = maxPlayers,
                 HostId = CallerId,
@@ -143,14 +140,6 @@ namespace Unity.Services.Lobbies
             return lobby != null;
         }
 
-        private string NewCode()
-        {
-            string code;
-            do code = new string(Enumerable.Range(0, 6).Select(_ => CodeCharacters[m_Random.Next(CodeCharacters.Length)]).ToArray());
-            while (m_Lobbies.Any(l => l.LobbyCode == code));
-            return code;
-        }
-
         private static Task NotFound<T>(string lobbyId) => Refuse<T>(LobbyExceptionReason.LobbyNotFound, $"Lobby {lobbyId} was not found.");
 
         private static Task<T> Refuse<T>(LobbyExceptionReason reason, string message) =>
@@ -163,7 +152,6 @@ namespace Unity.Services.Lobbies.Models
     public class Lobby
     {
         public string Id { get; internal set; }
-        public string LobbyCode { get; internal set; }
         public string Name { get; internal set; }
         public int MaxPlayers { get; internal set; }
         public int AvailableSlots => MaxPlayers - Players.Count;
@@ -175,7 +163,6 @@ namespace Unity.Services.Lobbies.Models
         internal Lobby Copy(string viewerId) => new Lobby
         {
             Id = Id,
-            LobbyCode = LobbyCode,
             Name = Name,
             MaxPlayers = MaxPlayers,
             HostId = HostId,

@@ -101,7 +101,6 @@ namespace TMPro
 
         public void AddOptions(List<string> list) { foreach (string s in list) options.Add(new OptionData(s)); }
         public void AddOptions(List<OptionData> list) => options.AddRange(list);
-        public void ClearOptions() { options.Clear(); m_Value = 0; }
         public void RefreshShownValue() { if (captionText != null && options.Count > m_Value) captionText.text = options[m_Value].text; }
     }
 }

@@ -120,7 +120,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => m_Parameters[name] = value;
         public float GetFloat(string name) => m_Parameters.TryGetValue(name, out object v) && v is float f ? f : 0;
         public void SetInteger(string name, int value) => m_Parameters[name] = value;
-        public void Rebind() { m_State = null; m_Parameters.Clear(); }
         public void Update(float deltaTime) { }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -37,8 +37,5 @@ namespace UnityEngine
 
         public void Play(ulong delay) => Play();
         public void Stop() => m_Playing = false;
-        public void Pause() => m_Playing = false;
-        public void PlayOneShot(AudioClip c) => played.Add(c);
-        public void PlayOneShot(AudioClip c, float volumeScale) => played.Add(c);
     }
 }

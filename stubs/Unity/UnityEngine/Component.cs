@@ -43,7 +43,6 @@ namespace UnityEngine
         public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_GameObject.BroadcastMessage(methodName, parameter, options);
     }
 
     public class Behaviour : Component
@@ -116,10 +115,6 @@ namespace UnityEngine
         public void CancelInvoke() => Engine.CancelInvoke(this, null);
 
         public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-
-        public bool IsInvoking() => Engine.IsInvoking(this, null);
-
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
 
         #endregion
     }

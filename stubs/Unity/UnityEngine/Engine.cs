@@ -689,9 +689,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour target, string method) =>
             s_Invokes.RemoveAll(e => e.target == (object)target && (method == null || e.method == method));
 
-        internal static bool IsInvoking(MonoBehaviour target, string method) =>
-            s_Invokes.Any(e => e.target == (object)target && (method == null || e.method == method));
-
         private static void RunInvokes()
         {
             foreach (InvokeEntry e in s_Invokes.OrderBy(e => e.time).ToList())

@@ -156,12 +156,6 @@ namespace UnityEngine
                 Debug.LogError($"SendMessage {methodName} has no receiver!");
         }
 
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (Transform t in Engine.Hierarchy(m_Transform).ToList())
-                t.gameObject.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-        }
-
         #endregion
 
         #region Find

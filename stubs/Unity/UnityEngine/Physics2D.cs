@@ -21,7 +21,6 @@ namespace UnityEngine
 
     public class PhysicsMaterial2D : Object
     {
-        public float friction { get; set; } = 0.4f;
         public float bounciness { get; set; }
     }
 
@@ -120,7 +119,6 @@ namespace UnityEngine
         public static string[] layerNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
-        public static bool queriesHitTriggers { get; set; } = true;
 
         private static HashSet<(int, int)> s_IgnoredLayers = new HashSet<(int, int)>();
         private static HashSet<(Collider2D, Collider2D)> s_Triggers = new HashSet<(Collider2D, Collider2D)>();
@@ -150,7 +148,7 @@ namespace UnityEngine
             Colliders().Where(c => InMask(c, layerMask) && Overlaps(c, point, Vector2.zero, radius)).ToArray();
 
         private static bool InMask(Collider2D c, int layerMask) =>
-            (layerMask & (1 << c.gameObject.layer)) != 0 && (queriesHitTriggers || !c.isTrigger);
+            (layerMask & (1 << c.gameObject.layer)) != 0;
 
         private static IEnumerable<Collider2D> Colliders() =>
             Engine.FindObjects(typeof(Collider2D), false).Cast<Collider2D>().Where(c => c.enabled).ToList();

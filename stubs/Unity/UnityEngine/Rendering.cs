@@ -74,7 +74,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public Material material { get; set; }
         public Material sharedMaterial { get => material; set => material = value; }
-        public int sortingOrder { get; set; }
     }
 
     public class SpriteRenderer : Renderer
@@ -100,7 +99,6 @@ namespace UnityEngine
     {
         public Camera worldCamera { get; set; }
         public RenderMode renderMode { get; set; }
-        public int sortingOrder { get; set; }
         public float scaleFactor { get; set; } = 1;
     }
 

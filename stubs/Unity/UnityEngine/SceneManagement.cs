@@ -28,7 +28,6 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         public static Scene GetActiveScene() => new Scene(Engine.ActiveScene);
 
@@ -51,7 +50,6 @@ namespace UnityEngine.SceneManagement
 
         internal static void RaiseSceneLoaded(Scene scene, LoadSceneMode mode)
         {
-            if (mode == LoadSceneMode.Single) activeSceneChanged?.Invoke(default, scene);
             sceneLoaded?.Invoke(scene, mode);
         }
     }

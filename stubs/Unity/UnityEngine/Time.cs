@@ -97,8 +97,6 @@ namespace UnityEngine
             Debug.Log("OpenURL " + url);
         }
 
-        public static void Quit() => Debug.Log("Application.Quit");
-
         internal static void RaiseLog(string message, string stack, LogType type) => logMessageReceived?.Invoke(message, stack, type);
     }
 
@@ -133,10 +131,6 @@ namespace UnityEngine
 
         public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed", null); }
         public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message, null); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 
         private static void Write(LogType type, object message, Object context)
         {

@@ -124,12 +124,6 @@ namespace UnityEngine.UI
             set => Set(value, true);
         }
 
-        public float normalizedValue
-        {
-            get => Mathf.Approximately(minValue, maxValue) ? 0 : Mathf.InverseLerp(minValue, maxValue, value);
-            set => this.value = Mathf.Lerp(minValue, maxValue, value);
-        }
-
         public void SetValueWithoutNotify(float input) => Set(input, false);
 
         private void Set(float input, bool notify)
@@ -204,7 +198,6 @@ namespace UnityEngine.UI
 
         public void AddOptions(List<string> list) { foreach (string s in list) options.Add(new OptionData(s)); }
         public void AddOptions(List<OptionData> list) => options.AddRange(list);
-        public void ClearOptions() { options.Clear(); m_Value = 0; }
         public void RefreshShownValue() { if (captionText != null && options.Count > m_Value) captionText.text = options[m_Value].text; }
     }
 
