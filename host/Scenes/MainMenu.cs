@@ -42,6 +42,7 @@ namespace Host
 
             // The panels of the menu's jobs, each in its own file; a later one may use an earlier one's objects.
             BuildDialogPanels(canvas);
+            BuildRewarder(canvas);
             BuildCharacterPanels(canvas);
             BuildShopPanels(canvas);
             BuildDailyChestPanel(canvas);
@@ -97,7 +98,11 @@ namespace Host
 
             GameObject trophies = Build.UI("Trophies", header.transform);
             trophies.Add<TrophySliderUiController>().Set("slider", Build.Slider("TrophySlider", trophies.transform));
+        }
 
+        /// <summary>The post-match rewards; a level-up on waking opens the DialogController's dialog, so it comes after the dialog panels.</summary>
+        private static void BuildRewarder(Transform canvas)
+        {
             var rewarder = Build.UI("Rewarder", canvas).Add<Rewarder>();
             rewarder.parent = rewarder.transform;
             rewarder.xp = FlyingIcon("XpIcon");

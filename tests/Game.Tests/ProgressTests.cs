@@ -191,6 +191,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASavePastTheThresholdLevelsUpOnTheMenusStart()
+        {
+            Menu(() => PlayerPrefs.SetInt("Xp", 60));
+            Assert.Equal("2", TextOf("LevelUpLevel"));
+            Assert.Equal("<sprite index=0> 103", TextOf("LevelUpCoins"));
+            Assert.Equal((103, 2), (Prefs.GetIntData(PlayerPrefsKeys.Coin), Prefs.GetIntData(PlayerPrefsKeys.Drink)));
+        }
+
+        [Fact]
         public void TheThresholdIsFiftyAtLevelOneThenNinety()
         {
             Menu();
