@@ -203,15 +203,12 @@ public class Chest : MonoBehaviour
     }
 
     /// <summary>
-    /// Opens once per enable; isOpenning is set before the checks, so a Taken or Locked chest stays
-    /// blocked until the next enable.
+    /// Opens once per enable; a Taken or Locked chest does not count as opened.
     /// </summary>
     void Open()
     {
         if(isOpenning)
             return;
-        
-        isOpenning = true;
         
         var chestData = GetChestData();
         if (chestData == null || chestData.State == ChestState.Taken.ToString())
@@ -223,6 +220,7 @@ public class Chest : MonoBehaviour
             // Reads the in-memory state, not the saved one.
             if(state == ChestState.Lock)
                 return;
+            isOpenning = true;
             OpenRewardPanel();
 
         }

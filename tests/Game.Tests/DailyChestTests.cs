@@ -84,6 +84,8 @@ namespace Game.Tests
             Assert.False(Ready("DailyChest12"));
             Assert.False(Ready("DailyChest21"));
             Assert.Equal("1", TextOf(queue[1] + "Keys"));
+            // Tapped while locked, it still opens once unlocked in this visit.
+            Click("DailyChest12");
 
             Click("DailyChest11");
             Assert.Equal("Taken", StateOf("DailyChest11"));
