@@ -325,6 +325,7 @@ public class DailyChestPanelController : MonoBehaviour
                 else
                 {
                     chest.transform.GetChild(1).GetChild(chest.transform.GetChild(1).childCount - 3).GetComponent<Image>().sprite = lockSprite;
+                    if (chest.state != ChestState.Taken) chest.state = ChestState.Lock;
                 }
             }
             else if ((chest.state != ChestState.Taken) && chest.chestRewards.keyCost <= GameManager.instance.playerPrefsManager.GetCharacterKeyData(chest.targetCharacter.ToString()))
@@ -335,6 +336,7 @@ public class DailyChestPanelController : MonoBehaviour
             else
             {
                 chest.transform.GetChild(1).GetChild(chest.transform.GetChild(1).childCount - 3).GetComponent<Image>().sprite = lockSprite;
+                if (chest.state != ChestState.Taken) chest.state = ChestState.Lock;
             }
 
             prevChest = chest;
@@ -427,6 +429,7 @@ public class DailyChestPanelController : MonoBehaviour
                 else
                 {
                     chest.transform.GetChild(1).GetChild(chest.transform.GetChild(1).childCount - 3).GetComponent<Image>().sprite = lockSprite;
+                    if (chest.state != ChestState.Taken) chest.state = ChestState.Lock;
                 }
             }
             else if ((chest.state != ChestState.Taken) && chest.chestRewards.keyCost <= GameManager.instance.playerPrefsManager.GetCharacterKeyData(chest.targetCharacter.ToString()))
@@ -437,6 +440,7 @@ public class DailyChestPanelController : MonoBehaviour
             else
             {
                 chest.transform.GetChild(1).GetChild(chest.transform.GetChild(1).childCount - 3).GetComponent<Image>().sprite = lockSprite;
+                if (chest.state != ChestState.Taken) chest.state = ChestState.Lock;
             }
 
             prevChest = chest;
@@ -528,6 +532,7 @@ public class DailyChestPanelController : MonoBehaviour
                 else
                 {
                     chest.transform.GetChild(1).GetChild(chest.transform.GetChild(1).childCount - 3).GetComponent<Image>().sprite = lockSprite;
+                    if (chest.state != ChestState.Taken) chest.state = ChestState.Lock;
                 }
             }
             else if ((chest.state != ChestState.Taken) && chest.chestRewards.keyCost <= GameManager.instance.playerPrefsManager.GetCharacterKeyData(chest.targetCharacter.ToString()))
@@ -538,6 +543,7 @@ public class DailyChestPanelController : MonoBehaviour
             else
             {
                 chest.transform.GetChild(1).GetChild(chest.transform.GetChild(1).childCount - 3).GetComponent<Image>().sprite = lockSprite;
+                if (chest.state != ChestState.Taken) chest.state = ChestState.Lock;
             }
 
             prevChest = chest;

@@ -112,6 +112,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AChestWithoutItsKeysStaysLockedOnTheNextVisit()
+        {
+            CharacterName[] queue = BoardWithKeys(1, 0);
+            Click("DailyChest11");
+            FinishReveal();
+            Click("CloseDailyChests");
+            OpenBoard();
+            Assert.False(Ready("DailyChest31"));
+            Click("DailyChest31");
+            Assert.Equal((0, "Lock"), (Keys(queue[1]), StateOf("DailyChest31")));
+        }
+
+        [Fact]
         public void WhenTheCountdownEndsTheBoardTurnsToTheNextCharactersAndLocksAgain()
         {
             CharacterName[] queue = BoardWithKeys(1, 0);
