@@ -108,6 +108,7 @@ public class ChestRewardPanel : MonoBehaviour
                 var dailyMission = FindObjectOfType<DailyMissionUIController>();
                 if (dailyMission != null)
                 {
+                    dailyMission.missions = GameManager.instance.playerPrefsManager.GetDailyQuests();
                     dailyMission.Init();
                    
                 }

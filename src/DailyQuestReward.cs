@@ -41,36 +41,6 @@ public class DailyQuestReward : MonoBehaviour
 			// The "D" under DailyQuestChest1 marks the common chest as taken; the rare chest uses
 			// DailyQuestChest3 and the gem reward DailyQuestChest2.
 			PlayerPrefs.SetString("DailyQuestChest1", "D");
-			var daily = controller.missions;
-			// Only the first in-progress common chest mission is counted; with none, progress is
-			// not saved and no quest card is updated.
-			var mymission = daily.missions.FirstOrDefault(m => m.eventName == QuestsEvenetName.OpenChest
-	   && m.chestType == chestType.Common && m.status == MissionStatus.InProgress);
-			if (mymission != null)
-			{
-				mymission.earned++;
-				var wrapper = new DailyQuestlistWrapper();
-				wrapper.missions = daily.missions;
-				GameManager.instance.playerPrefsManager.SetDailyQuests(wrapper);
-			}
-
-			// Only the first active card with a common chest type is set to Done, then the loop
-			// stops.
-			for (int i = 0; i < controller.questCards.childCount; i++)
-			{
-				var child = controller.questCards.GetChild(i);
-				if (child.gameObject.activeInHierarchy)
-				{
-					var card = child.GetComponent<QuestCard>();
-					if (card.chestType == chestType.Common && mymission != null && card.chestType == chestType.Common)
-					{
-						card.SetStatus(MissionStatus.Done);
-						card.Init();
-						break;
-					}
-				}
-
-			}
 		}
 		else if (chest.type == chestType.Rare)
 		{

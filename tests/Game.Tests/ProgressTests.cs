@@ -101,7 +101,9 @@ namespace Game.Tests
             Assert.InRange(Prefs.GetIntData(PlayerPrefsKeys.Coin), 90, 110);
             Assert.Equal(1, Prefs.GetIntData(PlayerPrefsKeys.Drink));
             Assert.True(UnityEngine.Object.FindObjectOfType<ChestRewardPanel>());
-            Assert.True(Missions.missions.Single(m => m.eventName == QuestsEvenetName.OpenChest).earned > 0);
+            // One opening counts once, on the save and on its card.
+            Assert.Equal(1, Missions.missions.Single(m => m.eventName == QuestsEvenetName.OpenChest).earned);
+            Assert.Equal("1/3", TextOf("Progress4"));
             Assert.False(Interactable("CommonChestReward"));
             Assert.False(Interactable("GemReward"));
         }
