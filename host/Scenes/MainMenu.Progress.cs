@@ -137,6 +137,7 @@ namespace Host
             var board = panel.Add<Leaderboard>();
             var scroll = Build.UI("LeaderboardScroll", panel.transform).Add<ScrollRect>();
             scroll.content = (RectTransform)Build.UI("Records", scroll.transform).transform;
+            scroll.content.gameObject.Add<VerticalLayoutGroup>();
             scroll.onValueChanged.AddPersistentListener(new UnityEngine.Events.UnityAction<Vector2>(_ => board.OnScrollViewChanged()));
             Button rankBox = Build.Button("RankBox", panel.transform, board.OnCurrentRankSelected);
             ((RectTransform)rankBox.transform).anchoredPosition = new Vector2(0, 10);

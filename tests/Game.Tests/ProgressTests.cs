@@ -174,8 +174,15 @@ namespace Game.Tests
             Assert.Equal("Tester", TextOf("MyName"));
             Assert.Equal("Training Camp", TextOf("ArenaTitle"));
 
+            // The rank box scrolls the player's row (rows 100 high) to 100 under the top; off the top, Top shows and scrolls back.
+            Assert.Null(GameHost.Find("Top"));
             Click("RankBox");
-            Assert.Equal(100, GameHost.Find("Records").GetComponent<RectTransform>().anchoredPosition.y);
+            GameHost.Wait(0.1f);
+            Assert.Equal(rank * 100, GameHost.Find("Records").GetComponent<RectTransform>().anchoredPosition.y);
+            Click("Top");
+            GameHost.Wait(0.1f);
+            Assert.Equal(0, GameHost.Find("Records").GetComponent<RectTransform>().anchoredPosition.y);
+            Assert.Null(GameHost.Find("Top"));
         }
 
         [Fact]

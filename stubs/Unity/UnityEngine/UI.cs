@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.UI (uGUI): the widgets keep the values the scripts and the player set;
-// a Button's click, a Slider's, Toggle's or input field's change raise their events. Nothing is
-// drawn and no layout is computed.
+// a Button's click, a Slider's, Toggle's or input field's change and a scroll view's content moving
+// raise their events. Nothing is drawn; the only layout is a vertical layout group stacking its children.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -240,6 +240,16 @@ namespace UnityEngine.UI
 
         public void StopMovement() => velocity = Vector2.zero;
 
+        private Vector2 m_PrevPosition;
+
+        /// <summary>As in Unity, onValueChanged follows the content: it is raised once a frame in which the content has moved.</summary>
+        protected virtual void LateUpdate()
+        {
+            if (content == null || content.anchoredPosition == m_PrevPosition) return;
+            m_PrevPosition = content.anchoredPosition;
+            onValueChanged.Invoke(normalizedPosition);
+        }
+
         public virtual void OnBeginDrag(PointerEventData eventData) => velocity = Vector2.zero;
 
         public virtual void OnDrag(PointerEventData eventData)
@@ -264,6 +274,22 @@ namespace UnityEngine.UI
     public class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         public float spacing { get; set; }
+    }
+
+    /// <summary>Stacks its active children down from its top edge, spacing apart, at the end of each frame (Unity's layout pass); objects being destroyed are left out.</summary>
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+        private void LateUpdate()
+        {
+            Rect rect = ((RectTransform)transform).rect;
+            float top = rect.y + rect.height;
+            foreach (Transform child in transform)
+            {
+                if (!(child is RectTransform row) || !row.gameObject.activeInHierarchy || row.gameObject.m_DestroyPending) continue;
+                row.anchoredPosition = new Vector2(row.anchoredPosition.x, top - row.sizeDelta.y * (1 - row.pivot.y));
+                top -= row.sizeDelta.y + spacing;
+            }
+        }
     }
 }
 
