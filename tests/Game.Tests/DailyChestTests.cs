@@ -84,6 +84,8 @@ namespace Game.Tests
             Assert.False(Ready("DailyChest12"));
             Assert.False(Ready("DailyChest21"));
             Assert.Equal("1", TextOf(queue[1] + "Keys"));
+            // Tapped while locked, it still opens once unlocked in this visit.
+            Click("DailyChest12");
 
             Click("DailyChest11");
             Assert.Equal("Taken", StateOf("DailyChest11"));
@@ -107,6 +109,19 @@ namespace Game.Tests
             Assert.Equal(3, Keys(queue[2]));
             Assert.Equal("Taken", StateOf("DailyChest12"));
             Assert.Equal(7 + 16, Enum.GetNames(typeof(CharacterName)).Sum(n => Prefs.GetCharacterCardData(n)));
+        }
+
+        [Fact]
+        public void AChestWithoutItsKeysStaysLockedOnTheNextVisit()
+        {
+            CharacterName[] queue = BoardWithKeys(1, 0);
+            Click("DailyChest11");
+            FinishReveal();
+            Click("CloseDailyChests");
+            OpenBoard();
+            Assert.False(Ready("DailyChest31"));
+            Click("DailyChest31");
+            Assert.Equal((0, "Lock"), (Keys(queue[1]), StateOf("DailyChest31")));
         }
 
         [Fact]

@@ -101,7 +101,9 @@ namespace Game.Tests
             Assert.InRange(Prefs.GetIntData(PlayerPrefsKeys.Coin), 90, 110);
             Assert.Equal(1, Prefs.GetIntData(PlayerPrefsKeys.Drink));
             Assert.True(UnityEngine.Object.FindObjectOfType<ChestRewardPanel>());
-            Assert.True(Missions.missions.Single(m => m.eventName == QuestsEvenetName.OpenChest).earned > 0);
+            // One opening counts once, on the save and on its card.
+            Assert.Equal(1, Missions.missions.Single(m => m.eventName == QuestsEvenetName.OpenChest).earned);
+            Assert.Equal("1/3", TextOf("Progress4"));
             Assert.False(Interactable("CommonChestReward"));
             Assert.False(Interactable("GemReward"));
         }
@@ -172,8 +174,15 @@ namespace Game.Tests
             Assert.Equal("Tester", TextOf("MyName"));
             Assert.Equal("Training Camp", TextOf("ArenaTitle"));
 
+            // The rank box scrolls the player's row (rows 100 high) to 100 under the top; off the top, Top shows and scrolls back.
+            Assert.Null(GameHost.Find("Top"));
             Click("RankBox");
-            Assert.Equal(100, GameHost.Find("Records").GetComponent<RectTransform>().anchoredPosition.y);
+            GameHost.Wait(0.1f);
+            Assert.Equal(rank * 100, GameHost.Find("Records").GetComponent<RectTransform>().anchoredPosition.y);
+            Click("Top");
+            GameHost.Wait(0.1f);
+            Assert.Equal(0, GameHost.Find("Records").GetComponent<RectTransform>().anchoredPosition.y);
+            Assert.Null(GameHost.Find("Top"));
         }
 
         [Fact]
@@ -188,6 +197,15 @@ namespace Game.Tests
             Assert.Equal(2, Prefs.GetIntData(PlayerPrefsKeys.Drink));
             Assert.Equal("2", UnityEngine.Object.FindObjectOfType<LevelUpDialog>().Get<TMPro.TMP_Text>("level").text);
             Assert.Equal(0.15f, GameHost.Find("TrophySlider").GetComponent<Slider>().value, 3);
+        }
+
+        [Fact]
+        public void ASavePastTheThresholdLevelsUpOnTheMenusStart()
+        {
+            Menu(() => PlayerPrefs.SetInt("Xp", 60));
+            Assert.Equal("2", TextOf("LevelUpLevel"));
+            Assert.Equal("<sprite index=0> 103", TextOf("LevelUpCoins"));
+            Assert.Equal((103, 2), (Prefs.GetIntData(PlayerPrefsKeys.Coin), Prefs.GetIntData(PlayerPrefsKeys.Drink)));
         }
 
         [Fact]
