@@ -55,12 +55,14 @@ public class Ball : NetworkBehaviour, IAttackable
     private void OnEnable()
     {
         ScoreManager.OnStartOfTime.AddListener(OnStart);
+        ScoreManager.OnBallCollision.AddListener(ResetPositionRequest);
         syncPosition.OnValueChanged += OnSyncPosition;
     }
 
     private void OnDisable()
     {
         ScoreManager.OnStartOfTime.RemoveListener(OnStart);
+        ScoreManager.OnBallCollision.RemoveListener(ResetPositionRequest);
         syncPosition.OnValueChanged -= OnSyncPosition;
     }
 
@@ -252,8 +254,13 @@ public class Ball : NetworkBehaviour, IAttackable
     {
     }
 
+    /// <summary>
+    /// A landing on a side is a goal: the server starts it once, and isGoal holds off further
+    /// landings until the ball is back.
+    /// </summary>
     void ResetPositionRequest(int side)
     {
+        if (!IsServer || ScoreManager.instance.isGoal) return;
         SubmitRepositionRequestClientRpc(side);
     }
 
@@ -275,5 +282,8 @@ public class Ball : NetworkBehaviour, IAttackable
 
     void RepositionAction(int side)
     {
+        transform.position = _startPos;
+        rigidbody.velocity = Vector2.zero;
+        ScoreManager.instance.isGoal = false;
     }
 }

@@ -79,7 +79,6 @@ public class UIManager : MonoBehaviour
     }
     void BallCollision(int side)
     {
-        _scoreBoard.Goal(side);
     }
     void Goal(int side)
     {

@@ -25,13 +25,13 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => UIManager.instanc != null && GameHost.Find("Begining") == null && !GameManager.instance.pause && Time.timeSinceLevelLoad > 2, 10), "the match did not start");
         }
 
-        /// <summary>Drops the ball at x onto the ground and lets it land.</summary>
+        /// <summary>Drops the ball at x onto the ground, lets it land and, after a goal, come back.</summary>
         internal static void DropBall(float x)
         {
             Ball ball = Object.FindObjectOfType<Ball>();
             ball.transform.position = new Vector3(x, 0);
             ball.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-            GameHost.Wait(1.2f);
+            GameHost.Wait(2.2f);
         }
 
         private static ScoreBoard Board => Object.FindObjectOfType<ScoreBoard>();
@@ -67,10 +67,14 @@ namespace Game.Tests
             DropBall(-8);
             Assert.Equal("0", TextOf("LeftScore"));
             Assert.Equal("1", TextOf("RightScore"));
+            // One landing is one goal, however often the ball bounces; then the ball is back at its start.
+            Assert.Equal(new Vector3(0, Scenes.GroundTop + 0.5f), Object.FindObjectOfType<Ball>().transform.position);
             DropBall(8);
             DropBall(12);
             Assert.Equal("2", TextOf("LeftScore"));
             Assert.Equal("1", TextOf("RightScore"));
+            // The player's goals advance the Goal mission.
+            Assert.Equal(2, Prefs.GetDailyQuests().missions.Find(m => m.eventName == QuestsEvenetName.Goal).earned);
         }
 
         [Fact]
