@@ -171,6 +171,7 @@ public class EnemyAI : NetworkBehaviour
     {
         ConstructStrategyBehaviorTree();
         ConstructChaseBehaviorTree();
+        ConstructUseItemsBehaviourTree();
 
         var playerCharacter = playerTransform.GetComponent<BasicCharacter>();
         var selfCharacter = GetComponent<BasicCharacter>();
@@ -288,5 +289,6 @@ public class EnemyAI : NetworkBehaviour
         
         _strategyTopNode.Evaluate(_strategyTopNode);
         _chaseTopNode.Evaluate(_chaseTopNode);
+        _useGoalBlockerTopNode.Evaluate(_useGoalBlockerTopNode);
     }
 }

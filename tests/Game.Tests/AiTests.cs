@@ -13,12 +13,22 @@ namespace Game.Tests
         private static CharacterAIPresetScriptableObject Preset => Bot.Get<CharacterAIPresetScriptableObject>("aiConfig");
 
         [Fact]
-        public void TheBotRunsToTheBallAndHitsIt()
+        public void TheBotRunsToTheBallHitsItAndRaisesItsGoalBlocker()
         {
             StartMatch();
             Ball ball = Object.FindObjectOfType<Ball>();
             Assert.True(Engine.RunUntil(() => ball.GetComponent<Rigidbody2D>().velocity.x < -1, 10), "the bot never hit the ball");
             Assert.True(Bot.transform.position.x < 4, "the bot did not run to the ball");
+
+            // Two goals against the player arm the goal blocker; with a preset that always uses it, it rises.
+            Bot.enabled = false;
+            Bot.GetComponent<Movement>().StopMove();
+            Preset.useItemProbability = 1;
+            Bot.UpdateTreesNodesValues();
+            DropBall(-16);
+            DropBall(-16);
+            Bot.enabled = true;
+            Assert.True(Engine.RunUntil(() => GameHost.Find("RightGoalBlocker") != null, 3), "no goal blocker");
         }
 
         [Fact]
