@@ -103,6 +103,8 @@ public class CharacterControl : MonoBehaviour
         
         JumpAction();
         _jumpCounter += 1;
+        // The player's jumps in this match, for the jump mission.
+        if (!_character.isAI) GameManager.instance._jumpCounterInOnGame++;
         StartCoroutine(jumpWaiter());
     }
 

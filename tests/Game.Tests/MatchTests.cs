@@ -83,6 +83,8 @@ namespace Game.Tests
             // A win pays the arena's victory coins and trophies (+3), applied back in the menu.
             StartMatch(bot: false);
             Assert.Null(GameHost.Find("ResultTitle"));
+            // Fifteen jumps in the match complete the jump mission at the result.
+            for (int i = 0; i < 15; i++) { GameHost.Key(KeyCode.Space); GameHost.Wait(1.5f); }
             DropBall(8);
             Board.SetTimer(1);
             Assert.True(Engine.RunUntil(() => GameHost.Find("ResultTitle") != null, 3), "the end of time did not open the result");
@@ -90,6 +92,7 @@ namespace Game.Tests
             Assert.Equal("+40", TextOf("ResultCoins"));
             Assert.Equal("+33", TextOf("ResultTrophies"));
             Assert.Equal(AIPresetsScriptableObject.LastGameStatus.Win, EnemyAI.lastGameStatus);
+            Assert.Equal(15, Prefs.GetDailyQuests().missions.Find(m => m.eventName == QuestsEvenetName.Jump).earned);
             Click("Continue");
             Assert.True(Engine.RunUntil(() => GameHost.Scene() == Scenes.MainMenu, 5));
             GameHost.Wait(5);
