@@ -113,6 +113,10 @@ public abstract class Character : NetworkBehaviour, IAttackable
 
         charAnimController = GetComponent<CharacterAnimController>();
 
+        // The power-up weapon starts loaded from the character's data, as its refill reloads it.
+        powerUpWeapon.BulletCount = characterScriptableCharacterData.powerUpBulletCount;
+        powerUpWeapon.MagazineCount = characterScriptableCharacterData.magazineCount;
+
         // The player's shield item raises and drops the shield.
         if (!isAI && ItemController.instance != null)
         {

@@ -113,6 +113,9 @@ namespace Host
             var character = go.Add<BasicCharacter>();
             character.characterScriptableCharacterData = data;
             character.equippedWeapon = character.defaultWeapon = Object.Instantiate(data.myWeapon.gameObject, go.transform).GetComponent<Weapon>();
+            GameObject powerUp = Object.Instantiate(data.myWeapon.gameObject, go.transform);
+            powerUp.SetActive(false);
+            character.powerUpWeapon = powerUp.GetComponent<Weapon>();
             var body = go.Add<Rigidbody2D>();
             body.gravityScale = 7;
             body.freezeRotation = true;

@@ -89,6 +89,14 @@ namespace Game.Tests
             Assert.Contains(Engine.LoadedGameObjects(), g => g.activeInHierarchy && g.GetComponent<HandGunBullet>() != null);
             GameHost.Wait(0.2f);
             Assert.True(bot.transform.position.x > Player.transform.position.x + 4.5f, "the bot was not knocked back");
+
+            // The power-up's first shot, then one per bullet of its loaded magazine and of each spare one.
+            Character emma = Player.GetComponent<Character>();
+            int shots = 0;
+            emma.powerUpWeapon.OnReadyToAttack += type => shots++;
+            GameHost.Key(KeyCode.L);
+            GameHost.Wait(12);
+            Assert.Equal(1 + emma.characterScriptableCharacterData.powerUpBulletCount * (emma.characterScriptableCharacterData.magazineCount + 1), shots);
         }
 
         [Fact]
