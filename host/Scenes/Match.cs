@@ -219,6 +219,7 @@ namespace Host
                 .Set("curveSprite", Assets.Sprite("curve-attack")).Set("basicSprite", Assets.Sprite("basic-attack"))
                 .Set("begining", begining);
             introUI.onGameStart.AddPersistentListener(new UnityAction(ui.StartGame));
+            Build.Button("Leave", controls.transform, ui.EndGame);
             resultButton.onClick.AddPersistentListener<string>(ui.LoadScene, MainMenu);
         }
 

@@ -78,7 +78,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheClockEndsTheMatchAndTheResultPaysByTheScore()
+        public void TheClockOrLeavingEndsTheMatchAndTheResultPaysByTheScore()
         {
             // A win pays the arena's victory coins and trophies (+3), applied back in the menu.
             StartMatch(bot: false);
@@ -99,11 +99,11 @@ namespace Game.Tests
             Assert.Equal(40, Prefs.GetIntData(PlayerPrefsKeys.Coin));
             Assert.Equal(33, Prefs.GetIntData(PlayerPrefsKeys.Trophy));
 
-            // A loss pays the defeat coins and takes trophies.
+            // Leaving ends the match too; a loss pays the defeat coins and takes trophies.
             StartMatch(() => PlayerPrefs.SetInt("Trophy", 100), false);
             DropBall(-8);
-            Board.SetTimer(1);
-            Assert.True(Engine.RunUntil(() => GameHost.Find("ResultTitle") != null, 3));
+            Click("Leave");
+            Assert.True(Engine.RunUntil(() => GameHost.Find("ResultTitle") != null, 3), "leaving did not open the result");
             Assert.Equal("YOU LOSE", TextOf("ResultTitle"));
             Assert.Equal("+10", TextOf("ResultCoins"));
             Assert.Equal("-18", TextOf("ResultTrophies"));
