@@ -1,6 +1,7 @@
 // The NewGame scene: the field (ground and walls tagged Ground, a ball sensor over each half), the
 // ball, the bot, the spawner of the player's character, the camera rig whose Animator states pick
-// the live virtual camera, and the match UI (scoreboard, intro, controls, items, result panel).
+// the live virtual camera, the match music, and the match UI (scoreboard, intro, controls, items,
+// result panel).
 using System.Linq;
 using Cinemachine;
 using Spine.Unity;
@@ -42,6 +43,7 @@ namespace Host
 
             Physics2D.IgnoreLayerCollision(SensorLayer, BulletLayer);
             Build.Obj("ScoreManager").Add<ScoreManager>();
+            Build.Obj("GameplayMusic").Add<GameplayMusic>().music = Assets.Clip("match-music", 60);
             BuildField();
             BuildGoalBlockers();
             BuildBot(opponent, skin.skinKey);

@@ -48,6 +48,8 @@ namespace Game.Tests
             Assert.Equal(25, Prefs.GetEnergy(CharacterName.Nyx).energy);
             Assert.True(Engine.RunUntil(() => GameHost.Find("ResultTitle") != null, 140), "no result");
             Assert.Equal(Scenes.Match, GameHost.Scene());
+            AudioSource music = AudioController.instance.transform.GetChild(0).GetComponent<AudioSource>();
+            Assert.Equal("match-music", music.clip.name);
             int left = int.Parse(TextOf("ResultLeft")), right = int.Parse(TextOf("ResultRight"));
             (string title, int coins, int xp) = left > right ? ("YOU WON", 40, 30) : left < right ? ("YOU LOSE", 10, 5) : ("DRAW", 20, 10);
             Assert.Equal(title, TextOf("ResultTitle"));
@@ -58,6 +60,7 @@ namespace Game.Tests
             GameHost.Wait(5);
             Assert.Equal(coins, Prefs.GetIntData(PlayerPrefsKeys.Coin));
             Assert.Equal(xp + "/50", TextOf("Xp"));
+            Assert.Equal("menu-music", music.clip.name);
         }
 
         [Fact]
