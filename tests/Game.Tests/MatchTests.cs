@@ -25,13 +25,13 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => UIManager.instanc != null && GameHost.Find("Begining") == null && !GameManager.instance.pause && Time.timeSinceLevelLoad > 2, 10), "the match did not start");
         }
 
-        /// <summary>Drops the ball at x onto the ground and lets it land.</summary>
+        /// <summary>Drops the ball at x onto the ground, lets it land and, after a goal, come back.</summary>
         internal static void DropBall(float x)
         {
             Ball ball = Object.FindObjectOfType<Ball>();
             ball.transform.position = new Vector3(x, 0);
             ball.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-            GameHost.Wait(1.2f);
+            GameHost.Wait(2.2f);
         }
 
         private static ScoreBoard Board => Object.FindObjectOfType<ScoreBoard>();
@@ -48,6 +48,8 @@ namespace Game.Tests
             Assert.Equal(25, Prefs.GetEnergy(CharacterName.Nyx).energy);
             Assert.True(Engine.RunUntil(() => GameHost.Find("ResultTitle") != null, 140), "no result");
             Assert.Equal(Scenes.Match, GameHost.Scene());
+            AudioSource music = AudioController.instance.transform.GetChild(0).GetComponent<AudioSource>();
+            Assert.Equal("match-music", music.clip.name);
             int left = int.Parse(TextOf("ResultLeft")), right = int.Parse(TextOf("ResultRight"));
             (string title, int coins, int xp) = left > right ? ("YOU WON", 40, 30) : left < right ? ("YOU LOSE", 10, 5) : ("DRAW", 20, 10);
             Assert.Equal(title, TextOf("ResultTitle"));
@@ -58,6 +60,7 @@ namespace Game.Tests
             GameHost.Wait(5);
             Assert.Equal(coins, Prefs.GetIntData(PlayerPrefsKeys.Coin));
             Assert.Equal(xp + "/50", TextOf("Xp"));
+            Assert.Equal("menu-music", music.clip.name);
         }
 
         [Fact]
@@ -67,18 +70,24 @@ namespace Game.Tests
             DropBall(-8);
             Assert.Equal("0", TextOf("LeftScore"));
             Assert.Equal("1", TextOf("RightScore"));
+            // One landing is one goal, however often the ball bounces; then the ball is back at its start.
+            Assert.Equal(new Vector3(0, Scenes.GroundTop + 0.5f), Object.FindObjectOfType<Ball>().transform.position);
             DropBall(8);
             DropBall(12);
             Assert.Equal("2", TextOf("LeftScore"));
             Assert.Equal("1", TextOf("RightScore"));
+            // The player's goals advance the Goal mission.
+            Assert.Equal(2, Prefs.GetDailyQuests().missions.Find(m => m.eventName == QuestsEvenetName.Goal).earned);
         }
 
         [Fact]
-        public void TheClockEndsTheMatchAndTheResultPaysByTheScore()
+        public void TheClockOrLeavingEndsTheMatchAndTheResultPaysByTheScore()
         {
             // A win pays the arena's victory coins and trophies (+3), applied back in the menu.
             StartMatch(bot: false);
             Assert.Null(GameHost.Find("ResultTitle"));
+            // Fifteen jumps in the match complete the jump mission at the result.
+            for (int i = 0; i < 15; i++) { GameHost.Key(KeyCode.Space); GameHost.Wait(1.5f); }
             DropBall(8);
             Board.SetTimer(1);
             Assert.True(Engine.RunUntil(() => GameHost.Find("ResultTitle") != null, 3), "the end of time did not open the result");
@@ -86,17 +95,18 @@ namespace Game.Tests
             Assert.Equal("+40", TextOf("ResultCoins"));
             Assert.Equal("+33", TextOf("ResultTrophies"));
             Assert.Equal(AIPresetsScriptableObject.LastGameStatus.Win, EnemyAI.lastGameStatus);
+            Assert.Equal(15, Prefs.GetDailyQuests().missions.Find(m => m.eventName == QuestsEvenetName.Jump).earned);
             Click("Continue");
             Assert.True(Engine.RunUntil(() => GameHost.Scene() == Scenes.MainMenu, 5));
             GameHost.Wait(5);
             Assert.Equal(40, Prefs.GetIntData(PlayerPrefsKeys.Coin));
             Assert.Equal(33, Prefs.GetIntData(PlayerPrefsKeys.Trophy));
 
-            // A loss pays the defeat coins and takes trophies.
+            // Leaving ends the match too; a loss pays the defeat coins and takes trophies.
             StartMatch(() => PlayerPrefs.SetInt("Trophy", 100), false);
             DropBall(-8);
-            Board.SetTimer(1);
-            Assert.True(Engine.RunUntil(() => GameHost.Find("ResultTitle") != null, 3));
+            Click("Leave");
+            Assert.True(Engine.RunUntil(() => GameHost.Find("ResultTitle") != null, 3), "leaving did not open the result");
             Assert.Equal("YOU LOSE", TextOf("ResultTitle"));
             Assert.Equal("+10", TextOf("ResultCoins"));
             Assert.Equal("-18", TextOf("ResultTrophies"));
