@@ -284,6 +284,7 @@ public class Ball : NetworkBehaviour, IAttackable
     {
         transform.position = _startPos;
         rigidbody.velocity = Vector2.zero;
+        lastFrameVelocity = Vector3.zero;
         ScoreManager.instance.isGoal = false;
     }
 }

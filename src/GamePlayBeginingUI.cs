@@ -16,7 +16,7 @@ public class GamePlayBeginingUI : MonoBehaviour
     void Start()
     {
         _animator = GetComponent<Animator>();
-        _ai = FindObjectOfType<EnemyAI>();
+        _ai = FindObjectOfType<EnemyAI>(true);
     }
 
     public void Shake()

@@ -76,8 +76,9 @@ namespace Host
             Box("RightWall", field, new Vector2(22, 5), new Vector2(2, 30), "Ground");
             // Above the height the elemental rain starts from (ElementalReleaser drops it from y 23).
             Box("Ceiling", field, new Vector2(0, 25), new Vector2(46, 2), "Ground");
-            Box("LeftSensor", field, new Vector2(-11, GroundTop + 0.4f), new Vector2(20, 0.8f), trigger: true).Add<BallCollideSensor>();
-            Box("RightSensor", field, new Vector2(11, GroundTop + 0.4f), new Vector2(20, 0.8f), trigger: true).Add<BallCollideSensor>();
+            // The ball sensors reach just above the ground, so a landing enters them and a ball hit up from the centre line does not.
+            Box("LeftSensor", field, new Vector2(-11, GroundTop), new Vector2(20, 0.4f), trigger: true).Add<BallCollideSensor>();
+            Box("RightSensor", field, new Vector2(11, GroundTop), new Vector2(20, 0.4f), trigger: true).Add<BallCollideSensor>();
 
             GameObject go = Build.Obj("Ball");
             go.tag = "Ball";

@@ -142,8 +142,12 @@ namespace Game.Tests
         [Fact]
         public void TheSettingsPanelChangesTheCharacterAndTheBot()
         {
-            StartMatch();
+            // Opened before the intro, so the bot switched off there stays off as the match starts.
+            BootToMainMenu(() => PlayerPrefs.SetString("PlayerName", "Tester"));
+            Click("Play");
+            Assert.True(Engine.RunUntil(() => GameHost.Scene() == Scenes.Match, 10), "the match did not load");
             Click("Settings");
+            Click("BotToggle");
             Assert.Null(GameHost.Type("SpeedField", "25"));
             Assert.Null(GameHost.Type("BasicXForceField", "20"));
             Click("Hard");
@@ -151,7 +155,10 @@ namespace Game.Tests
             Assert.Equal(25, GameManager.instance.currentCharacter.speed);
             Assert.Equal(25, Prefs.GetTestData().speed);
             Assert.Equal(new Vector2(20, 10), Player.GetComponent<Character>().equippedWeapon.Force);
-            Assert.Equal(new[] { 1, 8 }, Object.FindObjectOfType<EnemyAI>().defuclty.ToArray());
+            Assert.Equal(new[] { 1, 8 }, Object.FindObjectOfType<EnemyAI>(true).defuclty.ToArray());
+            Assert.True(Engine.RunUntil(() => GameHost.Find("Begining") != null, 10), "no intro");
+            Assert.True(Engine.RunUntil(() => GameHost.Find("Begining") == null, 10), "the intro did not end");
+            Assert.Null(GameHost.Find("Bot"));
         }
     }
 }

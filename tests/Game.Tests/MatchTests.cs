@@ -25,13 +25,13 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => UIManager.instanc != null && GameHost.Find("Begining") == null && !GameManager.instance.pause && Time.timeSinceLevelLoad > 2, 10), "the match did not start");
         }
 
-        /// <summary>Drops the ball at x onto the ground, lets it land and, after a goal, come back.</summary>
-        internal static void DropBall(float x)
+        /// <summary>Throws the ball from x at the given speed, lets it land and, after a goal, come back.</summary>
+        internal static void DropBall(float x, float speed = 0)
         {
             Ball ball = Object.FindObjectOfType<Ball>();
             ball.transform.position = new Vector3(x, 0);
-            ball.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-            GameHost.Wait(2.2f);
+            ball.GetComponent<Rigidbody2D>().velocity = new Vector2(speed, 0);
+            GameHost.Wait(2.5f);
         }
 
         private static ScoreBoard Board => Object.FindObjectOfType<ScoreBoard>();
@@ -67,17 +67,26 @@ namespace Game.Tests
         public void ABallLandingOnASideScoresForTheOtherSide()
         {
             StartMatch(bot: false);
-            DropBall(-8);
+            DropBall(-8, -4);
+            // One landing is one goal, however often the ball bounces; then the ball is back at its
+            // start, at rest, and stays there until it is hit.
+            GameHost.Wait(1);
             Assert.Equal("0", TextOf("LeftScore"));
             Assert.Equal("1", TextOf("RightScore"));
-            // One landing is one goal, however often the ball bounces; then the ball is back at its start.
             Assert.Equal(new Vector3(0, Scenes.GroundTop + 0.5f), Object.FindObjectOfType<Ball>().transform.position);
+            Assert.Equal(Vector2.zero, Object.FindObjectOfType<Ball>().GetComponent<Rigidbody2D>().velocity);
             DropBall(8);
             DropBall(12);
             Assert.Equal("2", TextOf("LeftScore"));
             Assert.Equal("1", TextOf("RightScore"));
             // The player's goals advance the Goal mission.
             Assert.Equal(2, Prefs.GetDailyQuests().missions.Find(m => m.eventName == QuestsEvenetName.Goal).earned);
+            // A ball hit up from the centre line scores where it lands, not as it leaves.
+            Object.FindObjectOfType<Ball>().GetComponent<Rigidbody2D>().velocity = new Vector2(-13, 6);
+            GameHost.Wait(0.3f);
+            Assert.Equal("1", TextOf("RightScore"));
+            GameHost.Wait(1.5f);
+            Assert.Equal("2", TextOf("RightScore"));
         }
 
         [Fact]
