@@ -8,7 +8,17 @@ public class ChangeLanguageButton : MonoBehaviour
 
     void OnEnable()
     {
-        // Each enable adds one more listener.
-        GetComponent<Button>().onClick.AddListener(() => { LanguageManager.Instance.ChangeLanguage(languageNames); });
+        // Each enable adds the listener that the matching disable removes.
+        GetComponent<Button>().onClick.AddListener(ChangeLanguage);
+    }
+
+    void OnDisable()
+    {
+        GetComponent<Button>().onClick.RemoveListener(ChangeLanguage);
+    }
+
+    void ChangeLanguage()
+    {
+        LanguageManager.Instance.ChangeLanguage(languageNames);
     }
 }

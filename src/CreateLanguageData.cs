@@ -10,6 +10,7 @@ public class CreateLanguageData : ScriptableObject
     /// <summary>
     /// Pairs an Id with a LanguageNames value.
     /// </summary>
+    [System.Serializable]
     public class LanguageBody
     {
         public int Id;

@@ -59,9 +59,9 @@ public class Initialization : MonoBehaviour
                 // Matches case-insensitively because the saved active character is a string while
                 // characterNickName is compared through ToString().
                 CreatCharacterScriptableObject activeCharacterKey = GameManager.instance.allCharactersData.characters.FirstOrDefault(c => c.characterNickName.ToString().ToLower() == strActiveCharacter.ToString().ToLower());
-                GameManager.instance.currentSkinKey = GameManager.instance.playerPrefsManager.GetActiveSkin(activeCharacterKey.characterNickName);
                 if (activeCharacterKey != null)
                 {
+                    GameManager.instance.currentSkinKey = GameManager.instance.playerPrefsManager.GetActiveSkin(activeCharacterKey.characterNickName);
                     GameManager.instance.currentCharacter = activeCharacterKey;
                 }
 
@@ -94,9 +94,9 @@ public class Initialization : MonoBehaviour
                 // Case-insensitive match of the saved name against the character list;
                 // FirstOrDefault returns null when nothing matches.
                 CreatCharacterScriptableObject activeCharacterKey = GameManager.instance.allCharactersData.characters.FirstOrDefault(c => c.characterNickName.ToString().ToLower() == strActiveCharacter.ToString().ToLower());
-                GameManager.instance.currentSkinKey = GameManager.instance.playerPrefsManager.GetActiveSkin(activeCharacterKey.characterNickName);
                 if (activeCharacterKey != null)
                 {
+                    GameManager.instance.currentSkinKey = GameManager.instance.playerPrefsManager.GetActiveSkin(activeCharacterKey.characterNickName);
                     GameManager.instance.currentCharacter = activeCharacterKey;
                     // Init takes the restored character; with no saved character the default
                     // character is used below instead.

@@ -62,19 +62,13 @@ public class MainMenuUIController : MonoBehaviour
     }
     public void LvlSetter(int amount, bool isAdding = false)
     {
+        // With isAdding the amount is stored in lastXp before the level check, so XP reaching the
+        // threshold levels up here; otherwise lastXp is checked and shown as it is.
+        if (isAdding)
+            GameManager.instance.lastXp += amount;
         GameManager.instance.levelUpController.CheckLvlUp();
         lvlTxt.text = GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.Lvl, 1).ToString();
-        int xp = 0;
-
-        // With isAdding the amount is stored in lastXp before display; otherwise lastXp is shown
-        // unchanged.
-        if (!isAdding)
-            xp = GameManager.instance.lastXp;
-        else
-        {
-            GameManager.instance.lastXp += amount;
-            xp = GameManager.instance.lastXp;
-        }
+        int xp = GameManager.instance.lastXp;
 
         int fromLastToNextLvl = GameManager.instance.levelUpController.NeededXpToLvlUp(GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.Lvl, 0));
 

@@ -29,6 +29,8 @@ public class MoveScrollViewToItem : MonoBehaviour
         scrollView = GetComponent<ScrollRect>();
         isMoving = false;
         isFocusing = false;
+        // Cleared so that MoveToItem scrolls to the target even when it is the stored one.
+        targetObject = null;
         // The content is reset to its origin before the target position is measured against it.
         content.anchoredPosition = Vector2.zero;
         // The move waits one frame so layout has placed the items before their positions are read.

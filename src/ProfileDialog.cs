@@ -36,6 +36,7 @@ public class ProfileDialog : Dialog
         public List<string> skinId = new List<string>();
     }
     public List<CharacterSkins> skinsName;
+    private readonly List<GameObject> skinBoxes = new List<GameObject>();
     private void OnEnable()
     {
         SetUnlockedSkin();
@@ -105,6 +106,10 @@ public class ProfileDialog : Dialog
 
     void SetUnlockedSkin()
     {
+        // Each enable lists and draws the skins afresh.
+        skinsName.Clear();
+        skinBoxes.ForEach(Destroy);
+        skinBoxes.Clear();
 
         int empty = 0;
         List<string> availableSkins = new();
@@ -159,9 +164,11 @@ public class ProfileDialog : Dialog
 
     void TraceTheSkins(List<string> list, CharacterName characterName)
     {
+        // A character with no saved skins keeps its entry, empty, so the ones after it keep their
+        // sprite blocks.
         if (list == null)
         {
-            return;
+            list = new List<string>();
         }
         // The "ch-0" and "ch-1" ids are left out, so only the other skins are listed.
         CharacterSkins characterSkins = new CharacterSkins();
@@ -173,8 +180,6 @@ public class ProfileDialog : Dialog
                 characterSkins.skinId.Add(list[i]);
             }
         }
-        // skinsName keeps what was added on earlier enables, so entries build up each time the
-        // dialog opens.
         skinsName.Add(characterSkins);
     }
 
@@ -186,6 +191,7 @@ public class ProfileDialog : Dialog
             for (int j = 0; j < skinsName[i].skinId.Count; j++)
             {
                 var clone = Instantiate(skinBox);
+                skinBoxes.Add(clone);
                 clone.transform.SetParent(skinBox.transform.parent);
                 var temp = skinBox.GetComponent<RawImage>().rectTransform.rect;
                 // Each character owns a block of three sprites in skins, so the j-th skin of the

@@ -34,7 +34,7 @@ public class SkinPopUp : MonoBehaviour
 
         var skin = characterData.skins.FirstOrDefault(c => c.skinKey == skinData.skin.skinKey);
 
-        skinImage.sprite = skin.skinImage;
+        skinImage.sprite = skin != null ? skin.skinImage : null;
         skinName.text = characterData.characterName.ToUpper() + " (" + skinData.skin.skinName + ")";
 
         //If the player don't unlocked the corresponding character, show a message

@@ -60,9 +60,9 @@ public class SplashController : MonoBehaviour
         yield return wait;
         StartCoroutine(Loader());
 
-        // After the splash animation ends, a lost connection retries the scene choice on every
-        // cycle.
-        if (internetConnectivityCheck && isAnimationEnded && !InternetConnectivityCheck.instance.IsConneted)
+        // After the splash animation ends with the connection lost, the scene choice is retried on
+        // every cycle, so it goes through once the connection is back.
+        if (internetConnectivityCheck && isAnimationEnded)
         {
             InternetConnectivityCheck.instance.IsActive = internetConnectivityCheck;
             OnEndSplashScene();
@@ -78,7 +78,8 @@ public class SplashController : MonoBehaviour
         }
         else
         {
-
+            // The scene choice went through, so Loader retries it no more.
+            isAnimationEnded = false;
             // Tutorial while TutorialShown is 0 or unset, otherwise the main menu.
             if (PlayerPrefs.GetInt(PlayerPrefsKeys.TutorialShown.ToString(), 0) <= 0)
                 StartCoroutine(SceneLoader(tutorialSceneName));

@@ -75,16 +75,14 @@ public class UiElementEntrance : MonoBehaviour
                         if (!(cam.WorldToScreenPoint(transform.position).x < Screen.width - rightAlignment)) return false;
                         break;
                     case Direction.Left:
-                        // Compares a screen-space x with a world-space x taken from screen point
-                        // 0.
-                        if (!(cam.WorldToScreenPoint(transform.position).x >
-                            cam.ScreenToWorldPoint(new Vector3(0, 0, cam.nearClipPlane)).x - leftAlignment)) return false;
+                        // The screen's left edge is screen x 0.
+                        if (!(cam.WorldToScreenPoint(transform.position).x > 0 - leftAlignment)) return false;
                         break;
                     case Direction.Up:
                         if (!(cam.WorldToScreenPoint(transform.position).y <Screen.height - upAlignment)) return false;
                         break;
                     case Direction.Down:
-                        if (!(cam.WorldToScreenPoint(transform.position).y >cam.ScreenToWorldPoint(new Vector3(0, 0, cam.nearClipPlane)).y - downAlignment)) return false;
+                        if (!(cam.WorldToScreenPoint(transform.position).y > 0 - downAlignment)) return false;
                         break;
                     default:
                         throw new ArgumentOutOfRangeException();

@@ -47,9 +47,13 @@ using UnityEngine.UI;
     {
       // max level
       iconAnimator.SetBool("CanUpgrade", false);
+      lightEffect.SetActive(false);
+      arrow.sprite = arrow_levelUpNotAvailable;
+      filler.sprite = filler_levelUpNotAvailable;
       cardSlider.gameObject.SetActive(false);
       cardSlider.value = 0 ;
       sliderText.text = "MAX LEVEL";
+      card.sprite = data.cardImage;
       return;
     }
     

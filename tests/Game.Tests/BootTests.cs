@@ -66,6 +66,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASavedCharacterNoLongerInTheGameStillStartsTheMenu()
+        {
+            BootToMainMenu(() => PlayerPrefs.SetString("ActiveCharacter", "Zed"));
+            Assert.Equal(5, Prefs.GetDailyQuests().missions.Count);
+            Assert.Equal("0/100", TextOf("Mission"));
+        }
+
+        [Fact]
         public void WithTheConnectionCheckOnAFailedRequestOpensTheOfflineDialog()
         {
             Environment.SetEnvironmentVariable("HOST_CONNECTIVITY_CHECK", "1");

@@ -2,6 +2,7 @@ using System.Linq;
 using Host;
 using Spine.Unity;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -94,6 +95,20 @@ namespace Game.Tests
             Assert.Equal("100", TextOf("Coin"));
             Assert.Equal(0, Prefs.GetCharacterCardData("PGD1400"));
             Assert.Equal(2, Prefs.GetCharacterLevel(CharacterName.PGD1400));
+        }
+
+        [Fact]
+        public void AMaxLevelCharacterShowsItsOwnCardWithoutTheUpgradeLight()
+        {
+            Menu(() => PlayerPrefs.SetInt("NyxCard", 20));
+            Prefs.SetCharacterLevel(CharacterName.Emma, 5);
+            Click("Characters");
+            Assert.NotNull(GameHost.Find("LevelUpLight"));
+            Click("Option_EMMA");
+            Assert.Equal("MAX LEVEL", TextOf("Cards"));
+            Assert.Null(GameHost.Find("LevelUpLight"));
+            Assert.Equal("Emma-card", GameHost.Find("CardIcon").GetComponent<Image>().sprite.name);
+            Assert.Equal("arrow-off", GameHost.Find("CardArrow").GetComponent<Image>().sprite.name);
         }
 
         [Fact]

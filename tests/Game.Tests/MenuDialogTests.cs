@@ -66,6 +66,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ProfileShowsASkinInItsOwnCharactersSlot()
+        {
+            BootToMainMenu(Named);
+            // Emma has no saved skins, Kirose one past the starting two.
+            PlayerPrefs.SetString("Skins", "{\"skins\":[{\"characterName\":\"Nyx\",\"skins\":[\"ch-0\"]},{\"characterName\":\"Kirose\",\"skins\":[\"ch-0\",\"ch-2\"]}]}");
+            Click("Profile");
+            GameObject box = Engine.LoadedGameObjects().Single(g => g.activeInHierarchy && g.name == "SkinBox(Clone)");
+            CreatCharacterScriptableObject kirose = GameManager.instance.allCharactersData.characters.Single(c => c.characterNickName == CharacterName.Kirose);
+            Assert.Same(kirose.skins[2].skinImage.texture, box.GetComponent<RawImage>().texture);
+        }
+
+        [Fact]
         public void SocialOpensOneFriendAtATime()
         {
             BootToMainMenu(Named);

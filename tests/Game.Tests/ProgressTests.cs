@@ -200,6 +200,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RewardXpReachingTheThresholdLevelsUpAsItArrives()
+        {
+            // 54 XP fly in as six icons of 9; the last brings the total to the threshold.
+            BootWithRewards(54, 0, 0);
+            Assert.Equal("2", TextOf("Level"));
+            Assert.Equal("4/90", TextOf("Xp"));
+            Assert.Equal(4, Prefs.GetIntData(PlayerPrefsKeys.Xp));
+        }
+
+        [Fact]
         public void ASavePastTheThresholdLevelsUpOnTheMenusStart()
         {
             Menu(() => PlayerPrefs.SetInt("Xp", 60));
