@@ -28,7 +28,7 @@ public class BallNetworkLocalSync : MonoBehaviour
     {
         try
         {
-            MultiplayerController.Singleton.SendMatchState(OpCodes.BallInput,
+            MultiplayerController.Singleton.SendMatchState(OpCodes.BallSpawn,
                 MatchDataJson.BallSpawn(ballType, direction, pairCount, ballCount, posType));
         }
         catch (Exception e)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Nakama;
 using Nakama.TinyJson;
 using UnityEngine;
@@ -50,10 +51,10 @@ public class BallNetworkRemoteSync : MonoBehaviour
     void UpdateVelocityAndPositionFromState(byte[] state)
     {
         IDictionary<string, string> values = GetStateAsDictionary(state);
-        // Only x and y come from the state; z is always 0. float.Parse follows the current
-        // culture's number format.
-        Vector3 position = new Vector3(float.Parse(values["position.x"]), float.Parse(values["position.y"]), 0f);
-        float rotation = float.Parse(values["localeuler.y"]);
+        // Only x and y come from the state; z is always 0. The numbers are written in the invariant
+        // culture (MatchDataJson), so they are read in it too.
+        Vector3 position = new Vector3(float.Parse(values["position.x"], CultureInfo.InvariantCulture), float.Parse(values["position.y"], CultureInfo.InvariantCulture), 0f);
+        float rotation = float.Parse(values["localeuler.y"], CultureInfo.InvariantCulture);
 
 
         // Each new state restarts the ease from where the ball is now, not from the previous

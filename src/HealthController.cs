@@ -9,7 +9,11 @@ public class HealthController : NetworkBehaviour
 
     public override void OnNetworkSpawn()
     {
-        Lives.Value = lives;
+        // Lives is written by the server only; clients get its value.
+        if (IsServer)
+        {
+            Lives.Value = lives;
+        }
     }
 
     //Can sayısını sunucu ve istemciler üzerinden değiştirmek icin method

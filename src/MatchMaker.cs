@@ -176,7 +176,7 @@ public class MatchMaker : MonoBehaviour
 
     void AddListener(ulong x, string m, LoadSceneMode k)
     {
-        if (GameObject.Find("BackToMain"))
+        if (GameObject.Find("BackToMainMenu"))
         {
             GameObject.Find("BackToMainMenu").GetComponent<Button>().onClick
                 .AddListener(delegate { LoadScene("FirstScene"); });

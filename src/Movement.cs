@@ -95,13 +95,14 @@ public class Movement : NetworkBehaviour, IMoveable
     }
 
     /// <summary>
-    /// A ServerRpc without RequireOwnership = false can only be sent by the owner.
+    /// Any client may send this, since ownership is not required.
     /// </summary>
-    [ServerRpc]
+    [ServerRpc(RequireOwnership = false)]
     void SubmitMoveRequestServerRpc(float inputXVal, ServerRpcParams rpcParams = default)
     {
         inputX.Value = inputXVal;
         IsMoving = true;
+        _character._charControl.ClientMoveInput(inputXVal);
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -23,14 +24,14 @@ public class NetworkCanvasManager : MonoBehaviour
 
     #region Scene Management
 
+    /// <summary>
+    /// The canvas hides itself outside MainMenu, so it keeps listening while disabled (OnDestroy
+    /// stops it) and comes back in MainMenu; enabling again does not listen twice.
+    /// </summary>
     private void OnEnable()
     {
-        SceneManager.sceneLoaded += OnSceneLoaded;
-    }
-
-    private void OnDisable()
-    {
         SceneManager.sceneLoaded -= OnSceneLoaded;
+        SceneManager.sceneLoaded += OnSceneLoaded;
     }
 
     #endregion
@@ -40,7 +41,11 @@ public class NetworkCanvasManager : MonoBehaviour
         if (Instance == null)
             Instance = this;
         else
+        {
+            // A duplicate leaves the networking to the first instance.
             Destroy(gameObject);
+            return;
+        }
 
         // Command-line flags let a build start joining or serving with no button press.
         var args = Environment.GetCommandLineArgs();
@@ -63,7 +68,7 @@ public class NetworkCanvasManager : MonoBehaviour
         // children rebinds them.
         var buttons = GetComponentsInChildren<Button>();
         _hostButton = buttons[0];
-        _hostButton.onClick.AddListener(StartHosting);
+        _hostButton.onClick.AddListener(async () => await StartHosting());
         _hostButton.gameObject.SetActive(false);
 
         _joinButton = buttons[1];
@@ -80,14 +85,14 @@ public class NetworkCanvasManager : MonoBehaviour
     }
 
     /// <summary>
-    /// dontCheck starts hosting and forces a bot game even with one client; otherwise the game only
-    /// starts once more than one client is connected.
+    /// dontCheck starts hosting, waits until the host runs and forces a bot game even with one
+    /// client; otherwise the game only starts once more than one client is connected.
     /// </summary>
-    public void CheckPlayerReadyUp(bool dontCheck = false, bool checkMission = false)
+    public async void CheckPlayerReadyUp(bool dontCheck = false, bool checkMission = false)
     {
         if (dontCheck)
         {
-            StartHosting();
+            await StartHosting();
         }
 
         // The non-short-circuit | evaluates both sides; the outcome is the same as ||.
@@ -107,7 +112,7 @@ public class NetworkCanvasManager : MonoBehaviour
     /// <summary>
     /// The relay has to be set up before StartHost so the transport uses the relay allocation.
     /// </summary>
-    private async void StartHosting()
+    private async Task StartHosting()
     {
         if (NetworkSingleton<RelayManager>.Instance.IsRelayEnabled)
         {

@@ -17,5 +17,6 @@ public class OpCodes
     public const long LobbyReady = 11;
 
     public const long Map = 12;
+    public const long BallSpawn = 13;
 
 }

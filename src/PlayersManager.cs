@@ -36,20 +36,24 @@ public class PlayersManager : NetworkSingleton<PlayersManager>
         // Does nothing until a client or server is running.
         if (!NetworkManager.Singleton.IsClient && !NetworkManager.Singleton.IsServer) return;
 
-        // A dedicated server adds HelloWorldPlayer to every player object, and hosts and clients
-        // to the local one. This runs every frame, and GetComponent returns the first match.
+        // A dedicated server adds HelloWorldPlayer to every spawned player object, and hosts and
+        // clients to the local one, once; every frame each sends its position.
         if (NetworkManager.Singleton.IsServer && !NetworkManager.Singleton.IsClient)
         {
             foreach (ulong uid in NetworkManager.Singleton.ConnectedClientsIds)
             {
-                NetworkManager.Singleton.SpawnManager.GetPlayerNetworkObject(uid).gameObject.AddComponent<HelloWorldPlayer>();
+                if (NetworkManager.Singleton.SpawnManager.GetPlayerNetworkObject(uid) == null) continue;
+                if (NetworkManager.Singleton.SpawnManager.GetPlayerNetworkObject(uid).GetComponent<HelloWorldPlayer>() == null)
+                    NetworkManager.Singleton.SpawnManager.GetPlayerNetworkObject(uid).gameObject.AddComponent<HelloWorldPlayer>();
                 NetworkManager.Singleton.SpawnManager.GetPlayerNetworkObject(uid).GetComponent<HelloWorldPlayer>().Sent();
             }
         }
         else
         {
             var playerObject = NetworkManager.Singleton.SpawnManager.GetLocalPlayerObject();
-            playerObject.gameObject.AddComponent<HelloWorldPlayer>();
+            if (playerObject == null) return;
+            if (playerObject.GetComponent<HelloWorldPlayer>() == null)
+                playerObject.gameObject.AddComponent<HelloWorldPlayer>();
             playerObject.GetComponent<HelloWorldPlayer>().Sent();
         }
 

@@ -24,16 +24,15 @@ namespace HelloWorld
             }
             else
             {
-                SubmitPositionRequestServerRpc();
+                SubmitPositionRequestServerRpc(transform.position);
             }
         }
 
         [ServerRpc]
-        void SubmitPositionRequestServerRpc(ServerRpcParams rpcParams = default)
+        void SubmitPositionRequestServerRpc(Vector3 position, ServerRpcParams rpcParams = default)
         {
-            // Uses the server's own local player, not the one that made the call, so the stored
-            // position is the host's.
-            Position.Value = NetworkManager.Singleton.SpawnManager.GetLocalPlayerObject().transform.position;
+            // The calling client's own position, sent with the request.
+            Position.Value = position;
         }
 
         void Update()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -30,7 +31,7 @@ namespace Game.Tests
 
             Lobby lobby = Scenes.Menu.matchMaker.Get<Lobby>("_connectedLobby");
             Assert.Equal(AuthenticationService.Instance.PlayerId, lobby.HostId);
-            Assert.NotNull(RelayService.Instance.JoinAllocationAsync(lobby.Data["j"].Value).Result);
+            Assert.NotNull(Task.Run(() => RelayService.Instance.JoinAllocationAsync(lobby.Data["j"].Value)).Result);
             Assert.NotNull(NetworkManager.Singleton.SpawnManager.GetLocalPlayerObject().GetComponent<NetworkPlayerRepresenter>());
 
             // One client only: the host waits in the menu for a second player.
@@ -49,8 +50,11 @@ namespace Game.Tests
             int port = new Uri(server.Urls.First()).Port;
             var states = new ConcurrentQueue<IMatchState>();
             ISocket socket = null;
+            CultureInfo culture = CultureInfo.CurrentCulture;
             try
             {
+                // A player whose language writes decimals with a comma.
+                CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
                 BootToMainMenu(() => Assets.Data<NakamaConnection>("NakamaConnection").Port = port);
                 Assert.Null(GameHost.Type("NameField", "Ann"));
                 Click("SubmitName");
@@ -78,11 +82,14 @@ namespace Game.Tests
                 Assert.Null(GameHost.Find("SearchPanel"));
 
                 socket.SendMatchStateAsync(match.Id, OpCodes.VelocityAndPosition,
-                    new Dictionary<string, string> { ["position.x"] = "3", ["position.y"] = "4", ["localeuler.y"] = "0" }.ToJson());
-                Assert.True(Until(() => GameHost.Find("RemoteBall").transform.localPosition == new Vector3(3, 4, 0)), "the remote ball did not follow");
+                    new Dictionary<string, string> { ["position.x"] = "3.5", ["position.y"] = "4", ["localeuler.y"] = "0" }.ToJson());
+                Assert.True(Until(() => GameHost.Find("RemoteBall").transform.localPosition == new Vector3(3.5f, 4, 0)), "the remote ball did not follow");
 
                 Renderer body = GameHost.Find("Character").GetComponent<Renderer>();
                 Assert.True(Engine.RunUntil(() => body.enabled && GameHost.Find("pair0") != null, 20), "the round did not begin");
+                // A wave goes out as ball spawn data, under its own op code, not as ball input.
+                Assert.True(SpinWait.SpinUntil(() => Has(states, 13), 5000), "no ball-spawn message");
+                Assert.False(Has(states, OpCodes.BallInput), "a wave was sent as ball input");
                 Assert.True(Engine.RunUntil(() => !body.enabled, 10), "the opponent was not hit");
                 Assert.True(SpinWait.SpinUntil(() => Has(states, 3, "playerId", me), 5000), "no died message");
                 Assert.True(Engine.RunUntil(() => body.enabled, 3), "the opponent did not blink back");
@@ -96,6 +103,7 @@ namespace Game.Tests
             }
             finally
             {
+                CultureInfo.CurrentCulture = culture;
                 Task.Run(async () =>
                 {
                     if (socket != null) await socket.CloseAsync();

@@ -3,6 +3,7 @@
 // data, and the relay server's endpoint, which here is loopback: there is no relay server, the
 // players of this process meet through the Netcode stand-in); GetJoinCodeAsync gives it a join
 // code; JoinAllocationAsync joins by code and refuses a code it does not know (JoinCodeNotFound).
+// Each answer comes on a later frame, as one over the network does, never in the frame that asked.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -50,10 +51,11 @@ namespace Unity.Services.Relay
         private readonly Dictionary<string, Guid> m_JoinCodes = new Dictionary<string, Guid>();
         private readonly Random m_Random = new Random();
 
-        public Task<Allocation> CreateAllocationAsync(int maxConnections)
+        public async Task<Allocation> CreateAllocationAsync(int maxConnections)
         {
+            await Task.Yield();
             if (maxConnections < 1)
-                return Task.FromException<Allocation>(new RelayServiceException(RelayExceptionReason.InvalidRequest, "maxConnections must be at least 1."));
+                throw new RelayServiceException(RelayExceptionReason.InvalidRequest, "maxConnections must be at least 1.");
             Guid id = Guid.NewGuid();
             var allocation = new Allocation
             {
@@ -64,14 +66,15 @@ namespace Unity.Services.Relay
                 RelayServer = new RelayServer(ServerAddress, ServerPort)
             };
             m_Allocations[id] = allocation;
-            return Task.FromResult(allocation);
+            return allocation;
         }
 
         /// <summary>An allocation keeps one join code; asking again gives the same one.</summary>
-        public Task<string> GetJoinCodeAsync(Guid allocationId)
+        public async Task<string> GetJoinCodeAsync(Guid allocationId)
         {
+            await Task.Yield();
             if (!m_Allocations.ContainsKey(allocationId))
-                return Task.FromException<string>(new RelayServiceException(RelayExceptionReason.AllocationNotFound, $"Allocation {allocationId} was not found."));
+                throw new RelayServiceException(RelayExceptionReason.AllocationNotFound, $"Allocation {allocationId} was not found.");
             string code = m_JoinCodes.FirstOrDefault(p => p.Value == allocationId).Key;
             if (code == null)
             {
@@ -79,17 +82,18 @@ namespace Unity.Services.Relay
                 while (m_JoinCodes.ContainsKey(code));
                 m_JoinCodes[code] = allocationId;
             }
-            return Task.FromResult(code);
+            return code;
         }
 
         /// <summary>Join codes are case-insensitive. The joiner gets its own allocation on the host's relay server.</summary>
-        public Task<JoinAllocation> JoinAllocationAsync(string joinCode)
+        public async Task<JoinAllocation> JoinAllocationAsync(string joinCode)
         {
+            await Task.Yield();
             if (joinCode == null || !m_JoinCodes.TryGetValue(joinCode.ToUpperInvariant(), out Guid hostId))
-                return Task.FromException<JoinAllocation>(new RelayServiceException(RelayExceptionReason.JoinCodeNotFound, $"Join code {joinCode} was not found."));
+                throw new RelayServiceException(RelayExceptionReason.JoinCodeNotFound, $"Join code {joinCode} was not found.");
             Allocation host = m_Allocations[hostId];
             Guid id = Guid.NewGuid();
-            return Task.FromResult(new JoinAllocation
+            return new JoinAllocation
             {
                 AllocationId = id,
                 AllocationIdBytes = id.ToByteArray(),
@@ -97,7 +101,7 @@ namespace Unity.Services.Relay
                 ConnectionData = Bytes(16),
                 HostConnectionData = host.ConnectionData.ToArray(),
                 RelayServer = new RelayServer(host.RelayServer.IpV4, host.RelayServer.Port)
-            });
+            };
         }
 
         private byte[] Bytes(int count)
