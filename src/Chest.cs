@@ -33,6 +33,11 @@ public class Chest : MonoBehaviour
         ChangeChestState(state);
     }
 
+    private void OnDisable()
+    {
+        GetComponent<Button>().onClick.RemoveListener(Open);
+    }
+
     public void Init()
     {
         // Only a chest with no saved data gets a new random target and a Lock state.
@@ -54,10 +59,10 @@ public class Chest : MonoBehaviour
         }
         else
         {
-            // Restores only the state; targetCharacter keeps its serialized value rather than the
-            // saved one.
+            // Restores the saved state and target character.
             state = (ChestState)Enum.Parse(typeof(ChestState),
                 JsonUtility.FromJson<ChestImportantData>(PlayerPrefs.GetString(transform.name)).State);
+            targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), GetChestData().TargetCharacter);
         }
     }
 

@@ -96,7 +96,7 @@ public class ChestCreator : ScriptableObject {
         CharacterName placeHolderC = CharacterName.Defult;
         CharacterName placeHolderD = CharacterName.Defult;
 
-        int rand = UnityEngine.Random.Range(1, cardTypes.Count);
+        int rand = UnityEngine.Random.Range(0, cardTypes.Count);
 
 
         // Common adds one character with cardPlaceHolderB cards. Rare also adds cardPlaceHolderC
@@ -152,7 +152,7 @@ public class ChestCreator : ScriptableObject {
     {
         var cardTypes = characters.characters.Select(c => c.characterNickName).ToList();
         Dictionary<CharacterName, int> cards = new Dictionary<CharacterName, int>();
-        int rand = UnityEngine.Random.Range(1, cardTypes.Count);
+        int rand = UnityEngine.Random.Range(0, cardTypes.Count);
         
         CharacterName placeHolderA = cardTypes[rand];
         cards.Add(placeHolderA, guaranteedCharacterCards);
@@ -164,7 +164,7 @@ public class ChestCreator : ScriptableObject {
 
 
 
-        rand = UnityEngine.Random.Range(1, cardTypes.Count);
+        rand = UnityEngine.Random.Range(0, cardTypes.Count);
         switch (type)
         {
             case chestType.Common:

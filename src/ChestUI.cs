@@ -62,14 +62,18 @@ public class ChestUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Called from the open animation; it starts the first reward, or does nothing when the list is
-    /// empty.
+    /// Called from the open animation; it starts the first reward, or shows the summary when the
+    /// list is empty.
     /// </summary>
     public void Anim_OnOpen()
     {
         if (rewards.Count > 0 && rewardIndex < rewards.Count)
         {
             rewards[rewardIndex].Play();
+        }
+        else if (rewards.Count == 0)
+        {
+            ShowResult();
         }
     }
 

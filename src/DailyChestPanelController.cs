@@ -184,9 +184,9 @@ public class DailyChestPanelController : MonoBehaviour
                 line1[i].GetComponent<Image>().sprite = notReadyFram;
                 line2[i].GetComponent<Image>().sprite = notReadyFram;
                 line3[i].GetComponent<Image>().sprite = notReadyFram;
-                line1[i].transform.GetChild(2).GetComponent<Image>().sprite = toDoArrow;
-                line2[i].transform.GetChild(2).GetComponent<Image>().sprite = toDoArrow;
-                line3[i].transform.GetChild(2).GetComponent<Image>().sprite = toDoArrow;
+                line1[i].transform.GetChild(line1[i].transform.childCount - 1).GetComponent<Image>().sprite = toDoArrow;
+                line2[i].transform.GetChild(line2[i].transform.childCount - 1).GetComponent<Image>().sprite = toDoArrow;
+                line3[i].transform.GetChild(line3[i].transform.childCount - 1).GetComponent<Image>().sprite = toDoArrow;
 
                 // Reads back whatever is stored under the chest's name after its Init call, so
                 // state and target character both come from that stored data.
@@ -267,18 +267,19 @@ public class DailyChestPanelController : MonoBehaviour
                         line1[i].transform.GetChild(0).gameObject.SetActive(true);
                         line1[i].transform.GetChild(1).gameObject.SetActive(false);
                         line1[i].transform.GetChild(line1[i].transform.childCount - 1).GetComponent<Image>().sprite = doneArrow;
-                        // When the balance, after this chest's cost is subtracted from it, is 0 or
-                        // less, chests in the same column of other rows that use the same
-                        // character are locked. For example, a balance of 3 with a cost of 3 gives
-                        // 0, so they lock. This is what links the column-0 chests of rows 1 and 3.
-                        if (((GameManager.instance.playerPrefsManager.GetCharacterKeyData(line1[i].targetCharacter.ToString())) - line1[i].chestRewards.keyCost) <= 0 && line1[i].targetCharacter == line2[i].targetCharacter)
+                        // When the balance, already paid for this chest, no longer covers their
+                        // cost, chests not yet taken in the same column of other rows that use the
+                        // same character are locked. For example, 2 keys paying a cost of 1 leave
+                        // 1, which still opens the other cost-1 chest. This is what links the
+                        // column-0 chests of rows 1 and 3.
+                        if (GameManager.instance.playerPrefsManager.GetCharacterKeyData(line1[i].targetCharacter.ToString()) < line2[i].chestRewards.keyCost && line1[i].targetCharacter == line2[i].targetCharacter && line2[i].state != ChestState.Taken)
                         {
                             line2[i].GetComponent<Image>().sprite = notReadyFram;
                             line2[i].transform.Find(chestAnimatorRoute).gameObject.GetComponent<Animator>().SetBool("isIdle", true);
                             line2[i].state = ChestState.Lock;
                             line2[i].transform.GetChild(1).GetChild(line1[i].transform.GetChild(1).childCount - 3).GetComponent<Image>().sprite = lockSprite;
                         }
-                        if (((GameManager.instance.playerPrefsManager.GetCharacterKeyData(line1[i].targetCharacter.ToString())) - line1[i].chestRewards.keyCost) <= 0 && line1[i].targetCharacter == line3[i].targetCharacter)
+                        if (GameManager.instance.playerPrefsManager.GetCharacterKeyData(line1[i].targetCharacter.ToString()) < line3[i].chestRewards.keyCost && line1[i].targetCharacter == line3[i].targetCharacter && line3[i].state != ChestState.Taken)
                         {
                             line3[i].GetComponent<Image>().sprite = notReadyFram;
                             line3[i].transform.Find(chestAnimatorRoute).gameObject.GetComponent<Animator>().SetBool("isIdle", true);
@@ -386,14 +387,14 @@ public class DailyChestPanelController : MonoBehaviour
                         line2[i].transform.GetChild(0).gameObject.SetActive(true);
                         line2[i].transform.GetChild(1).gameObject.SetActive(false);
                         line2[i].transform.GetChild(line2[i].transform.childCount - 1).GetComponent<Image>().sprite = doneArrow;
-                        if ((GameManager.instance.playerPrefsManager.GetCharacterKeyData(line2[i].targetCharacter.ToString()) - line2[i].chestRewards.keyCost) <= 0 && line2[i].targetCharacter == line1[i].targetCharacter)
+                        if (GameManager.instance.playerPrefsManager.GetCharacterKeyData(line2[i].targetCharacter.ToString()) < line1[i].chestRewards.keyCost && line2[i].targetCharacter == line1[i].targetCharacter && line1[i].state != ChestState.Taken)
                         {
                             line1[i].GetComponent<Image>().sprite = notReadyFram;
                             line1[i].transform.Find(chestAnimatorRoute).gameObject.GetComponent<Animator>().SetBool("isIdle", true);
                             line1[i].state = ChestState.Lock;
                             line1[i].transform.GetChild(1).GetChild(line1[i].transform.GetChild(1).childCount - 3).GetComponent<Image>().sprite = lockSprite;
                         }
-                        if ((GameManager.instance.playerPrefsManager.GetCharacterKeyData(line2[i].targetCharacter.ToString()) - line2[i].chestRewards.keyCost) <= 0 && line2[i].targetCharacter == line3[i].targetCharacter)
+                        if (GameManager.instance.playerPrefsManager.GetCharacterKeyData(line2[i].targetCharacter.ToString()) < line3[i].chestRewards.keyCost && line2[i].targetCharacter == line3[i].targetCharacter && line3[i].state != ChestState.Taken)
                         {
                             line3[i].GetComponent<Image>().sprite = notReadyFram;
                             line3[i].transform.Find(chestAnimatorRoute).gameObject.GetComponent<Animator>().SetBool("isIdle", true);
@@ -489,14 +490,14 @@ public class DailyChestPanelController : MonoBehaviour
                         line3[i].transform.GetChild(0).gameObject.SetActive(true);
                         line3[i].transform.GetChild(1).gameObject.SetActive(false);
                         line3[i].transform.GetChild(line3[i].transform.childCount - 1).GetComponent<Image>().sprite = doneArrow;
-                        if ((GameManager.instance.playerPrefsManager.GetCharacterKeyData(line3[i].targetCharacter.ToString()) - line3[i].chestRewards.keyCost) <= 0 && line3[i].targetCharacter == line2[i].targetCharacter)
+                        if (GameManager.instance.playerPrefsManager.GetCharacterKeyData(line3[i].targetCharacter.ToString()) < line2[i].chestRewards.keyCost && line3[i].targetCharacter == line2[i].targetCharacter && line2[i].state != ChestState.Taken)
                         {
                             line2[i].GetComponent<Image>().sprite = notReadyFram;
                             line2[i].transform.Find(chestAnimatorRoute).gameObject.GetComponent<Animator>().SetBool("isIdle", true);
                             line2[i].state = ChestState.Lock;
                             line2[i].transform.GetChild(1).GetChild(line1[i].transform.GetChild(1).childCount - 3).GetComponent<Image>().sprite = lockSprite;
                         }
-                        if ((GameManager.instance.playerPrefsManager.GetCharacterKeyData(line3[i].targetCharacter.ToString()) - line3[i].chestRewards.keyCost) <= 0 && line3[i].targetCharacter == line1[i].targetCharacter)
+                        if (GameManager.instance.playerPrefsManager.GetCharacterKeyData(line3[i].targetCharacter.ToString()) < line1[i].chestRewards.keyCost && line3[i].targetCharacter == line1[i].targetCharacter && line1[i].state != ChestState.Taken)
                         {
                             line1[i].GetComponent<Image>().sprite = notReadyFram;
                             line1[i].transform.Find(chestAnimatorRoute).gameObject.GetComponent<Animator>().SetBool("isIdle", true);

@@ -97,7 +97,8 @@ public class QuestCard : MonoBehaviour
             tittle.text = data.tittle;
             btnTXT.color = Color.white;
             btnTXT.text = "Claim";
-            // A listener is added on every Init of a finished quest; OnDisable removes it.
+            // One listener per finished quest, however often it is initialised; OnDisable removes it.
+            btnImageSourcce.GetComponent<Button>().onClick.RemoveListener(OnClimbedClick);
             btnImageSourcce.GetComponent<Button>().onClick.AddListener(OnClimbedClick);
             btnImageSourcce.sprite = climeSprite;
             bgSource.sprite = claim;

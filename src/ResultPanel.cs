@@ -165,7 +165,8 @@ public class ResultPanel : MonoBehaviour
             if (GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.WinStreak, 0) == 0)
             {
                 GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.WinStreak, 1);
-                GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.CurrentWinStreak, 1);
+                // The current streak counts this win once, below.
+                GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.CurrentWinStreak, 0);
                 
                 GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.LastResult, "W");
             }
@@ -177,16 +178,14 @@ public class ResultPanel : MonoBehaviour
                 max_winStreak)
             {
                 GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.WinStreak, 1);
-                PlayerPrefs.SetInt(PlayerPrefsKeys.CurrentWinStreak.ToString(), 0);
             }
             GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.LastResult, "W");
             GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.Wins, 1);
             CoinRewarded(GameManager.instance.currentArena.victoryCoins);
             GameManager.instance.levelUpController.AddXp(GameManager.MatchResultEnum.Win);
             AddCharacterKey(2);
-            // Random.Range(0, 1) with ints always returns 0, so this is always victoryTrophy + 3;
-            // with victoryTrophy 20 the reward is 23.
-            var tmp = GameManager.instance.currentArena.victoryTrophy + (UnityEngine.Random.Range(0, 1) == 0 ? 1 : -1) * 3;
+            // victoryTrophy plus or minus 3 at random; with victoryTrophy 20 the reward is 17 or 23.
+            var tmp = GameManager.instance.currentArena.victoryTrophy + (UnityEngine.Random.Range(0, 2) == 0 ? 1 : -1) * 3;
             AddTrophy(tmp);
             ComputeStreak(1);
             ComputeRankStar();
@@ -215,9 +214,9 @@ public class ResultPanel : MonoBehaviour
             GameManager.instance.levelUpController.AddXp(GameManager.MatchResultEnum.Lose);
             ComputeStreak(0);
             CoinRewarded(GameManager.instance.currentArena.defeatCoins);
-            // Same int range as the win branch, so tmp is defeatTrophy + 3 and the negated value
-            // is shown and stored as a loss.
-            var tmp = GameManager.instance.currentArena.defeatTrophy + (UnityEngine.Random.Range(0, 1) == 0 ? 1 : -1) * 3;
+            // Same swing as the win branch, so tmp is defeatTrophy plus or minus 3 and the negated
+            // value is shown and stored as a loss.
+            var tmp = GameManager.instance.currentArena.defeatTrophy + (UnityEngine.Random.Range(0, 2) == 0 ? 1 : -1) * 3;
             // Passed negative so AddTrophy shows a minus sign and the trophy total drops when
             // Rewarder applies it.
             AddTrophy(-tmp);

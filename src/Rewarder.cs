@@ -85,7 +85,7 @@ public class Rewarder : MonoBehaviour
     }
     /// <summary>
     /// Splits count into flying icons; each icon adds factor on arrival and the last adds the
-    /// remainder. For count 20, factor is 3 and 20 / 3 = 6 icons, adding 3 each, 18 in all.
+    /// rest. For count 20, factor is 3 and 20 / 3 = 6 icons: five add 3 and the last 5, 20 in all.
     /// </summary>
     private IEnumerator XpLoader(int count,GameObject obj,RectTransform[] poses)
     {
@@ -116,7 +116,7 @@ public class Rewarder : MonoBehaviour
             tmp.onCompeleteAction = () =>
             {
                 AudioController.instance.PlaySfx(xpCoinGain);
-                if (count - factor * currentI >= factor)
+                if (currentI < amount - 1)
                 {
                     _mainMenuUiController.LvlSetter(factor,true);
                 }
@@ -163,7 +163,7 @@ public class Rewarder : MonoBehaviour
             tmp.onCompeleteAction = () =>
             {
                 AudioController.instance.PlaySfx(xpCoinGain);
-                if (count - factor * currentI >= factor)
+                if (currentI < amount - 1)
                 {
                     _mainMenuUiController.UpdateCoinStepByStep(factor);
                 }
@@ -207,7 +207,7 @@ public class Rewarder : MonoBehaviour
             var currentI = i;
             tmp.onCompeleteAction = () =>
             {
-                if (count - factor * currentI >= factor)
+                if (currentI < amount - 1)
                 {
                     _trophySliderUiController.Increase(factor);
                 }

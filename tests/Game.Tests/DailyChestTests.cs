@@ -125,6 +125,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void KeysLeftAfterAChestStillOpenTheSameCharactersChestInAnotherRow()
+        {
+            CharacterName[] queue = BoardWithKeys(2, 0);
+            Click("DailyChest11");
+            FinishReveal();
+            Assert.Equal("1", TextOf(queue[1] + "Keys"));
+            Assert.True(Ready("DailyChest31"));
+            Click("DailyChest31");
+            Assert.Equal((0, "Taken"), (Keys(queue[1]), StateOf("DailyChest31")));
+        }
+
+        [Fact]
         public void WhenTheCountdownEndsTheBoardTurnsToTheNextCharactersAndLocksAgain()
         {
             CharacterName[] queue = BoardWithKeys(1, 0);

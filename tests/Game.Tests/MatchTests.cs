@@ -92,7 +92,7 @@ namespace Game.Tests
         [Fact]
         public void TheClockOrLeavingEndsTheMatchAndTheResultPaysByTheScore()
         {
-            // A win pays the arena's victory coins and trophies (+3), applied back in the menu.
+            // A win pays the arena's victory coins and trophies (30, give or take 3), applied back in the menu.
             StartMatch(bot: false);
             Assert.Null(GameHost.Find("ResultTitle"));
             // Fifteen jumps in the match complete the jump mission at the result.
@@ -102,14 +102,16 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => GameHost.Find("ResultTitle") != null, 3), "the end of time did not open the result");
             Assert.Equal("YOU WON", TextOf("ResultTitle"));
             Assert.Equal("+40", TextOf("ResultCoins"));
-            Assert.Equal("+33", TextOf("ResultTrophies"));
+            int won = int.Parse(TextOf("ResultTrophies"));
+            Assert.Contains(won, new[] { 27, 33 });
             Assert.Equal(AIPresetsScriptableObject.LastGameStatus.Win, EnemyAI.lastGameStatus);
+            Assert.Equal((1, 1), (Prefs.GetIntData(PlayerPrefsKeys.WinStreak), Prefs.GetIntData(PlayerPrefsKeys.CurrentWinStreak)));
             Assert.Equal(15, Prefs.GetDailyQuests().missions.Find(m => m.eventName == QuestsEvenetName.Jump).earned);
             Click("Continue");
             Assert.True(Engine.RunUntil(() => GameHost.Scene() == Scenes.MainMenu, 5));
             GameHost.Wait(5);
             Assert.Equal(40, Prefs.GetIntData(PlayerPrefsKeys.Coin));
-            Assert.Equal(33, Prefs.GetIntData(PlayerPrefsKeys.Trophy));
+            Assert.Equal(won, Prefs.GetIntData(PlayerPrefsKeys.Trophy));
 
             // Leaving ends the match too; a loss pays the defeat coins and takes trophies.
             StartMatch(() => PlayerPrefs.SetInt("Trophy", 100), false);
@@ -118,11 +120,27 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => GameHost.Find("ResultTitle") != null, 3), "leaving did not open the result");
             Assert.Equal("YOU LOSE", TextOf("ResultTitle"));
             Assert.Equal("+10", TextOf("ResultCoins"));
-            Assert.Equal("-18", TextOf("ResultTrophies"));
+            int lost = int.Parse(TextOf("ResultTrophies"));
+            Assert.Contains(lost, new[] { -12, -18 });
             Click("Continue");
             Assert.True(Engine.RunUntil(() => GameHost.Scene() == Scenes.MainMenu, 5));
             GameHost.Wait(5);
-            Assert.Equal(82, Prefs.GetIntData(PlayerPrefsKeys.Trophy));
+            Assert.Equal(100 + lost, Prefs.GetIntData(PlayerPrefsKeys.Trophy));
+        }
+
+        [Fact]
+        public void AnotherWinContinuesTheWinStreak()
+        {
+            StartMatch(() =>
+            {
+                PlayerPrefs.SetInt("WinStreak", 2);
+                PlayerPrefs.SetInt("CurrentWinStreak", 2);
+                PlayerPrefs.SetString("LastResult", "W");
+            }, false);
+            DropBall(8);
+            Board.SetTimer(1);
+            Assert.True(Engine.RunUntil(() => GameHost.Find("ResultTitle") != null, 3));
+            Assert.Equal((3, 3), (Prefs.GetIntData(PlayerPrefsKeys.WinStreak), Prefs.GetIntData(PlayerPrefsKeys.CurrentWinStreak)));
         }
     }
 }

@@ -200,6 +200,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheFlyingIconsBringTheWholeRewardToTheCounters()
+        {
+            // 20 and 41 split into six icons each; the last icon carries what the others leave.
+            BootWithRewards(20, 41, 20);
+            Assert.Equal("20/50", TextOf("Xp"));
+            Assert.Equal("41", TextOf("Coin"));
+            Assert.Equal(0.1f, GameHost.Find("TrophySlider").GetComponent<Slider>().value, 3);
+        }
+
+        [Fact]
         public void ASavePastTheThresholdLevelsUpOnTheMenusStart()
         {
             Menu(() => PlayerPrefs.SetInt("Xp", 60));

@@ -172,8 +172,11 @@ namespace Game.Tests
         public void ChestCardsGoToDistinctCharactersAndItemsAndCoinsFollowTheChest()
         {
             Boot();
+            UnityEngine.Random.InitState(1);
             var characters = GameManager.instance.allCharactersData;
             ChestCreator[] chests = Assets.Data<ShopDataScriptableObject>("ShopConfig").chests.chests;
+            var guaranteed = new System.Collections.Generic.HashSet<CharacterName>();
+            var commonSecond = new System.Collections.Generic.HashSet<CharacterName>();
             for (int i = 0; i < 30; i++)
             {
                 foreach (ChestCreator chest in chests)
@@ -182,9 +185,11 @@ namespace Game.Tests
                     Assert.Equal(chest.guaranteedCharacterCards, owned[CharacterName.Tyron]);
                     Assert.Equal((int)chest.type + 1, owned.Count);
                     Assert.DoesNotContain(CharacterName.Defult, owned.Keys);
+                    if (chest.type == chestType.Common) commonSecond.UnionWith(owned.Keys.Where(c => c != CharacterName.Tyron));
                     var drawn = chest.GetCharacterCard(characters);
                     Assert.Equal(owned.Count, drawn.Count);
                     Assert.Contains(chest.guaranteedCharacterCards, drawn.Values);
+                    guaranteed.Add(drawn.First(c => c.Value == chest.guaranteedCharacterCards).Key);
                     Assert.Equal(chest.itemCount, chest.GetItems().Values.Sum());
                     Assert.InRange(chest.Coin, 0.9f * chest.Get<int>("coin"), 1.1f * chest.Get<int>("coin"));
                 }
@@ -193,6 +198,9 @@ namespace Game.Tests
                 Assert.Equal(chests[2].guaranteedCharacterCards, epic.Sum(c => c.Value));
                 Assert.All(epic, c => Assert.True(c.Value >= 3));
             }
+            // Any character, the first in the list too, may get the guaranteed or the other cards.
+            Assert.Equal(5, guaranteed.Count);
+            Assert.Contains(CharacterName.Nyx, commonSecond);
         }
     }
 }
