@@ -92,7 +92,7 @@ namespace Game.Tests
         [Fact]
         public void TheClockOrLeavingEndsTheMatchAndTheResultPaysByTheScore()
         {
-            // A win pays the arena's victory coins and trophies (30, give or take 3), applied back in the menu.
+            // A win pays the arena's victory coins and trophies (30, give or take 3: the seed gives -3), applied back in the menu.
             StartMatch(bot: false);
             Assert.Null(GameHost.Find("ResultTitle"));
             // Fifteen jumps in the match complete the jump mission at the result.
@@ -102,8 +102,7 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => GameHost.Find("ResultTitle") != null, 3), "the end of time did not open the result");
             Assert.Equal("YOU WON", TextOf("ResultTitle"));
             Assert.Equal("+40", TextOf("ResultCoins"));
-            int won = int.Parse(TextOf("ResultTrophies"));
-            Assert.Contains(won, new[] { 27, 33 });
+            Assert.Equal("+27", TextOf("ResultTrophies"));
             Assert.Equal(AIPresetsScriptableObject.LastGameStatus.Win, EnemyAI.lastGameStatus);
             Assert.Equal((1, 1), (Prefs.GetIntData(PlayerPrefsKeys.WinStreak), Prefs.GetIntData(PlayerPrefsKeys.CurrentWinStreak)));
             Assert.Equal(15, Prefs.GetDailyQuests().missions.Find(m => m.eventName == QuestsEvenetName.Jump).earned);
@@ -111,7 +110,7 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => GameHost.Scene() == Scenes.MainMenu, 5));
             GameHost.Wait(5);
             Assert.Equal(40, Prefs.GetIntData(PlayerPrefsKeys.Coin));
-            Assert.Equal(won, Prefs.GetIntData(PlayerPrefsKeys.Trophy));
+            Assert.Equal(27, Prefs.GetIntData(PlayerPrefsKeys.Trophy));
 
             // Leaving ends the match too; a loss pays the defeat coins and takes trophies.
             StartMatch(() => PlayerPrefs.SetInt("Trophy", 100), false);
@@ -120,12 +119,11 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => GameHost.Find("ResultTitle") != null, 3), "leaving did not open the result");
             Assert.Equal("YOU LOSE", TextOf("ResultTitle"));
             Assert.Equal("+10", TextOf("ResultCoins"));
-            int lost = int.Parse(TextOf("ResultTrophies"));
-            Assert.Contains(lost, new[] { -12, -18 });
+            Assert.Equal("-12", TextOf("ResultTrophies"));
             Click("Continue");
             Assert.True(Engine.RunUntil(() => GameHost.Scene() == Scenes.MainMenu, 5));
             GameHost.Wait(5);
-            Assert.Equal(100 + lost, Prefs.GetIntData(PlayerPrefsKeys.Trophy));
+            Assert.Equal(88, Prefs.GetIntData(PlayerPrefsKeys.Trophy));
         }
 
         [Fact]
