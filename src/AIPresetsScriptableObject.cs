@@ -55,7 +55,8 @@ public class AIPresetsScriptableObject : ScriptableObject
         if (SceneManager.GetActiveScene().name== "GamePlayTutorial")
             return Instantiate(presets.FirstOrDefault(c => c.level == 0));
         
-        var error = defaultErrorPercentage;
+        // Results add up: each one moves on from the last match's error (the default before any).
+        var error = EnemyAI.lastError == -1 ? defaultErrorPercentage : EnemyAI.lastError;
 
         switch (EnemyAI.lastGameStatus)
         {

@@ -46,9 +46,9 @@ public class AOE : Weapon,IExpirable
                 if (canAttack != null && collider.transform != transform.parent)
                 {
                     var dir = collider.transform.position - transform.position;
-                    // Both force components scale with the horizontal offset, so a target directly
-                    // above gets no push.
-                    canAttack.Hit(new Vector2(dir.x * Force.x, dir.x * Force.y), false);
+                    // Each force component scales with the offset on its own axis, so a target
+                    // above the blast is pushed up.
+                    canAttack.Hit(new Vector2(dir.x * Force.x, dir.y * Force.y), false);
                 }
             }
         }

@@ -66,9 +66,10 @@ public class CameraBlending : MonoBehaviour
     /// </summary>
     public void Shake(int side)
     {
+        // A camera without noise (a null entry) is skipped.
         for (int i = 0; i < _virtualCameraNoise.Length; i++)
         {
-            _virtualCameraNoise[i].m_AmplitudeGain = 2;
+            if (_virtualCameraNoise[i] != null) _virtualCameraNoise[i].m_AmplitudeGain = 2;
         }
     
         StartCoroutine(Shaker());
@@ -80,7 +81,7 @@ public class CameraBlending : MonoBehaviour
         yield return new WaitForSeconds(0.25f);
         for (int i = 0; i < _virtualCameraNoise.Length; i++)
         {
-            _virtualCameraNoise[i].m_AmplitudeGain = 0;
+            if (_virtualCameraNoise[i] != null) _virtualCameraNoise[i].m_AmplitudeGain = 0;
         }
     }
 }

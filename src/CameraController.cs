@@ -14,6 +14,7 @@ public class CameraController : MonoBehaviour
     {
         // The instance is taken from the main camera, not necessarily from this object.
         instance = Camera.main.GetComponent<CameraController>();
+        _ball = FindObjectOfType<Ball>();
     }
 
     

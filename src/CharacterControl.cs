@@ -13,6 +13,7 @@ public class CharacterControl : MonoBehaviour
     private float inputX, inputY;
     private float inJumpStateMovementFactor = 1f;
     private int _jumpCounter;
+    private Coroutine _jumpWaiter;
 
     public delegate void OnJumpStatusChangedEventHandler(bool canJump);
 
@@ -105,7 +106,9 @@ public class CharacterControl : MonoBehaviour
         _jumpCounter += 1;
         // The player's jumps in this match, for the jump mission.
         if (!_character.isAI) GameManager.instance._jumpCounterInOnGame++;
-        StartCoroutine(jumpWaiter());
+        // One extra-gravity loop at a time: a double jump's loop replaces the first jump's.
+        if (_jumpWaiter != null) StopCoroutine(_jumpWaiter);
+        _jumpWaiter = StartCoroutine(jumpWaiter());
     }
 
 
@@ -128,5 +131,7 @@ public class CharacterControl : MonoBehaviour
                     _character.rigidBody2d.velocity.y - _jumpMass);
             yield return Waiter;
         }
+        // Landed: the next jumps count afresh, also those after leaving the ground without a jump.
+        _jumpCounter = 0;
     }
 }

@@ -179,10 +179,13 @@ public class ItemController : MonoBehaviour
     System.Collections.IEnumerator GoalBlockerWaiter(GameObject goalBlockerCollider, CreatCharacterScriptableObject character)
     {
         yield return new WaitForSeconds(character.goalBlockerTime);
-        // Raises compeleteGoalBlocker for both the left and the right blocker.
         goalBlockerCollider.GetComponent<Animator>().SetTrigger("Close");
 
-        compeleteGoalBlocker?.Invoke();
+        // Each blocker raises its own completion event.
+        if (goalBlockerCollider == rightGoalBlockerCollider)
+            compeleteRightGoalBlocker?.Invoke();
+        else
+            compeleteGoalBlocker?.Invoke();
     }
 
     System.Collections.IEnumerator ShieldWaiter()

@@ -61,8 +61,8 @@ public class SessionManager : MonoBehaviour
     private int CalculateRemainingTime()
     {
         // The cast truncates, so 0.9 s left already reads 0. Pausing does not move the deadline,
-        // so paused time still counts down.
-        return (int)(counter - Time.time);
+        // so paused time still counts down; a deadline already passed reads 0, never less.
+        return Mathf.Max(0, (int)(counter - Time.time));
     }
 
     public void StartTimer()

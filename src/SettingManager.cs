@@ -48,10 +48,9 @@ public class SettingManager : NetworkBehaviour
     private GameObject lastPanel;
     private void OnEnable()
     {
-        // Falls back to the owning client's player character when none is assigned in the
-        // inspector.
+        // Falls back to the local player's character when none is assigned in the inspector.
         if(!character)
-        character = NetworkManager.Singleton.ConnectedClients[OwnerClientId].PlayerObject.GetComponent<NetworkPlayerRepresenter>().playerGameObject.GetComponent<Character>();
+        character = NetworkManager.Singleton.SpawnManager.GetLocalPlayerObject().GetComponent<NetworkPlayerRepresenter>().playerGameObject.GetComponent<Character>();
 
         // The slider works in hundredths, so a ball scale of 0.5 shows as 50 on the slider.
         Vector3 s = ball.transform.localScale;
@@ -171,13 +170,16 @@ public class SettingManager : NetworkBehaviour
     void SaveAI()
     {
         // The level comes from the current character's name, but the entry is looked up in the AI
-        // character's levels; a missing level leaves c null.
+        // character's levels; with no entry for that level there is none to set.
         int level = GameManager.instance.playerPrefsManager.GetCharacterLevel(GameManager.instance.currentCharacter.characterNickName);
         var c = aiCharacter.characterScriptableCharacterData.Levels.FirstOrDefault(c => c.level == level);
-        c.attackErrorPercentage = aiErrorSlider.value;
-        c.defenceErrorPercentage = aiErrorSlider.value;
-        // Cooldown is twice the error value, so an error of 0.3 gives a cooldown of 0.6.
-        c.attackCooldown = aiErrorSlider.value * 2;
+        if (c != null)
+        {
+            c.attackErrorPercentage = aiErrorSlider.value;
+            c.defenceErrorPercentage = aiErrorSlider.value;
+            // Cooldown is twice the error value, so an error of 0.3 gives a cooldown of 0.6.
+            c.attackCooldown = aiErrorSlider.value * 2;
+        }
         // The search includes inactive objects, so a disabled AI is reinitialised too.
         EnemyAI aIScript = FindObjectOfType<EnemyAI>(true);
         if(aIScript != null)

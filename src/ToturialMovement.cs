@@ -15,6 +15,7 @@ public class ToturialMovement : MonoBehaviour, IMoveable
     public event OnMovementChanged OnMoveMentChanged;
     public float inJumpStateMovementFactor = 1.0f;
     private int _jumpCounter;
+    private Coroutine _jumpWaiter;
     private Character _character;
     private float _rotY;
     public float Speed { get; set; }
@@ -124,7 +125,7 @@ public class ToturialMovement : MonoBehaviour, IMoveable
         else
             _rotY = 0;
 
-        transform.rotation = new Quaternion(0, _rotY, 0, 0);
+        transform.rotation = Quaternion.Euler(0, _rotY, 0);
 
         // Touching a wall stops horizontal driving so the body does not push into it.
         if (_character.sideCollideSensor.State()) return;
@@ -173,7 +174,7 @@ public class ToturialMovement : MonoBehaviour, IMoveable
     }
 
     /// <summary>
-    /// Allows at most two jumps before landing; the counter resets only while grounded. Before the
+    /// Allows at most two jumps before landing; the counter resets on landing. Before the
     /// second jump the UI is told jumping is no longer possible.
     /// </summary>
     public void Jump()
@@ -196,12 +197,14 @@ public class ToturialMovement : MonoBehaviour, IMoveable
         JumpAction();
         _jumpCounter++;
 
-        StartCoroutine(jumpWaiter());
+        // One extra-fall loop at a time: a double jump's loop replaces the first jump's.
+        if (_jumpWaiter != null) StopCoroutine(_jumpWaiter);
+        _jumpWaiter = StartCoroutine(jumpWaiter());
     }
 
     /// <summary>
     /// While airborne and falling, adds JumpMass of extra downward speed every frame, e.g. 0.3 per
-    /// frame makes the fall quicker than the rise.
+    /// frame makes the fall quicker than the rise; on landing the jumps count afresh.
     /// </summary>
     private IEnumerator jumpWaiter()
     {
@@ -216,6 +219,8 @@ public class ToturialMovement : MonoBehaviour, IMoveable
 
             yield return waiter;
         }
+
+        _jumpCounter = 0;
     }
 
     private void JumpAction()

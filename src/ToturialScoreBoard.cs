@@ -31,6 +31,11 @@ public class ToturialScoreBoard : MonoBehaviour
         ScoreManager.OnGoal.AddListener(Goal);
     }
 
+    private void OnDisable()
+    {
+        ScoreManager.OnGoal.RemoveListener(Goal);
+    }
+
     public void ResetScoreBoard()
     {
         ScoreManager.instance.rightScore = 0;

@@ -39,20 +39,28 @@ namespace Game.Tests
             Assert.Equal(2, Preset.level);
             Assert.Equal(0.7f, Preset.attackErrorPercentage, 3);
 
-            // A won match makes the next bot sharper: less error, a shorter cooldown.
-            Bot.enabled = false;
-            Bot.GetComponent<Movement>().StopMove();
-            DropBall(8);
-            Object.FindObjectOfType<ScoreBoard>().SetTimer(1);
-            Assert.True(Engine.RunUntil(() => GameHost.Find("Continue") != null, 3));
-            Click("Continue");
-            Assert.True(Engine.RunUntil(() => GameHost.Scene() == Scenes.MainMenu, 5));
-            GameHost.Wait(3);
-            Click("Play");
-            Assert.True(Engine.RunUntil(() => GameHost.Scene() == Scenes.Match, 10), "no second match");
-            GameHost.Wait(1);
+            // A won match makes the next bot sharper: less error, a shorter cooldown; wins add up.
+            void WinAndPlayAgain()
+            {
+                Assert.True(Engine.RunUntil(() => GameHost.Find("Begining") == null && Time.timeSinceLevelLoad > 2, 10), "the match did not start");
+                Bot.enabled = false;
+                Bot.GetComponent<Movement>().StopMove();
+                DropBall(8);
+                Object.FindObjectOfType<ScoreBoard>().SetTimer(1);
+                Assert.True(Engine.RunUntil(() => GameHost.Find("Continue") != null, 3));
+                Click("Continue");
+                Assert.True(Engine.RunUntil(() => GameHost.Scene() == Scenes.MainMenu, 5));
+                GameHost.Wait(3);
+                Click("Play");
+                Assert.True(Engine.RunUntil(() => GameHost.Scene() == Scenes.Match, 10), "no next match");
+                GameHost.Wait(1);
+            }
+            WinAndPlayAgain();
             Assert.Equal(0.65f, Preset.attackErrorPercentage, 3);
             Assert.Equal(1.3f, Preset.attackCooldown, 3);
+            WinAndPlayAgain();
+            Assert.Equal(0.6f, Preset.attackErrorPercentage, 3);
+            Assert.Equal(1.2f, Preset.attackCooldown, 3);
         }
 
         private sealed class Leaf : Node

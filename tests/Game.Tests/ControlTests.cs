@@ -40,6 +40,23 @@ namespace Game.Tests
             GameHost.Wait(2);
             Assert.Equal(y, Player.transform.position.y, 1);
             Assert.True(Player.GetComponent<Character>().grounded);
+
+            // Knocked into the air (as a hit does) after that landing, the player jumps again.
+            Body.velocity = new Vector2(0, 20);
+            GameHost.Wait(0.2f);
+            falling = Body.velocity.y;
+            GameHost.Key(KeyCode.Space);
+            Assert.True(Body.velocity.y > falling + 5, "no jump after the landing");
+            GameHost.Wait(2);
+            // A double jump falls as fast as a single one.
+            float Fall() { Engine.RunUntil(() => Body.velocity.y < 0, 2); float v = Body.velocity.y; GameHost.Wait(0.1f); return v - Body.velocity.y; }
+            GameHost.Key(KeyCode.Space);
+            float single = Fall();
+            GameHost.Wait(2);
+            GameHost.Key(KeyCode.Space);
+            GameHost.Wait(0.2f);
+            GameHost.Key(KeyCode.W);
+            Assert.Equal(single, Fall(), 2);
         }
 
         [Fact]

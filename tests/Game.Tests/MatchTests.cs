@@ -25,13 +25,19 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => UIManager.instanc != null && GameHost.Find("Begining") == null && !GameManager.instance.pause && Time.timeSinceLevelLoad > 2, 10), "the match did not start");
         }
 
-        /// <summary>Throws the ball from x at the given speed, lets it land and, after a goal, come back.</summary>
-        internal static void DropBall(float x, float speed = 0)
+        /// <summary>
+        /// Throws the ball from x at the given speed, lets it land and, after a goal, come back;
+        /// returns whether it bounced back up on the way.
+        /// </summary>
+        internal static bool DropBall(float x, float speed = 0)
         {
             Ball ball = Object.FindObjectOfType<Ball>();
             ball.transform.position = new Vector3(x, 0);
-            ball.GetComponent<Rigidbody2D>().velocity = new Vector2(speed, 0);
-            GameHost.Wait(2.5f);
+            Rigidbody2D body = ball.GetComponent<Rigidbody2D>();
+            body.velocity = new Vector2(speed, 0);
+            bool bounced = false;
+            Engine.RunUntil(() => { bounced |= body.velocity.y > 1; return false; }, 2.5f);
+            return bounced;
         }
 
         private static ScoreBoard Board => Object.FindObjectOfType<ScoreBoard>();
@@ -67,7 +73,7 @@ namespace Game.Tests
         public void ABallLandingOnASideScoresForTheOtherSide()
         {
             StartMatch(bot: false);
-            DropBall(-8, -4);
+            Assert.True(DropBall(-8, -4), "the ball did not bounce");
             // One landing is one goal, however often the ball bounces; then the ball is back at its
             // start, at rest, and stays there until it is hit.
             GameHost.Wait(1);

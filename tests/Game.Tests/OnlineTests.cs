@@ -87,7 +87,12 @@ namespace Game.Tests
                 Assert.True(SpinWait.SpinUntil(() => Has(states, 3, "playerId", me), 5000), "no died message");
                 Assert.True(Engine.RunUntil(() => body.enabled, 3), "the opponent did not blink back");
 
-                Assert.True(Engine.RunUntil(() => GameHost.Find("RoundOver") != null, 60), "the round clock did not end");
+                // Paused until past its deadline, the clock still ends the round as it resumes.
+                Assert.True(Engine.RunUntil(() => TextOf("Clock") == "5", 60), "the round clock did not run");
+                SessionManager.Instance.PauseTimer();
+                GameHost.Wait(8);
+                SessionManager.Instance.ResumeTimer();
+                Assert.True(Engine.RunUntil(() => GameHost.Find("RoundOver") != null, 1), "the round clock did not end");
                 Assert.Equal("0", TextOf("Clock"));
                 Assert.True(SpinWait.SpinUntil(() => Has(states, 9, "gameEnd", "True"), 5000), "no game-end message");
 
