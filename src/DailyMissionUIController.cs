@@ -332,7 +332,7 @@ public class DailyMissionUIController : MonoBehaviour
         {
              addition = add / 100;
             StartCoroutine(SliderLoader(addition));
-            GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.DailyMissionMedal, add);
+            GameManager.instance.playerPrefsManager.SetRawData(PlayerPrefsKeys.DailyMissionMedal, add);
         } 
     }
 

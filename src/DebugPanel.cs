@@ -98,7 +98,7 @@ public class DebugPanel : MonoBehaviour
 
     /// <summary>
     /// The dropdown caption must match one of these labels exactly; any other text does nothing.
-    /// Each choice sets an absolute value and does not add to the existing one.
+    /// Each choice adds the amount to the existing value.
     /// </summary>
     public void SetPlayerItems()
     {

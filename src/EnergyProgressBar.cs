@@ -26,11 +26,15 @@ public class EnergyProgressBar : MonoBehaviour
     [HideInInspector] public CreatCharacterScriptableObject character;
     #endregion
 
+    #region Private Fields
+    private EnegryManager.OnEnergyCheckedEventHandler energyChangedHandler;
+    #endregion Private Fields
+
     #region Unity Methods
     private void OnEnable()
     {
         if (GameManager.instance != null && GameManager.instance.energyManager != null)
-            GameManager.instance.energyManager.OnEnergyChanged += (updateList) =>
+            GameManager.instance.energyManager.OnEnergyChanged += energyChangedHandler = (updateList) =>
             {
                 // Only redraws when the changed list includes the character this bar follows, so
                 // other characters' energy changes are ignored.
@@ -40,6 +44,13 @@ public class EnergyProgressBar : MonoBehaviour
 
         // Draws once on enable so the bar is right before any energy change event arrives.
         UpdateEnergyPanel();
+    }
+
+    private void OnDisable()
+    {
+        // The handler added on enable goes with the bar, so a hidden or destroyed bar no longer redraws.
+        if (GameManager.instance != null && GameManager.instance.energyManager != null)
+            GameManager.instance.energyManager.OnEnergyChanged -= energyChangedHandler;
     }
     #endregion Unity Methods
 

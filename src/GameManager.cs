@@ -136,9 +136,9 @@ public class GameManager : MonoBehaviour
 
     private void Start()
     {
-        // Runs on every Start, so all characters and skins are unlocked before the active
+        // In a debug build every Start unlocks all characters and skins before the active
         // character is read.
-        DebugMode();
+        if (Debug.isDebugBuild) DebugMode();
 
         string currentChar = playerPrefsManager.GetActiveCharacter();
         if (!string.IsNullOrEmpty(currentChar)) 

@@ -227,18 +227,21 @@ public class LeaderBoardManager : MonoBehaviour
 
     /// <summary>
     /// Moves each simulated row a little within the arena band, replaces rows that fell outside it,
-    /// then re-sorts, re-ranks and saves.
+    /// sets the player's row to the saved trophies, then re-sorts, re-ranks and saves.
     /// </summary>
     internal void RecalculateLeaderBoardTrophies()
     {
         var arena = GameManager.instance.playerPrefsManager.GetCurrentArena();
         for (int i = 0; i < leaderboard.Count; i++)
         {
-            // Checks every row, including the local player's, against the arena band.
-            if (leaderboard[i].trophy > arena.minimumTrophy + arena.trophyRange || leaderboard[i].trophy < arena.minimumTrophy)
+            // The local player's row keeps the saved trophies; every other row is checked against
+            // the arena band.
+            if (leaderboard[i].isPlayer)
+                leaderboard[i].trophy = GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.Trophy, 0);
+            else if (leaderboard[i].trophy > arena.minimumTrophy + arena.trophyRange || leaderboard[i].trophy < arena.minimumTrophy)
             {
                 // A row outside the band is replaced by a new simulated entry with a different
-                // name, which also clears any isPlayer flag on it.
+                // name.
                 leaderboard[i] = GenerateOneForCurrentArena(new List<LeaderBoardCharacterData> { leaderboard[i] });
                 // Min runs after the replacement, so the new row's own freshly drawn trophy counts
                 // toward the lowest value; because the int maximum is excluded, the result sits

@@ -10,10 +10,14 @@ public class LevelUpController : MonoBehaviour
 
     /// <summary>
     /// Checks each nonzero cost against the saved balance and deducts it, in the order coin, gem,
-    /// card. If a later check fails it returns false, and amounts already deducted stay deducted.
+    /// card. Gems and cards are checked before anything is deducted, so a false result costs nothing.
     /// </summary>
     public bool CanUpdate(int coinAmount, int gemAmount, int charaterCardAmount)
     {
+        if (gemAmount > GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.Gem, 0)
+            || charaterCardAmount > GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.CharacterCard, 0))
+            return false;
+
         if (coinAmount != 0)
         {
             if (coinAmount <= GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.Coin, 0))

@@ -31,17 +31,25 @@ public class MainMenuUIController : MonoBehaviour
     [SerializeField] AudioClip musicBg;
     #endregion Serialized Fields
 
+    private EnegryManager.OnEnergyCheckedEventHandler energyChangedHandler;
+
     #region Unity Methods
     void Start()
     {
         UpdatePlayerName();
-        GameManager.instance.energyManager.OnEnergyChanged += (updatingList) =>
+        GameManager.instance.energyManager.OnEnergyChanged += energyChangedHandler = (updatingList) =>
         {
             // Refreshes only when the current character's energy is in the changed list.
             if (updatingList.Count(c => c.characterName == GameManager.instance.currentCharacter.characterNickName) > 0)
                 UpdateEnergyUI();
         };
         AudioController.instance.PlayMusicBg(musicBg, true);
+    }
+
+    private void OnDestroy()
+    {
+        // The handler added at Start goes with the menu, so a destroyed menu no longer refreshes.
+        GameManager.instance.energyManager.OnEnergyChanged -= energyChangedHandler;
     }
 
     private void OnEnable()

@@ -98,9 +98,8 @@ public string defaultSkin = "ch-0";
                 }
                 break;
             case "Single":
-                // The old value is read through GetIntData, so a float key is read as an int. If
-                // the key is missing, GetIntData first writes the default of 0 as an int.
-                float newSingleVal= GetIntData(playerPrefsKey, 0) + float.Parse(value.ToString());
+                // Adds to the stored float the same way; a missing key counts as 0.
+                float newSingleVal= PlayerPrefs.GetFloat(playerPrefsKey.ToString()) + float.Parse(value.ToString());
                 PlayerPrefs.SetFloat(playerPrefsKey.ToString(), newSingleVal);
                 break;
         }
@@ -160,7 +159,7 @@ public string defaultSkin = "ch-0";
                 }
                 break;
             case "Single":
-                float newSingleVal = GetIntData(key, 0) + float.Parse(value.ToString());
+                float newSingleVal = PlayerPrefs.GetFloat(key) + float.Parse(value.ToString());
                 PlayerPrefs.SetFloat(key, newSingleVal);
                 break;
         }
@@ -172,8 +171,8 @@ public string defaultSkin = "ch-0";
     #region Initials
 
     /// <summary>
-    /// The character is made active before it is unlocked. AddCharacter also adds the first skin of
-    /// GameManager's current character.
+    /// The character is made active before it is unlocked. AddCharacter also adds the character's
+    /// first skin.
     /// </summary>
     internal void Init(CreatCharacterScriptableObject characterData)
     {
@@ -266,10 +265,9 @@ public string defaultSkin = "ch-0";
                 string _data = JsonUtility.ToJson(dataWrapper);
                 PlayerPrefs.SetString(PlayerPrefsKeys.Characters.ToString(), _data);
                 Debug.Log("Character Added.");
-                // The unlocked skin comes from GameManager.instance.currentCharacter, not from the
-                // character just added. Any exception, including a null currentCharacter, is
-                // swallowed.
-                AddSkin(character, GameManager.instance.currentCharacter.skins[0].skinKey);
+                // The character's own first skin is unlocked. Any exception, including a character
+                // missing from allCharactersData, is swallowed.
+                AddSkin(character, GameManager.instance.allCharactersData.characters.First(c => c.characterNickName == character).skins[0].skinKey);
 
             }
         }

@@ -34,12 +34,12 @@ public class SettingDialog : Dialog
         music.onValueChanged.AddListener((arg0 =>
         {
             AudioController.instance.SetMusicBgVolume(arg0, music.transform.GetChild(2).GetChild(0).GetChild(0).GetComponent<Image>());
-            GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.MusicVolume, arg0);
+            GameManager.instance.playerPrefsManager.SetRawData(PlayerPrefsKeys.MusicVolume, arg0);
         }));
         sfx.onValueChanged.AddListener((arg0 =>
         {
             AudioController.instance.SetSfxVolume(arg0, sfx.transform.GetChild(2).GetChild(0).GetChild(0).GetComponent<Image>());
-            GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.SfxVolume, arg0);
+            GameManager.instance.playerPrefsManager.SetRawData(PlayerPrefsKeys.SfxVolume, arg0);
         }));
         // Limits entered names to 17 characters.
         nameBox.characterLimit = 17;

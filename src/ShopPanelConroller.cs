@@ -98,6 +98,9 @@ public class ShopPanelConroller : MonoBehaviour
 
     private void Update()
     {
+        // Runs every frame, before the highlight checks may return, so the countdown text stays live.
+        UpdateSkinSectionTime();
+
         if (isMoving)
         {
             // Moves at most autoScrollSpeed per second; at 2 a full 0 to 1 sweep takes about half
@@ -167,10 +170,6 @@ public class ShopPanelConroller : MonoBehaviour
                 _lastSelected.Play("Selected");
             }
         }
-
-
-        // Runs every frame, including while auto-scrolling, so the countdown text stays live.
-        UpdateSkinSectionTime();
     }
     #endregion
 

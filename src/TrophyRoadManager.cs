@@ -91,7 +91,7 @@ public class TrophyRoadManager : MonoBehaviour
         if (trophies > 0)
         {
             // The coroutine and Update both drive the bar while animate is true; the coroutine
-            // adds 1 per frame and Update moves toward the same target.
+            // adds 1 per frame, never past the target, and Update moves toward the same target.
             StartCoroutine(SetProgressBarValue(trophies));
             animate = true;
         }
@@ -101,7 +101,7 @@ public class TrophyRoadManager : MonoBehaviour
     {
         do
         {
-            progressBar.value += 1;
+            progressBar.value = Mathf.Min(progressBar.value + 1, trophies);
             progressText.text = progressBar.value.ToString("#");
             MoveToTrophyPosition((int)progressBar.value);
             yield return null;

@@ -56,9 +56,9 @@ public class WorkbechPanelController : MonoBehaviour
     private void OnEnable()
     {
         TouchDeactivatorPanel.instance.Deactivate();
-        // Levels above 10 cannot be upgraded, so the button stays gray; this check also keeps the
-        // Levels lookup below from running past the last level.
-        if (GameManager.instance.currentCharacter.myWeapon.WeaponLevel > 10)
+        // An upgrade also reads Levels at the raised level, so upgrades stop one short of the last
+        // entry and the button stays gray; this check also keeps the lookup below within Levels.
+        if (GameManager.instance.currentCharacter.myWeapon.WeaponLevel >= GameManager.instance.currentCharacter.Levels.Length - 1)
         {
             upgradeBtn.sprite = okGrayBtn;
         }
@@ -294,8 +294,8 @@ public class WorkbechPanelController : MonoBehaviour
 
     public void WeaponUpgrade()
     {
-        // Same cap as the button state: no upgrade past level 10.
-        if (GameManager.instance.currentCharacter.myWeapon.WeaponLevel > 10)
+        // Same cap as the button state: Levels must hold an entry for the raised level.
+        if (GameManager.instance.currentCharacter.myWeapon.WeaponLevel >= GameManager.instance.currentCharacter.Levels.Length - 1)
         {
             return;
         }
@@ -309,10 +309,10 @@ public class WorkbechPanelController : MonoBehaviour
             GameManager.instance.currentCharacter.myWeapon.MagazineCount += GameManager.instance.currentCharacter.Levels[GameManager.instance.currentCharacter.myWeapon.WeaponLevel].weaponMagazineCount;
             GameManager.instance.currentCharacter.myWeapon.CoolDownTime += GameManager.instance.currentCharacter.Levels[GameManager.instance.currentCharacter.myWeapon.WeaponLevel].weaponCoolDownTime;
             GameManager.instance.currentCharacter.myWeapon.WeaponLevel ++;
-            InitWeaponStats();
             // The level has already been raised, so index Level - 1 is the level that was just
             // paid for.
             GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.Coin,-GameManager.instance.currentCharacter.Levels[GameManager.instance.currentCharacter.myWeapon.WeaponLevel - 1].weaponCoinNeeded);
+            InitWeaponStats();
             mainMenuUIController.UpdateCurrency();
         }
         else

@@ -9,10 +9,11 @@ namespace Game.Tests
     /// <summary>The characters panel, the character upgrade and the workbench, from the main menu.</summary>
     public class CharacterTests : GameTest
     {
-        /// <summary>The main menu of a player who has named themself (the name box pauses time until then).</summary>
+        /// <summary>The main menu of a player who has named themself (the name box pauses time until then) and owns every character and skin.</summary>
         internal static void Menu(System.Action prepare = null) => BootToMainMenu(() =>
         {
             PlayerPrefs.SetString("PlayerName", "Ana");
+            OwnAll();
             prepare?.Invoke();
         });
 
@@ -147,6 +148,16 @@ namespace Game.Tests
             Assert.Equal(1, GameManager.instance.itemInUse.shield);
             Assert.Equal(-1, GameManager.instance.itemInUse.goalBlocker);
             Assert.Equal(1, Prefs.GetIntData("Shield"));
+        }
+
+        [Fact]
+        public void TheWeaponStopsAtItsLastLevelAndEachUpgradeIsPaid()
+        {
+            Menu(() => PlayerPrefs.SetInt("Coin", 5000));
+            Click("Workbench");
+            for (int i = 0; i < 5; i++) Click("UpgradeWeapon");
+            Assert.Equal("Level 4", TextOf("WeaponLevel"));
+            Assert.Equal((5000 - 200 - 300 - 400).ToString(), TextOf("Coin"));
         }
     }
 }

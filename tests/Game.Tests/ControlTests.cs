@@ -80,7 +80,7 @@ namespace Game.Tests
             Assert.True(ball.transform.position.x > Player.transform.position.x + 4, "the ball was not hit");
             Assert.True(ball.transform.position.y > Scenes.GroundTop + 2);
 
-            StartMatch(() => PlayerPrefs.SetString("ActiveCharacter", "Emma"), false);
+            StartMatch(() => { OwnAll(); PlayerPrefs.SetString("ActiveCharacter", "Emma"); }, false);
             Assert.NotNull(Player.GetComponentInChildren<Handgun>());
             GameObject bot = Object.FindObjectOfType<EnemyAI>().gameObject;
             bot.transform.position = Player.transform.position + new Vector3(4, 0);

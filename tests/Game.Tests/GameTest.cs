@@ -55,6 +55,20 @@ namespace Game.Tests
             GameHost.Wait(1);
         }
 
+        /// <summary>Prepares a save that owns every character and each of its three skins, as a debug build's start leaves it.</summary>
+        protected static void OwnAll()
+        {
+            var owned = new CharactersDataWrapper();
+            var skins = new SkinsDataWrapper();
+            foreach (string c in new[] { "Nyx", "Emma", "Kirose", "Tyron", "PGD1400" })
+            {
+                owned.characters.Add(new CharacterData { character = c, activeSkin = "ch-0", currentLevel = 1 });
+                foreach (string skin in new[] { "ch-0", "ch-1", "ch-2" }) skins.AddSkin(c, skin);
+            }
+            PlayerPrefs.SetString("Characters", JsonUtility.ToJson(owned));
+            PlayerPrefs.SetString("Skins", JsonUtility.ToJson(skins));
+        }
+
         /// <summary>The text of the active text object of that name.</summary>
         protected static string TextOf(string name)
         {

@@ -49,6 +49,7 @@ namespace Game.Tests
             BootToMainMenu(() =>
             {
                 Named();
+                OwnAll();
                 PlayerPrefs.SetInt("Trophy", 250);
                 PlayerPrefs.SetInt("Games", 4);
                 PlayerPrefs.SetInt("Wins", 3);
@@ -152,7 +153,7 @@ namespace Game.Tests
         [Fact]
         public void TheLevelUpRuleNeedsCardsAndCoinsForTheNextLevel()
         {
-            BootToMainMenu(Named);
+            BootToMainMenu(() => { Named(); OwnAll(); });
             NotificationHelper helper = NotificationHelper.instance;
             Prefs.SetCharacterCardData("Emma", 20);
             Prefs.SetData(PlayerPrefsKeys.Coin, 399);

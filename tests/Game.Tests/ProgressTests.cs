@@ -132,8 +132,6 @@ namespace Game.Tests
         public void TheTrophyRoadShowsTheArenasAndGrantsAReachedCharacter()
         {
             Menu(() => PlayerPrefs.SetInt("Trophy", 400));
-            // Every start unlocks every character (GameManager.Start); this save has only the first one.
-            PlayerPrefs.SetString("Characters", "{\"characters\":[{\"character\":\"Nyx\",\"activeSkin\":\"ch-0\",\"currentLevel\":1}]}");
             Click("TrophyRoadButton");
             GameHost.Wait(8);
             Assert.Equal("400", TextOf("TrophyCount"));
@@ -206,6 +204,17 @@ namespace Game.Tests
             Assert.Equal("2", TextOf("LevelUpLevel"));
             Assert.Equal("<sprite index=0> 103", TextOf("LevelUpCoins"));
             Assert.Equal((103, 2), (Prefs.GetIntData(PlayerPrefsKeys.Coin), Prefs.GetIntData(PlayerPrefsKeys.Drink)));
+        }
+
+        [Fact]
+        public void AnUpgradeShortOfGemsCostsNothing()
+        {
+            Menu(() => { PlayerPrefs.SetInt("Coin", 100); PlayerPrefs.SetInt("Gem", 2); });
+            LevelUpController levelUp = GameManager.instance.levelUpController;
+            Assert.False(levelUp.CanUpdate(50, 5, 0));
+            Assert.Equal((100, 2), (Prefs.GetIntData(PlayerPrefsKeys.Coin), Prefs.GetIntData(PlayerPrefsKeys.Gem)));
+            Assert.True(levelUp.CanUpdate(50, 2, 0));
+            Assert.Equal((50, 0), (Prefs.GetIntData(PlayerPrefsKeys.Coin), Prefs.GetIntData(PlayerPrefsKeys.Gem)));
         }
 
         [Fact]

@@ -11,12 +11,13 @@ namespace Game.Tests
     /// <summary>Jobs 8 and 9: the shop, its gem purchases, the chest and skin reveals, and gem packs bought with money.</summary>
     public class ShopTests : GameTest
     {
-        private static void OpenShopWith(int gems)
+        private static void OpenShopWith(int gems, Action prepare = null)
         {
             BootToMainMenu(() =>
             {
                 PlayerPrefs.SetString("PlayerName", "Ann");
                 PlayerPrefs.SetInt("Gem", gems);
+                prepare?.Invoke();
             });
             Click("Shop");
         }
@@ -54,6 +55,10 @@ namespace Game.Tests
         public void TabsAndHeaderLinksScrollToTheirSectionAndTheSkinOfferCountsDown()
         {
             OpenShopWith(0);
+            // The countdown runs to 30 days after the saved start of the skin offer, also while the shop rests.
+            TimeSpan left = Prefs.GetShopSkinSectionDateTime().AddDays(30) - DateTime.UtcNow;
+            GameHost.Wait(0.1f);
+            Assert.StartsWith(left.Days.ToString("00") + " Days ", TextOf("SkinOfferTime"));
             Click("CoinsTab");
             GameHost.Wait(1);
             Assert.True(GameHost.Find("Scroll").GetComponent<ScrollRect>().horizontalNormalizedPosition > 0.75f);
@@ -63,9 +68,6 @@ namespace Game.Tests
             Click("AddGems");
             GameHost.Wait(1);
             Assert.InRange(GameHost.Find("Scroll").GetComponent<ScrollRect>().horizontalNormalizedPosition, 0.39f, 0.61f);
-
-            // The countdown runs to 30 days after the saved start of the skin offer.
-            TimeSpan left = Prefs.GetShopSkinSectionDateTime().AddDays(30) - DateTime.UtcNow;
             Assert.StartsWith(left.Days.ToString("00") + " Days ", TextOf("SkinOfferTime"));
         }
 
@@ -131,8 +133,7 @@ namespace Game.Tests
         [Fact]
         public void EverySkinIsOwnedSoNoneCanBeBought()
         {
-            // GameManager.Start unlocks every character and skin on each start.
-            OpenShopWith(500);
+            OpenShopWith(500, OwnAll);
             Assert.Contains("not interactable", GameHost.Click("ShopSkin0"));
             Assert.Equal("Owned", TextOf("Owned"));
             Assert.Null(GameHost.Find("SkinPrice"));
@@ -145,8 +146,9 @@ namespace Game.Tests
             {
                 PlayerPrefs.SetString("PlayerName", "Ann");
                 PlayerPrefs.SetInt("Gem", 60);
+                OwnAll();
             });
-            // The only way a skin is missing: taken from the save after GameManager.Start re-added them all.
+            // A save that owns every skin but Emma's Neon.
             PlayerPrefs.SetString("Skins", PlayerPrefs.GetString("Skins").Replace("\"Emma\",\"skins\":[\"ch-0\",\"ch-1\",", "\"Emma\",\"skins\":[\"ch-0\","));
             Assert.DoesNotContain("ch-1", Prefs.GetSkins(CharacterName.Emma));
             Click("Shop");

@@ -114,6 +114,9 @@ namespace UnityEngine
 
     public static class Debug
     {
+        /// <summary>False, as in a release player.</summary>
+        public static bool isDebugBuild => false;
+
         public static void Log(object message) => Write(LogType.Log, message, null);
         public static void Log(object message, Object context) => Write(LogType.Log, message, context);
         public static void LogWarning(object message) => Write(LogType.Warning, message, null);
