@@ -94,9 +94,11 @@ public class MultiplayerController : MonoBehaviour
     void OnReceivedMatchPresence(IMatchPresenceEvent presenceEvent)
     {
         // Any event without leaves announces this client again, so newcomers learn its session id.
+        // An event that arrives before this client's own join completes has no local user yet; the
+        // announcement is then dropped with the other messages sent before the join.
         if (!presenceEvent.Leaves.Any())
         {
-            SendMatchState(OpCodes.ServerJoined, MatchDataJson.ServerID(localUser.SessionId));
+            SendMatchState(OpCodes.ServerJoined, MatchDataJson.ServerID(localUser?.SessionId));
         }
 
         foreach (var user in presenceEvent.Joins)

@@ -68,7 +68,7 @@ namespace Game.Tests
         [Fact]
         public void ASavedCharacterNoLongerInTheGameStillStartsTheMenu()
         {
-            BootToMainMenu(() => PlayerPrefs.SetString("ActiveCharacter", "Zed"));
+            BootToMainMenu(() => { OwnAll(); PlayerPrefs.SetString("ActiveCharacter", "Zed"); });
             Assert.Equal(5, Prefs.GetDailyQuests().missions.Count);
             Assert.Equal("0/100", TextOf("Mission"));
         }
