@@ -58,7 +58,9 @@ public class MatchMaker : MonoBehaviour
     async Task Authenticate()
     {
         await UnityServices.InitializeAsync();
-        await AuthenticationService.Instance.SignInAnonymouslyAsync();
+        // A player signed in earlier (by the relay set-up of a bot match) keeps that sign-in.
+        if (!AuthenticationService.Instance.IsSignedIn)
+            await AuthenticationService.Instance.SignInAnonymouslyAsync();
         _playerId = AuthenticationService.Instance.PlayerId;
     }
 

@@ -38,6 +38,20 @@ namespace Game.Tests
             GameHost.Wait(2);
             Assert.Equal(Scenes.MainMenu, GameHost.Scene());
         }
+
+        [Fact]
+        public void QuickMatchAfterABotMatchStillHosts()
+        {
+            // The bot match has signed in already (RelayManager); QuickMatch keeps that sign-in.
+            MatchTests.StartMatch();
+            Click("Leave");
+            Assert.True(Engine.RunUntil(() => GameHost.Find("Continue") != null, 3));
+            Click("Continue");
+            Assert.True(Engine.RunUntil(() => GameHost.Scene() == Scenes.MainMenu, 5));
+            GameHost.Wait(1);
+            Click("QuickMatch");
+            Assert.True(Engine.RunUntil(() => NetworkManager.Singleton.IsHost, 2), "not hosting");
+        }
     }
 
     /// <summary>The Nakama dodge mode against the stand-in server; the test's own client plays the other process.</summary>
