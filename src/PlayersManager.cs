@@ -42,10 +42,11 @@ public class PlayersManager : NetworkSingleton<PlayersManager>
         {
             foreach (ulong uid in NetworkManager.Singleton.ConnectedClientsIds)
             {
-                if (NetworkManager.Singleton.SpawnManager.GetPlayerNetworkObject(uid) == null) continue;
-                if (NetworkManager.Singleton.SpawnManager.GetPlayerNetworkObject(uid).GetComponent<HelloWorldPlayer>() == null)
-                    NetworkManager.Singleton.SpawnManager.GetPlayerNetworkObject(uid).gameObject.AddComponent<HelloWorldPlayer>();
-                NetworkManager.Singleton.SpawnManager.GetPlayerNetworkObject(uid).GetComponent<HelloWorldPlayer>().Sent();
+                var playerObject = NetworkManager.Singleton.SpawnManager.GetPlayerNetworkObject(uid);
+                if (playerObject == null) continue;
+                if (playerObject.GetComponent<HelloWorldPlayer>() == null)
+                    playerObject.gameObject.AddComponent<HelloWorldPlayer>();
+                playerObject.GetComponent<HelloWorldPlayer>().Sent();
             }
         }
         else

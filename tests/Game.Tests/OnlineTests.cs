@@ -102,7 +102,7 @@ namespace Game.Tests
                 Renderer body = GameHost.Find("Character").GetComponent<Renderer>();
                 Assert.True(Engine.RunUntil(() => body.enabled && GameHost.Find("pair0") != null, 20), "the round did not begin");
                 // A wave goes out as ball spawn data, under its own op code, not as ball input.
-                Assert.True(SpinWait.SpinUntil(() => Has(states, 13), 5000), "no ball-spawn message");
+                Assert.True(SpinWait.SpinUntil(() => Has(states, OpCodes.BallSpawn), 5000), "no ball-spawn message");
                 Assert.False(Has(states, OpCodes.BallInput), "a wave was sent as ball input");
                 Assert.True(Engine.RunUntil(() => !body.enabled, 10), "the opponent was not hit");
                 Assert.True(SpinWait.SpinUntil(() => Has(states, 3, "playerId", me), 5000), "no died message");
