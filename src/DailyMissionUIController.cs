@@ -313,26 +313,26 @@ public class DailyMissionUIController : MonoBehaviour
     /// </summary>
     public void MedalSliderInit(float value = 0, bool animated = true)
     {
-        var add = GameManager.instance.playerPrefsManager.GetFloatData(PlayerPrefsKeys.DailyMissionMedal) + value;
+        var medals = GameManager.instance.playerPrefsManager.GetFloatData(PlayerPrefsKeys.DailyMissionMedal) + value;
 
         var addition = 0.0f;
         if (!animated)
         {
-            if (add < 0.05f)
+            if (medals < 0.05f)
             {
                 sliderEffect.SetActive(false);
                 medalRoad.fillRect.gameObject.SetActive(false);
                 return;
             }
-            medalRoad.value = add / 100;
+            medalRoad.value = medals / 100;
             medalRoad.fillRect.gameObject.SetActive(true);
             sliderEffect.SetActive(true);
         }
         else
         {
-             addition = add / 100;
+             addition = medals / 100;
             StartCoroutine(SliderLoader(addition));
-            GameManager.instance.playerPrefsManager.SetRawData(PlayerPrefsKeys.DailyMissionMedal, add);
+            GameManager.instance.playerPrefsManager.SetRawData(PlayerPrefsKeys.DailyMissionMedal, medals);
         } 
     }
 
@@ -363,13 +363,13 @@ public class DailyMissionUIController : MonoBehaviour
     private void CheckRewards()
     {
         
-        var comCheButton = commonChest.GetComponent<Button>();
+        var commonChestButton = commonChest.GetComponent<Button>();
         var gemButton = gem.GetComponent<Button>();
-        var rareChButton = rareChest.GetComponent<Button>();
+        var rareChestButton = rareChest.GetComponent<Button>();
         if (medalRoad.value >= 0.28f && PlayerPrefs.GetString("DailyQuestChest1", "F") == "F")
         {
             commonChest.enabled = true;
-            comCheButton.interactable = true;
+            commonChestButton.interactable = true;
         }
         else if (medalRoad.value >= 0.28f && PlayerPrefs.GetString("DailyQuestChest1", "F") != "F")
         {
@@ -389,7 +389,7 @@ public class DailyMissionUIController : MonoBehaviour
         if (medalRoad.value >= 0.98f && PlayerPrefs.GetString("DailyQuestChest3", "F") == "F")
         {
             rareChest.enabled = true;
-            rareChButton.interactable = true;
+            rareChestButton.interactable = true;
         }
         else if (medalRoad.value >= 0.98f && PlayerPrefs.GetString("DailyQuestChest3", "F") != "F")
         {
@@ -404,15 +404,15 @@ public class DailyMissionUIController : MonoBehaviour
     private IEnumerator SliderLoaderToZero(float target)
     {
         var waiter = new WaitForEndOfFrame();
-        var comCheButton = commonChest.GetComponent<Button>();
+        var commonChestButton = commonChest.GetComponent<Button>();
         var gemButton = gem.GetComponent<Button>();
-        var rareChButton = rareChest.GetComponent<Button>();
+        var rareChestButton = rareChest.GetComponent<Button>();
         while (medalRoad.value > 0)
         {
             if (medalRoad.value <= 0.28f)
             {
                 commonChest.enabled = false;
-                comCheButton.interactable = false;
+                commonChestButton.interactable = false;
             }
 
             if (medalRoad.value <= 0.58f)
@@ -424,7 +424,7 @@ public class DailyMissionUIController : MonoBehaviour
             if (medalRoad.value <= 0.98f)
             {
                 rareChest.enabled = false;
-                rareChButton.interactable = false;
+                rareChestButton.interactable = false;
             }
 
             if (medalRoad.value >= 1 || medalRoad.value == 1)

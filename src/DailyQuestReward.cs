@@ -26,16 +26,16 @@ public class DailyQuestReward : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Chest types other than Common and Rare skip the marking block and leave c as a plain new
-	/// Chest, which still gets isMission set and is opened.
+	/// Chest types other than Common and Rare skip the marking block and leave openedChest as a
+	/// plain new Chest, which still gets isMission set and is opened.
 	/// </summary>
 	public void OpenChest(ChestCreator chest)
 	{
-		Chest c = new Chest();
+		Chest openedChest = new Chest();
 		if (chest.type == chestType.Common)
 		{
 			commonChest.transform.GetChild(1).gameObject.SetActive(true);
-			c = commonChest.GetComponent<Chest>();
+			openedChest = commonChest.GetComponent<Chest>();
 			commonChest.GetComponent<Button>().interactable = false;
 			commonChest.enabled = false;
 			// The "D" under DailyQuestChest1 marks the common chest as taken; the rare chest uses
@@ -45,14 +45,14 @@ public class DailyQuestReward : MonoBehaviour
 		else if (chest.type == chestType.Rare)
 		{
 			rareChest.transform.GetChild(1).gameObject.SetActive(true);
-			c = rareChest.GetComponent<Chest>();
+			openedChest = rareChest.GetComponent<Chest>();
 			rareChest.GetComponent<Button>().interactable = false;
 			rareChest.enabled = false;
 			PlayerPrefs.SetString("DailyQuestChest3", "D");
 		}
 		// Each reward is stored in PlayerPrefs and given a UI entry in the same block, so a
 		// missing prefab skips both storing and showing that reward.
-		List<RewardItem> l=new List<RewardItem>();
+		List<RewardItem> rewards=new List<RewardItem>();
 		if (chestRewardPanel.cardRewardPrefab != null)
 		{
 			foreach (var item in chest.GetCharacterCard(GameManager.instance.allCharactersData))
@@ -61,7 +61,7 @@ public class DailyQuestReward : MonoBehaviour
 				var cardI = Instantiate(chestRewardPanel.cardRewardPrefab, chestRewardPanel.rewardContainer);
 				cardI.SetCard(item.Key, chestRewardPanel.chestUI);
 				cardI.SetNumber(item.Value);
-				l.Add(cardI);
+				rewards.Add(cardI);
 				if (NotificationHelper.instance.CheckLevelUpNotificationForCharacter(item.Key))
 				{
 					NotificationManager.instance.Push(new Notification("CHARACTER|CARD|" + item.Key.ToString(), (int)NotificationTag.Custom));
@@ -75,7 +75,7 @@ public class DailyQuestReward : MonoBehaviour
 			var coin = Instantiate(chestRewardPanel.coinRewardPrefab, chestRewardPanel.rewardContainer);
 			coin.SetReward(null, chestRewardPanel.chestUI, false, ItemName.GoalBlocker, true);
 			coin.SetNumber(amount);
-			l.Add(coin);
+			rewards.Add(coin);
 		}
 		if (chest.itemCount > 0 && chestRewardPanel.itemRewardPrefab != null)
 		{
@@ -85,7 +85,7 @@ public class DailyQuestReward : MonoBehaviour
 				var itemI = Instantiate(chestRewardPanel.itemRewardPrefab, chestRewardPanel.rewardContainer);
 				itemI.SetReward(null, chestRewardPanel.chestUI, true, item.Key, true);
 				itemI.SetNumber(item.Value);
-				l.Add(itemI);
+				rewards.Add(itemI);
 			}
 		}
 
@@ -95,22 +95,22 @@ public class DailyQuestReward : MonoBehaviour
 			var drink = Instantiate(chestRewardPanel.energyDrinkRewardPrefab, chestRewardPanel.rewardContainer);
 			drink.SetReward(null, chestRewardPanel.chestUI, false, ItemName.GoalBlocker, true);
 			drink.SetNumber(chest.energyDrink);
-			l.Add(drink);
+			rewards.Add(drink);
 		}
 		if (chest.gems > 0 && chestRewardPanel.gemRewardPrefab != null)
 		{
-			var g = Instantiate(chestRewardPanel.gemRewardPrefab, chestRewardPanel.rewardContainer);
-			g.SetReward(null, chestRewardPanel.chestUI, false, ItemName.GoalBlocker, true);
-			g.SetNumber(chest.gems);
+			var gemReward = Instantiate(chestRewardPanel.gemRewardPrefab, chestRewardPanel.rewardContainer);
+			gemReward.SetReward(null, chestRewardPanel.chestUI, false, ItemName.GoalBlocker, true);
+			gemReward.SetNumber(chest.gems);
 			GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.Gem, chest.gems);
-			l.Add(g);
+			rewards.Add(gemReward);
 		}
 
 		// The reward list must be handed to the chest UI before the panel opens, since the panel
 		// shows what was set here.
-		chestRewardPanel.chestUI.Set(l, chest, chestRewardPanel);
-		c.isMission = true;
-		chestRewardPanel.Open(c);
+		chestRewardPanel.chestUI.Set(rewards, chest, chestRewardPanel);
+		openedChest.isMission = true;
+		chestRewardPanel.Open(openedChest);
 	}
 
 	/// <summary>
@@ -132,23 +132,23 @@ public class DailyQuestReward : MonoBehaviour
 	/// </summary>
 	private IEnumerator Gemloader(int amount)
 	{
-		var waite = new WaitForSeconds(0.1f);
+		var wait = new WaitForSeconds(0.1f);
 		for (int i = 0; i < amount; i++)
 		{
-			var anim = GameManager.instance.poolManager.CheckPool(gem);
-			anim.transform.position = new Vector3(3.5f, 2.8f, 52.5f);
-			anim.transform.localScale = Vector3.one;
-			anim.SetActive(true);
-			iTween.MoveTo(anim, iTween.Hash(
+			var flyingGem = GameManager.instance.poolManager.CheckPool(gem);
+			flyingGem.transform.position = new Vector3(3.5f, 2.8f, 52.5f);
+			flyingGem.transform.localScale = Vector3.one;
+			flyingGem.SetActive(true);
+			iTween.MoveTo(flyingGem, iTween.Hash(
 			   "path", new Vector3[] { secondTarget.position, thirdTarget.position, target.position },
 			  "time", 0.6f,
 			  "easetype", iTween.EaseType.easeInOutSine,
 			  "oncomplete", "Deactive",
-			  "oncompleteparams", anim,
+			  "oncompleteparams", flyingGem,
 			  "oncompletetarget", gameObject
 			  ));
-			iTween.ScaleAdd(anim, new Vector3(-0.2f, -0.2f, -0.2f), 1);
-			yield return waite;
+			iTween.ScaleAdd(flyingGem, new Vector3(-0.2f, -0.2f, -0.2f), 1);
+			yield return wait;
 		}
 	}
 
