@@ -64,12 +64,12 @@ public class EnegryManager : MonoBehaviour
             var timeLimit = (int)GameManager.instance.energyManager.regenerationTime;
 
             var lastTime = System.DateTime.FromBinary(long.Parse(energyData.time));
-            var currentTime = System.DateTime.UtcNow - lastTime;
-            timerCoefficient = (int)currentTime.TotalSeconds / timeLimit;
+            var elapsed = System.DateTime.UtcNow - lastTime;
+            timerCoefficient = (int)elapsed.TotalSeconds / timeLimit;
             energyData.time = lastTime.Add(new System.TimeSpan(0, 0, (int)GameManager.instance.energyManager.regenerationTime * timerCoefficient)).ToBinary().ToString();
             Debug.Log("________" + timerCoefficient);
             Debug.Log("last time3  " + lastTime.ToString() +
-                "(((((((" + currentTime.TotalSeconds.ToString() +
+                "(((((((" + elapsed.TotalSeconds.ToString() +
                 ")))))))))" + GameManager.instance.energyManager.regenerationTime);
 
         }
@@ -79,10 +79,10 @@ public class EnegryManager : MonoBehaviour
 
         if (broadcast)
         {
-            var item = new List<CharacterEnergyData>();
-            item.Add(energyData);
+            var changed = new List<CharacterEnergyData>();
+            changed.Add(energyData);
 
-            OnEnergyChanged?.Invoke(item);
+            OnEnergyChanged?.Invoke(changed);
         }
 
     }
@@ -102,10 +102,10 @@ public class EnegryManager : MonoBehaviour
 
         if (broadcast)
         {
-            var item = new List<CharacterEnergyData>();
-            item.Add(energyData);
+            var changed = new List<CharacterEnergyData>();
+            changed.Add(energyData);
 
-            OnEnergyChanged?.Invoke(item);
+            OnEnergyChanged?.Invoke(changed);
         }
     }
     //this method active every interval time. You can set interval time at UnityEditor

@@ -45,9 +45,9 @@ public class LeaderBoardManager : MonoBehaviour
         TrophyRoadArenaScriptableObject arena = GameManager.instance.playerPrefsManager.GetCurrentArena();
 
         // Reloads and parses the PlayersData JSON on every call; nothing is cached between calls.
-        var MatchMakinData = JsonUtility.FromJson<MatchMakingPlayerDataWrapper>(Resources.Load<TextAsset>("PlayersData").text);
+        var playersData = JsonUtility.FromJson<MatchMakingPlayerDataWrapper>(Resources.Load<TextAsset>("PlayersData").text);
 
-        List<MatchMakingPlayerData> players = MatchMakinData.Data.ToList();
+        List<MatchMakingPlayerData> players = playersData.Data.ToList();
 
         // Drops any player whose name matches an excluded entry, so a replacement never reuses the
         // name it replaces.
@@ -60,7 +60,7 @@ public class LeaderBoardManager : MonoBehaviour
 
         // Index is drawn after exclusion, so it stays within the reduced list; an empty list would
         // make the indexing below throw.
-        int random = UnityEngine.Random.Range(0, players.Count);
+        int playerIndex = UnityEngine.Random.Range(0, players.Count);
 
         // Arena index 1 weights characters toward Nyx and Tyron; other arenas pick all five
         // evenly.
@@ -79,14 +79,14 @@ public class LeaderBoardManager : MonoBehaviour
 
 
             // The weights sum to 1.0 (0.45 + 0.25 + 0.1 + 0.1 + 0.1).
-            CharacterName chance = RandomPick.Pick<CharacterName>(new List<Data> { case1, case2, case3, case4, case5 });
+            CharacterName character = RandomPick.Pick<CharacterName>(new List<Data> { case1, case2, case3, case4, case5 });
 
             // The upper bound adds 1 because the int Random.Range excludes its maximum, so
             // minimumTrophy + trophyRange itself can be drawn here.
             exportedData = new LeaderBoardCharacterData()
             {
-                characterNickName = (int)chance,
-                playerName = players[random].PlayerName,
+                characterNickName = (int)character,
+                playerName = players[playerIndex].PlayerName,
                 trophy = UnityEngine.Random.Range(arena.minimumTrophy, arena.minimumTrophy + arena.trophyRange + 1)
             };
         }
@@ -99,12 +99,12 @@ public class LeaderBoardManager : MonoBehaviour
             Data case5 = new Data { resource = CharacterName.Kirose, chance = 0.2f };
 
 
-            CharacterName chance = RandomPick.Pick<CharacterName>(new List<Data> { case1, case2, case3, case4, case5 });
+            CharacterName character = RandomPick.Pick<CharacterName>(new List<Data> { case1, case2, case3, case4, case5 });
 
             exportedData = new LeaderBoardCharacterData()
             {
-                characterNickName = (int)chance,
-                playerName = players[random].PlayerName,
+                characterNickName = (int)character,
+                playerName = players[playerIndex].PlayerName,
                 trophy = UnityEngine.Random.Range(arena.minimumTrophy, arena.minimumTrophy + arena.trophyRange)
             };
         }
@@ -118,15 +118,15 @@ public class LeaderBoardManager : MonoBehaviour
     /// </summary>
     List<LeaderBoardCharacterData> GenerateLeadBoard(TrophyRoadArenaScriptableObject arena, int leaderBoardSize)
     {
-        var MatchMakinData = JsonUtility.FromJson<MatchMakingPlayerDataWrapper>(Resources.Load<TextAsset>("PlayersData").text);
+        var playersData = JsonUtility.FromJson<MatchMakingPlayerDataWrapper>(Resources.Load<TextAsset>("PlayersData").text);
 
         List<LeaderBoardCharacterData> data = new List<LeaderBoardCharacterData>();
         // The shuffled copy is indexed below, so the names picked differ on each build.
-        List<MatchMakingPlayerData> players = RandomPick.Shuffle(MatchMakinData.Data.ToList());
+        List<MatchMakingPlayerData> players = RandomPick.Shuffle(playersData.Data.ToList());
 
         // Picks a window of leaderBoardSize consecutive players; with 150 players and size 99 the
         // start is in [0, 50], so the last index is at most 148.
-        var startIndex = UnityEngine.Random.Range(0, MatchMakinData.Data.Length - leaderBoardSize);
+        var startIndex = UnityEngine.Random.Range(0, playersData.Data.Length - leaderBoardSize);
 
         if (arena.index == 1)
         {
@@ -147,11 +147,11 @@ public class LeaderBoardManager : MonoBehaviour
             // range only while the data holds more than leaderBoardSize players.
             for (int i = startIndex; i < startIndex + leaderBoardSize; i++)
             {
-                CharacterName chance = RandomPick.Pick<CharacterName>(dataCase);
+                CharacterName character = RandomPick.Pick<CharacterName>(dataCase);
 
                 LeaderBoardCharacterData exportedData = new LeaderBoardCharacterData()
                 {
-                    characterNickName = (int)chance,
+                    characterNickName = (int)character,
                     playerName = players[i].PlayerName,
                     trophy = UnityEngine.Random.Range(arena.minimumTrophy, arena.minimumTrophy + arena.trophyRange)
                 };
@@ -175,11 +175,11 @@ public class LeaderBoardManager : MonoBehaviour
 
             for (int i = startIndex; i < startIndex + leaderBoardSize; i++)
             {
-                CharacterName chance = RandomPick.Pick<CharacterName>(dataCase);
+                CharacterName character = RandomPick.Pick<CharacterName>(dataCase);
 
                 LeaderBoardCharacterData exportedData = new LeaderBoardCharacterData()
                 {
-                    characterNickName = (int)chance,
+                    characterNickName = (int)character,
                     playerName = players[i].PlayerName,
                     trophy = UnityEngine.Random.Range(arena.minimumTrophy, arena.minimumTrophy + arena.trophyRange),
                     isPlayer = false,

@@ -130,10 +130,10 @@ public class Leaderboard : MonoBehaviour
             leaderboardRecord.transform.localPosition = recordPosition;
 
             //Set info
-            CreatCharacterScriptableObject record = allCharactersData.FirstOrDefault(c => (int)c.characterNickName == records[i].characterNickName);
+            CreatCharacterScriptableObject character = allCharactersData.FirstOrDefault(c => (int)c.characterNickName == records[i].characterNickName);
             
             //Load from local character if its PLayer's leaderboard data
-            Sprite icon = record.icon;
+            Sprite icon = character.icon;
             // The player's row shows the current character's icon rather than the stored
             // character's icon.
             if (records[i].isPlayer)

@@ -77,25 +77,25 @@ public class LevelUpController : MonoBehaviour
     public bool CheckLvlUp()
     {
         var currentlvl = GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.Lvl, 1);
-        var lvl = NeededXpToLvlUp(currentlvl);
+        var neededXp = NeededXpToLvlUp(currentlvl);
         if (currentlvl == 1)
         {
-            lvl = 50;
+            neededXp = 50;
         }
         else
         {
-            var nextLvlTobe = lvl + 10;
+            var nextLvlTobe = neededXp + 10;
             var lastNumStr = nextLvlTobe.ToString()[nextLvlTobe.ToString().Length - 1];
             var lastDigit = int.Parse(lastNumStr.ToString());
-            lvl = nextLvlTobe - lastDigit;
+            neededXp = nextLvlTobe - lastDigit;
         }
         // Levels up at threshold minus one. The full threshold is subtracted, so each call raises
         // at most one level.
-        if (GameManager.instance.lastXp >= (lvl - 1))
+        if (GameManager.instance.lastXp >= (neededXp - 1))
         {
-            GameManager.instance.lastXp -= lvl;
+            GameManager.instance.lastXp -= neededXp;
             GameManager.instance.currencyController.Increase(PlayerPrefsKeys.Lvl, 1);
-            GameManager.instance.currencyController.Increase(PlayerPrefsKeys.Xp, -lvl);
+            GameManager.instance.currencyController.Increase(PlayerPrefsKeys.Xp, -neededXp);
 
             Dialog dialog = Instantiate(DialogController.instance.dialogs[4]);
             // Reads the level after the increase, so the rewards use the new level.

@@ -21,23 +21,23 @@ public class TimerManager : MonoBehaviour
     /// </summary>
     public TimeToFinish GetStarTime(string key)
     {
-        var different = System.DateTime.UtcNow - System.DateTime.Parse(PlayerPrefs.GetString(key));
+        var elapsed = System.DateTime.UtcNow - System.DateTime.Parse(PlayerPrefs.GetString(key));
         TimeToFinish result = new TimeToFinish();
         double totalSeconds = 0;
         // Past 24 hours the timer counts as refreshed and the result is the time elapsed into the
         // current day; 30 hours gives 6:00:00.
-        if (different.TotalSeconds > 86400)
+        if (elapsed.TotalSeconds > 86400)
         {
             result.isRefresh = true;
-            var day = different.Days;
-            totalSeconds = different.TotalSeconds - (86400 * day);
+            var day = elapsed.Days;
+            totalSeconds = elapsed.TotalSeconds - (86400 * day);
         }
 
         else
         {
             result.isRefresh = false;
             // Inside 24 hours the result is the time left; 1 hour elapsed gives 23:00:00.
-            totalSeconds = 86400 - different.TotalSeconds;
+            totalSeconds = 86400 - elapsed.TotalSeconds;
         }
         
         // SplitData;
