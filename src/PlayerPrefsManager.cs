@@ -521,10 +521,10 @@ public string defaultSkin = "ch-0";
     {
         try
         {
-            var req = GameManager.instance.allCharactersData.characters.FirstOrDefault(c => c.characterNickName.ToString() == character);
-            foreach (var skin in req.skins)
+            var characterData = GameManager.instance.allCharactersData.characters.FirstOrDefault(c => c.characterNickName.ToString() == character);
+            foreach (var skin in characterData.skins)
             {
-                AddSkin(req.characterNickName, skin.skinKey);
+                AddSkin(characterData.characterNickName, skin.skinKey);
             }
         }
         catch (Exception e)
@@ -535,15 +535,15 @@ public string defaultSkin = "ch-0";
 
     public void LogCurrentCharacterAllSkins()
     {
-        List<string> list = GetSkins(GameManager.instance.currentCharacter.characterNickName);
-        if (list == null || list.Count == 0)
+        List<string> skins = GetSkins(GameManager.instance.currentCharacter.characterNickName);
+        if (skins == null || skins.Count == 0)
         {
             Debug.Log("No Skins found.");
             return;
         }
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < skins.Count; i++)
         {
-            Debug.Log(GameManager.instance.currentCharacter.characterNickName.ToString() + " - " + list[i]);
+            Debug.Log(GameManager.instance.currentCharacter.characterNickName.ToString() + " - " + skins[i]);
         }
     }
 

@@ -285,9 +285,9 @@ public class ShopPanelConroller : MonoBehaviour
     {
         // Shows the time left until 30 days after the stored start time; the TimeSpan goes
         // negative once that point has passed.
-        TimeSpan tempSpan = skinSectionStartTime.AddDays(30).Subtract(DateTime.UtcNow);
+        TimeSpan timeLeft = skinSectionStartTime.AddDays(30).Subtract(DateTime.UtcNow);
 
-        shopSkinTimeOut.text = tempSpan.Days.ToString("00") + " Days " + tempSpan.Hours.ToString("00") + ":" + tempSpan.Minutes.ToString("00") + ":" + tempSpan.Seconds.ToString("00");
+        shopSkinTimeOut.text = timeLeft.Days.ToString("00") + " Days " + timeLeft.Hours.ToString("00") + ":" + timeLeft.Minutes.ToString("00") + ":" + timeLeft.Seconds.ToString("00");
     }
 
     public void ResetPosition()
@@ -314,11 +314,11 @@ public class ShopPanelConroller : MonoBehaviour
 
         var startTime = GameManager.instance.playerPrefsManager.GetShopSkinSectionDateTime();
 
-        TimeSpan tempSpan = DateTime.UtcNow.Subtract(startTime);
+        TimeSpan elapsed = DateTime.UtcNow.Subtract(startTime);
 
         // This first text shows time elapsed since the start, but the next Update overwrites it
         // with the 30-day countdown.
-        shopSkinTimeOut.text = tempSpan.Days.ToString("00") + " Days " + tempSpan.Hours.ToString("00") + ":" + tempSpan.Minutes.ToString("00") + ":" + tempSpan.Seconds.ToString("00");
+        shopSkinTimeOut.text = elapsed.Days.ToString("00") + " Days " + elapsed.Hours.ToString("00") + ":" + elapsed.Minutes.ToString("00") + ":" + elapsed.Seconds.ToString("00");
 
         skinSectionStartTime = startTime;
     }

@@ -30,15 +30,15 @@ public class TrophyRoadReward : MonoBehaviour
       if (reward.rewardType == TrophyRoadRewardData.TrophyRoadRewardType.Character)
       {
          CreatCharacterScriptableObject data = reward.data as CreatCharacterScriptableObject;
-         CharacterData overData = GameManager.instance.playerPrefsManager.GetInitCharacter();
+         CharacterData initCharacter = GameManager.instance.playerPrefsManager.GetInitCharacter();
          if (data !=null)
          {
-            if(overData != null)
+            if(initCharacter != null)
             {
                // If this reward is the player's starting character, the card shows the other of
                // the Nyx/Tyron pair instead, so nobody is offered a character they already start
                // with.
-               if(data.characterNickName.ToString().ToUpper() == overData.character.ToUpper())
+               if(data.characterNickName.ToString().ToUpper() == initCharacter.character.ToUpper())
                {
                   if(data.characterNickName.ToString().ToUpper() == CharacterName.Nyx.ToString().ToUpper())
                   {
@@ -90,39 +90,39 @@ public class TrophyRoadReward : MonoBehaviour
       if (isLocked || isClaimed) return;
       if (reward.rewardType == TrophyRoadRewardData.TrophyRoadRewardType.Character)
       {
-         CharacterData overCharacter  = GameManager.instance.playerPrefsManager.GetCharacter((reward.data as CreatCharacterScriptableObject)
+         CharacterData ownedCharacter  = GameManager.instance.playerPrefsManager.GetCharacter((reward.data as CreatCharacterScriptableObject)
             .characterNickName);
-         CharacterData init  = GameManager.instance.playerPrefsManager.GetInitCharacter();
-         CreatCharacterScriptableObject dt =reward.data as CreatCharacterScriptableObject; 
+         CharacterData initCharacter  = GameManager.instance.playerPrefsManager.GetInitCharacter();
+         CreatCharacterScriptableObject rewardCharacter =reward.data as CreatCharacterScriptableObject; 
          // Owning the reward character and having it as the starting character triggers the same
          // Nyx/Tyron swap as Set.
-         if (overCharacter != null && init != null)
+         if (ownedCharacter != null && initCharacter != null)
          {
             
-            if (overCharacter.character.ToString().ToUpper() == init.character.ToUpper())
+            if (ownedCharacter.character.ToString().ToUpper() == initCharacter.character.ToUpper())
             {
-               if(overCharacter.character.ToString().ToUpper() == CharacterName.Nyx.ToString().ToUpper())
+               if(ownedCharacter.character.ToString().ToUpper() == CharacterName.Nyx.ToString().ToUpper())
                {
-                  dt = GameManager.instance.allCharactersData.characters
+                  rewardCharacter = GameManager.instance.allCharactersData.characters
                      .FirstOrDefault(c => c.characterNickName == CharacterName.Tyron);
                }
-               else if(overCharacter.character.ToString().ToUpper() == CharacterName.Tyron.ToString().ToUpper())
+               else if(ownedCharacter.character.ToString().ToUpper() == CharacterName.Tyron.ToString().ToUpper())
                {
-                  dt = GameManager.instance.allCharactersData.characters
+                  rewardCharacter = GameManager.instance.allCharactersData.characters
                      .FirstOrDefault(c => c.characterNickName == CharacterName.Nyx);
                }
             }
          }
          // Grant the character before playing the animation so the save holds it even if the
          // animation is skipped.
-         GameManager.instance.playerPrefsManager.AddCharacter(dt.characterNickName);
+         GameManager.instance.playerPrefsManager.AddCharacter(rewardCharacter.characterNickName);
          stateImage.sprite = claimedSprite;
          image.color = new Color(1, 1, 1, 1);
          isLocked = false;
          isClaimed = true;
          UnlockNewSkin.instance
-            .Init(dt, 
-               dt.skins.FirstOrDefault(c=>c.skinName == "Default"));
+            .Init(rewardCharacter, 
+               rewardCharacter.skins.FirstOrDefault(c=>c.skinName == "Default"));
       }
    }
    
