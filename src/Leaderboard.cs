@@ -61,7 +61,6 @@ public class Leaderboard : MonoBehaviour
         GenerateRecords();
 
         //Get Local Player Icon
-        var _ = LeaderBoardManager.instance.leaderboard;
         // Assumes the leaderboard holds an entry flagged isPlayer; its rank is the value
         // GenerateRecords just wrote.
         var localPlayer = LeaderBoardManager.instance.leaderboard.FirstOrDefault(c => c.isPlayer);

@@ -227,12 +227,12 @@ public string defaultSkin = "ch-0";
         string fixedKey = key + "Card";
         if (!PlayerPrefs.HasKey(fixedKey))
         {
-            PlayerPrefs.SetInt(fixedKey, int.Parse(value.ToString()));
+            PlayerPrefs.SetInt(fixedKey, value);
         }
         else
         {
             int oldVal = GetCharacterCardData(key, 0);
-            int newVal = oldVal + int.Parse(value.ToString());
+            int newVal = oldVal + value;
             PlayerPrefs.SetInt(fixedKey, newVal);
         }
     }

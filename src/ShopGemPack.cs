@@ -46,6 +46,6 @@ public class ShopGemPack : MonoBehaviour
 	/// </summary>
 	private void OnDisable()
 	{
-		base.transform.localScale = Vector3.zero;
+		transform.localScale = Vector3.zero;
 	}
 }

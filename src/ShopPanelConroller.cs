@@ -399,10 +399,8 @@ public class ShopPanelConroller : MonoBehaviour
     {
         try
         {
-            var gem = GameManager.instance.playerPrefsManager;
-
             // Can't purchase
-            if (gem.GetIntData(PlayerPrefsKeys.Gem, 0) < skinData.amount)
+            if (GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.Gem, 0) < skinData.amount)
             {
                 notEnoughResourcesPopUp.Open(this, resourcesSection);
                 Debug.Log("Not enough gems.");
@@ -426,10 +424,8 @@ public class ShopPanelConroller : MonoBehaviour
     {
         try
         {
-            var gem = GameManager.instance.playerPrefsManager;
-
             // Can't purchase
-            if (gem.GetIntData(PlayerPrefsKeys.Gem, 0) < chest.gemCost)
+            if (GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.Gem, 0) < chest.gemCost)
             {
                 notEnoughResourcesPopUp.Open(this, resourcesSection);
                 Debug.Log("Not enough gems.");
@@ -524,10 +520,8 @@ public class ShopPanelConroller : MonoBehaviour
     {
         try
         {
-            var gem = GameManager.instance.playerPrefsManager;
-
             // Can't purchase
-            if (gem.GetIntData(PlayerPrefsKeys.Gem, 0) < coinPackData.gemCost)
+            if (GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.Gem, 0) < coinPackData.gemCost)
             {
                 notEnoughResourcesPopUp.Open(this, resourcesSection);
                 coinsPopUp.Close();

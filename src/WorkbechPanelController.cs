@@ -240,7 +240,7 @@ public class WorkbechPanelController : MonoBehaviour
             }
         }
         weaponName.text = GameManager.instance.currentCharacter.weaponName;
-        weaponElementalCountStat.text = (weaponElementalCountStat.text = GameManager.instance.currentCharacter.myWeapon.ElementalCount.ToString());
+        weaponElementalCountStat.text = GameManager.instance.currentCharacter.myWeapon.ElementalCount.ToString();
         weaponMagazineStat.text = GameManager.instance.currentCharacter.myWeapon.MagazineCount.ToString();
         weaponCoolDownStat.text = GameManager.instance.currentCharacter.myWeapon.CoolDownTime + " sec";
         // The cost is shown in red when coins are short; sprite index 0 is drawn by TextMeshPro as
