@@ -97,7 +97,7 @@ public class LevelUpController : MonoBehaviour
             GameManager.instance.currencyController.Increase(PlayerPrefsKeys.Lvl, 1);
             GameManager.instance.currencyController.Increase(PlayerPrefsKeys.Xp, -neededXp);
 
-            Dialog dialog = Instantiate(DialogController.instance.dialogs[4]);
+            Dialog dialog = Instantiate(DialogController.instance.dialogs[(int)DialogNames.LevelUpPanel]);
             // Reads the level after the increase, so the rewards use the new level.
             dialog.gameObject.GetComponent<LevelUpDialog>().Init(GameManager.instance.rewardController.GiveCoin(GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.Lvl, 0)),
                                                                  GameManager.instance.rewardController.GiveDrink(GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.Lvl, 0)),

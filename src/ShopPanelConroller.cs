@@ -462,7 +462,7 @@ public class ShopPanelConroller : MonoBehaviour
                 rewards.Add(reward);
 
                 if (NotificationHelper.instance.CheckLevelUpNotificationForCharacter(item.Key))
-                    NotificationManager.instance.Push(new Notification("CHARACTER|CARD|" + item.Key.ToString(), 0));
+                    NotificationManager.instance.Push(new Notification("CHARACTER|CARD|" + item.Key.ToString(), (int)NotificationTag.Custom));
 
             }
         }
