@@ -224,7 +224,7 @@ public class TutorialBallManager : MonoBehaviour
 
     int GetRandomCount()
     {
-        return (int)Random.Range(2, 5);
+        return Random.Range(2, 5);
     }
 
     tutorialSpawnPoint GetStartPoint()
@@ -236,7 +236,7 @@ public class TutorialBallManager : MonoBehaviour
     {
         if (direction == tutorialBallDirection.cross) return 2;
 
-        return (int)Random.Range(1, 3);
+        return Random.Range(1, 3);
     }
 
     int GetRandom(int min, int max)
