@@ -119,7 +119,7 @@ public class EnemyAI : NetworkBehaviour
         movement = GetComponent<Movement>();
 
         //defence logic
-        ScoreManager.OnGoal.AddListener((int call) =>
+        ScoreManager.OnGoal.AddListener((int side) =>
         {
             // After each goal the defence flag is cleared, the left-minus-right difference
             // refreshed and the goal blocker marked unused.
@@ -226,9 +226,9 @@ public class EnemyAI : NetworkBehaviour
 
     private void ConstructUseItemsBehaviourTree()
     {
-        CheckGoalBlockerNode saveGoalBlockerNode = new CheckGoalBlockerNode(this, aiConfig.useItemProbability, 2, aiConfig.useItemLag, scoreBoard);
+        CheckGoalBlockerNode checkGoalBlockerNode = new CheckGoalBlockerNode(this, aiConfig.useItemProbability, 2, aiConfig.useItemLag, scoreBoard);
         UseGoalBlockerNode useGoalBlockerNode = new UseGoalBlockerNode(this);
-        Sequence goalBlockerSequence = new Sequence(new List<Node> { saveGoalBlockerNode, useGoalBlockerNode });
+        Sequence goalBlockerSequence = new Sequence(new List<Node> { checkGoalBlockerNode, useGoalBlockerNode });
         _useGoalBlockerTopNode = new Selector(new List<Node> { goalBlockerSequence });
     }
 
@@ -239,10 +239,10 @@ public class EnemyAI : NetworkBehaviour
         DefNode defNode = new DefNode(this, defPosition);
         CheckDefNode checkdefNode = new CheckDefNode(playerTransform, ballTransform, transform, avoidJumpRange, aiConfig.defenceErrorPercentage);
         CheckStrDefencePercentage checkStrDefencePercentage = new CheckStrDefencePercentage(transform.GetComponent<EnemyAI>(), aiConfig.defenceModePercentage, aiConfig.defenceCooldown);
-        Sequence defceSequence = new Sequence(new List<Node> { checkStrDefencePercentage, checkdefNode, defNode });
+        Sequence defenceSequence = new Sequence(new List<Node> { checkStrDefencePercentage, checkdefNode, defNode });
         // Defence is tried first: the percentage check, CheckDefNode and DefNode must all pass,
         // else the attack node runs.
-        _strategyTopNode = new Selector(new List<Node> { defceSequence, strAttackNode });
+        _strategyTopNode = new Selector(new List<Node> { defenceSequence, strAttackNode });
     }
 
     private void ConstructChaseBehaviorTree()
@@ -250,8 +250,8 @@ public class EnemyAI : NetworkBehaviour
         RangeNode rangeNodeAttack = new RangeNode(attackRange.magnitude, aiConfig.avoidMoveRange, this, RangeNode.Axies.None, RangeNode.Target.Ball, ballTransform);
         AttackNode attackNode = new AttackNode(movement, this, aiConfig.attackCooldown, aiConfig.attackErrorPercentage, aiConfig.defenceCooldown, aiConfig.defenceErrorPercentage);
 
-        RangeNode rangeNodeAxies = new RangeNode(aiConfig.jumpRange, aiConfig.avoidJumpRange, this, RangeNode.Axies.Y, RangeNode.Target.TreeTarget, ballTransform);
-        RangeNode rangeNode2Axies = new RangeNode(aiConfig.doubleJumpRange, aiConfig.avoidJumpRange, this, RangeNode.Axies.Y, RangeNode.Target.TreeTarget, ballTransform);
+        RangeNode jumpRangeNode = new RangeNode(aiConfig.jumpRange, aiConfig.avoidJumpRange, this, RangeNode.Axies.Y, RangeNode.Target.TreeTarget, ballTransform);
+        RangeNode doubleJumpRangeNode = new RangeNode(aiConfig.doubleJumpRange, aiConfig.avoidJumpRange, this, RangeNode.Axies.Y, RangeNode.Target.TreeTarget, ballTransform);
 
         CheckStop checkStopNode = new CheckStop(this, aiConfig.avoidMoveRange, defPosition);
         StopNode stopNode = new StopNode(movement);
