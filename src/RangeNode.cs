@@ -14,7 +14,7 @@ public class RangeNode : Node
     protected readonly Target _target;
     protected readonly Rigidbody2D _ballRigidbody2D;
 
-    protected Transform _targetTmp;
+    protected Transform _currentTarget;
 
     public RangeNode(float range, float avoidRange, EnemyAI origin, Axies axies, Target target,Transform ball)
     {
@@ -32,36 +32,36 @@ public class RangeNode : Node
         switch (_target)
         {
             case Target.TreeTarget:
-                _targetTmp = _origin.treeTarget;
+                _currentTarget = _origin.treeTarget;
                 break;
             
             case Target.Ball:
-                _targetTmp = _origin.ballTransform;
+                _currentTarget = _origin.ballTransform;
                 break;
             
             case Target.PlayerTarget:
-                _targetTmp = _origin.playerTransform;
+                _currentTarget = _origin.playerTransform;
                 break;
             
             default:
                 break;
         }
 
-        // If _target matches no case, _targetTmp keeps its previous value, which is null on the
+        // If _target matches no case, _currentTarget keeps its previous value, which is null on the
         // first call and would throw here.
-        float distance = Vector2.Distance(_targetTmp.position, _origin.transform.position);
+        float distance = Vector2.Distance(_currentTarget.position, _origin.transform.position);
 
         switch (_axies)
         {
             case Axies.X:
                 // On X, being within _avoidRange horizontally already counts as in range.
-                if (Mathf.Abs(_origin.transform.position.x - _targetTmp.position.x) <= _avoidRange)
+                if (Mathf.Abs(_origin.transform.position.x - _currentTarget.position.x) <= _avoidRange)
                 {
                     return NodeState.SUCCESS;
                 }
                 break;
             case Axies.Y:
-                if (Mathf.Abs(_origin.transform.position.y - _targetTmp.position.y) < _avoidRange || Mathf.Abs(_origin.transform.position.x - _targetTmp.position.x) > 5)
+                if (Mathf.Abs(_origin.transform.position.y - _currentTarget.position.y) < _avoidRange || Mathf.Abs(_origin.transform.position.x - _currentTarget.position.x) > 5)
                 {
                     return NodeState.FAILURE;
                 }
@@ -71,7 +71,7 @@ public class RangeNode : Node
                 {
                     // For the player target, it fails when the player is left of x = -12 or the
                     // ball is moving right (velocity sign 1).
-                    if (_targetTmp.position.x < -12 || Mathf.Abs(math.sign(_ballRigidbody2D.velocity.x) - 1) < 0.1)
+                    if (_currentTarget.position.x < -12 || Mathf.Abs(math.sign(_ballRigidbody2D.velocity.x) - 1) < 0.1)
                     {
                         return NodeState.FAILURE;
                     }
