@@ -13,7 +13,7 @@ public class AIErrorSlider : MonoBehaviour
 
     private Slider slider;
 
-    private CreatCharacterScriptableObject ai;
+    private CreatCharacterScriptableObject aiCharacterData;
 
     private void OnEnable()
     {
@@ -24,11 +24,11 @@ public class AIErrorSlider : MonoBehaviour
             // Any lookup failure, such as a missing Character, shows 0 rather than throwing.
             try
             {
-                this.ai = ai.GetComponent<Character>().characterScriptableCharacterData;
+                aiCharacterData = ai.GetComponent<Character>().characterScriptableCharacterData;
                 var level =
                     GameManager.instance.playerPrefsManager.GetCharacterLevel(GameManager.instance.currentCharacter
                         .characterNickName);
-                slider.value = this.ai.GetLevel(level).attackErrorPercentage;
+                slider.value = aiCharacterData.GetLevel(level).attackErrorPercentage;
             }
             catch
             {
