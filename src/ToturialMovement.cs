@@ -164,10 +164,10 @@ public class ToturialMovement : MonoBehaviour, IMoveable
         Debug.Log("StopMoveAction");
         OnMoveMentChanged?.Invoke(0);
         IsMoving = false;
-        var inputDirectionPosition = transform.position;
+        var position = transform.position;
         if (!_character.isAI)
             _character.networkPlayer.stopPosition.Value =
-                new Vector3(inputDirectionPosition.x, inputDirectionPosition.y, inputDirectionPosition.z);
+                new Vector3(position.x, position.y, position.z);
 
 
         inputX.Value = 0;

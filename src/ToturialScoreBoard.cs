@@ -94,27 +94,27 @@ public class ToturialScoreBoard : MonoBehaviour
     /// Grows the label toward 1.3 until it passes 1.2, swaps in the new score at the peak, then
     /// shrinks toward 0.9 until it is at or below 1.
     /// </summary>
-    private IEnumerator CounterAnim(TMP_Text value, int score)
+    private IEnumerator CounterAnim(TMP_Text label, int score)
     {
-        WaitForEndOfFrame waite = new WaitForEndOfFrame();
+        WaitForEndOfFrame waiter = new WaitForEndOfFrame();
 
-        var target = value.transform;
+        var target = label.transform;
 
         while (target.localScale.x < 1.2f)
         {
             target.localScale = Vector3.Lerp(target.localScale, new Vector3(1.3f, 1.3f, 1.3f), 5 * Time.deltaTime);
 
-            yield return waite;
+            yield return waiter;
         }
 
-        value.text = score.ToString();
+        label.text = score.ToString();
 
 
         while (target.localScale.x > 1f)
         {
             target.localScale = Vector3.Lerp(target.localScale, new Vector3(.9f, .9f, .9f), 5 * Time.deltaTime);
 
-            yield return waite;
+            yield return waiter;
         }
     }
 }
