@@ -60,7 +60,7 @@ public class GamePlayersDataManager : MonoBehaviour
     {
         for(int i = 0; i < 5; i++)
         {
-            MultiplayerController.Singleton.SendMatchState(11,
+            MultiplayerController.Singleton.SendMatchState(OpCodes.LobbyReady,
                 MatchDataJson.LobbyReady(i));
             yield return new WaitForSecondsRealtime(2f);
             if(i == 3) { yield return new WaitForSecondsRealtime(1.6f); }
@@ -87,7 +87,7 @@ public class GamePlayersDataManager : MonoBehaviour
         // spawns where.
         for(int i = 0; i < _gamePlayerDatas.Count; i++)
         {
-            MultiplayerController.Singleton.SendMatchState(10,
+            MultiplayerController.Singleton.SendMatchState(OpCodes.SpawnPosition,
                 MatchDataJson.SpawnPosition(_gamePlayerDatas[i].PlayerID, i));
         }
     }
@@ -116,7 +116,7 @@ public class GamePlayersDataManager : MonoBehaviour
     {
         var player = character.GetComponentInParent<PlayerNetworkRemoteSync>().gameObject;
         var playerID = GetPlayerID(player);
-        MultiplayerController.Singleton.SendMatchState(3, MatchDataJson.Died(playerID));
+        MultiplayerController.Singleton.SendMatchState(OpCodes.Died, MatchDataJson.Died(playerID));
         var characterRenderer = character.GetComponent<Renderer>();
         StartCoroutine(Reborn(character, characterRenderer));
     }

@@ -19,7 +19,7 @@ public class MapManager : MonoBehaviour
     {
         // The int Random.Range excludes the upper bound, so with mapCount 2 the map is 0 or 1.
         var map = Random.Range(0, mapCount);
-        MultiplayerController.Singleton.SendMatchState(12, MatchDataJson.MapSelection(map));
+        MultiplayerController.Singleton.SendMatchState(OpCodes.Map, MatchDataJson.MapSelection(map));
     }
 
 }

@@ -47,7 +47,7 @@ public class SessionManager : MonoBehaviour
             remainingTime = CalculateRemainingTime();
             onActiveSession.Invoke(remainingTime + "");
             // This is sent every running frame, not only when the second changes.
-            MultiplayerController.Singleton.SendMatchState(7L, MatchDataJson.GameTime(remainingTime));
+            MultiplayerController.Singleton.SendMatchState(OpCodes.GameTime, MatchDataJson.GameTime(remainingTime));
             ControlTimerSteps(remainingTime);
             if (remainingTime == 0)
             {
@@ -74,7 +74,7 @@ public class SessionManager : MonoBehaviour
         counter = -1;
         if (remainingTime == 0)
         {
-            MultiplayerController.Singleton.SendMatchState(9L, MatchDataJson.GameEnd(true));
+            MultiplayerController.Singleton.SendMatchState(OpCodes.GameEnd, MatchDataJson.GameEnd(true));
         }
     }
     public void PauseTimer()
