@@ -128,7 +128,7 @@ public class BallManager : MonoBehaviour
         List<GameObject> balls = SpawnBalls(false, min, max, pairCount);
 
         // Direction code 2 and two balls per pair are fixed for crossing waves.
-        _localSync.SendBallData((int) prevBall, 2, pairCount, 2, (int) _ballPositionType);
+        _localSync.SendBallData((int) prevBall, (int) ballDirection.cross, pairCount, 2, (int) _ballPositionType);
 
         for (int i = 0; i < balls.Count; i++)
         {
