@@ -389,19 +389,19 @@ public class BallManager : MonoBehaviour
 
     public BallTypes GetRandomBallType()
     {
-        BallTypes rndBtype;
+        BallTypes ballType;
 
         // Redraws until the type differs from the previous one, so the same type never appears
         // twice in a row.
         do
         {
-            rndBtype = (BallTypes) UnityEngine.Random.Range(0, 3);
-        } while (rndBtype == prevBall);
+            ballType = (BallTypes) UnityEngine.Random.Range(0, 3);
+        } while (ballType == prevBall);
 
-        prevBall = rndBtype;
+        prevBall = ballType;
 
 
-        return rndBtype;
+        return ballType;
     }
 
     private float GetRandomTime(float minTime, float maxTime)

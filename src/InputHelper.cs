@@ -4,12 +4,12 @@ using UnityEngine;
 
 
 /// <summary>
-/// Handles move input and turns for the player character; _playerTransform is never set in the code
+/// Handles move input and turns for the player character; _character is never set in the code
 /// shown here.
 /// </summary>
 public class InputHelper : NetworkBehaviour
 {
-    private Character _playerTransform;
+    private Character _character;
 
     void Start()
     {
@@ -22,13 +22,13 @@ public class InputHelper : NetworkBehaviour
     public void Moveing(int inputVal)
     {
         if (GameManager.instance.pause) return;
-        if (!_playerTransform.isPowerUp)
-            _playerTransform.charAnimController.Turn(Turn(inputVal));
+        if (!_character.isPowerUp)
+            _character.charAnimController.Turn(Turn(inputVal));
         else
-            _playerTransform.charAnimController.PowerUpState(3);
+            _character.charAnimController.PowerUpState(3);
 
-        Debug.Log(inputVal.ToString() + "<<>>>>" + _playerTransform);
-        _playerTransform.movement.Move(inputVal);
+        Debug.Log(inputVal.ToString() + "<<>>>>" + _character);
+        _character.movement.Move(inputVal);
 
     }
 
@@ -42,6 +42,6 @@ public class InputHelper : NetworkBehaviour
     {
         if (GameManager.instance.pause)
             return;
-        _playerTransform.movement.StopMove();
+        _character.movement.StopMove();
     }
 }

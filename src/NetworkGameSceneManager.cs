@@ -55,7 +55,7 @@ public class NetworkGameSceneManager : NetworkBehaviour
     private void SpawnAllPlayers()
     {
         if (!IsServer) return;
-        int cont = 0;
+        int spawnedCount = 0;
         
         
         
@@ -63,7 +63,7 @@ public class NetworkGameSceneManager : NetworkBehaviour
         {
             NetworkPlayerRepresenter netPlayerRep = client.Value.PlayerObject.GetComponent<NetworkPlayerRepresenter>();
             
-            cont++;
+            spawnedCount++;
             // Each client's representer is linked to its new player object before spawning, so the
             // link already exists when the object is spawned.
             GameObject go = Instantiate(playerPrefab);

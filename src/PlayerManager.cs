@@ -49,15 +49,15 @@ public class PlayerManager : NetworkSingleton<PlayerManager>
         // client moves only its own local player.
         if(NetworkManager.Singleton.IsServer && !NetworkManager.Singleton.IsClient)
         {
-            foreach(ulong c in NetworkManager.Singleton.ConnectedClientsIds)
+            foreach(ulong clientId in NetworkManager.Singleton.ConnectedClientsIds)
             {
-                NetworkManager.Singleton.SpawnManager.GetPlayerNetworkObject(c).GetComponent<PlayerController>().Move();
+                NetworkManager.Singleton.SpawnManager.GetPlayerNetworkObject(clientId).GetComponent<PlayerController>().Move();
             }
         }
         else
         {
-            var playerManager = NetworkManager.Singleton.SpawnManager.GetLocalPlayerObject().GetComponent<PlayerController>();
-            playerManager.Move();
+            var playerController = NetworkManager.Singleton.SpawnManager.GetLocalPlayerObject().GetComponent<PlayerController>();
+            playerController.Move();
         }
     }
 

@@ -16,15 +16,15 @@ public class PositionManager : NetworkBehaviour
         if (!IsServer) return;
         // Only the server collects player objects and sets stop positions; clients return after
         // subscribing to goal events.
-        foreach (var i in NetworkManager.Singleton.ConnectedClientsList)
+        foreach (var client in NetworkManager.Singleton.ConnectedClientsList)
         {
-            _players.Add(i.PlayerObject.GetComponent<NetworkPlayerRepresenter>().playerGameObject);
+            _players.Add(client.PlayerObject.GetComponent<NetworkPlayerRepresenter>().playerGameObject);
         }
-        foreach (var i in _players)
+        foreach (var player in _players)
         {
             // Each player gets a random x in [-1, 1] at y = -5, keeping its own z.
-            Vector3 pos = new Vector3(UnityEngine.Random.Range(-1f, 1f),-5 ,i.transform.position.z);
-            i.GetComponent<NetworkPlayer>().stopPosition.Value = pos;
+            Vector3 pos = new Vector3(UnityEngine.Random.Range(-1f, 1f),-5 ,player.transform.position.z);
+            player.GetComponent<NetworkPlayer>().stopPosition.Value = pos;
         }
         // With one connected client or none, the match is treated as a bot game.
         GameManager.instance.isBotGame = NetworkManager.Singleton.ConnectedClientsList.Count <= 1;

@@ -21,7 +21,7 @@ public class SessionManager : MonoBehaviour
     private int remainingTime;
     private bool isPaused;
 
-    private bool stepinvoke_able = true;
+    private bool canInvokeStep = true;
 
     public UnityEvent onSessionEnd = new UnityEvent();
     public Events.StringEvent onActiveSession;
@@ -90,31 +90,31 @@ public class SessionManager : MonoBehaviour
     {
         // The same whole second lasts many frames. The one-second lockout keeps one checkpoint
         // from firing repeatedly.
-        if (stepinvoke_able && TimeSteps.Count > 0 && TimeSteps.Contains(remainingTime))
+        if (canInvokeStep && TimeSteps.Count > 0 && TimeSteps.Contains(remainingTime))
         {
             // This passes the fraction of the round left. For example, 60 of 120 gives 0.5.
             onStepChange.Invoke(remainingTime / timer);
-            stepinvoke_able = false;
+            canInvokeStep = false;
             StartCoroutine(StepInvoke());
         }
     }
     private IEnumerator StepInvoke()
     {
         yield return new WaitForSeconds(1f);
-        stepinvoke_able = true;
+        canInvokeStep = true;
     }
 
     private void SetTimeSteps()
     {
         // The integer Range excludes its maximum, so this gives 5 to 7 steps. For example, timer
         // 120 with 6 steps gives 100, 80, 60, 40, 20, 0.
-        int rand = Random.Range(5, 8);
-        int tempTime = (int)(timer / rand);
-        int tTimer = (int)timer;
-        for (int i = 0; i < rand; i++)
+        int stepCount = Random.Range(5, 8);
+        int stepLength = (int)(timer / stepCount);
+        int stepTime = (int)timer;
+        for (int i = 0; i < stepCount; i++)
         {
-            tTimer -= tempTime;
-            TimeSteps.Add(tTimer);
+            stepTime -= stepLength;
+            TimeSteps.Add(stepTime);
         }
     }
 
