@@ -73,7 +73,7 @@ public class MatchMaker : MonoBehaviour
 
             // A lobby without the join code key throws, and that is handled like finding no lobby.
             var joinAllocation = await RelayService.Instance.JoinAllocationAsync(lobby.Data[JoinCodeKey].Value);
-            SetTransformAsClient(joinAllocation);
+            SetTransportAsClient(joinAllocation);
             // The transport must hold the relay data before StartClient is called.
             NetworkManager.Singleton.StartClient();
 
@@ -128,7 +128,7 @@ public class MatchMaker : MonoBehaviour
         }
     }
 
-    void SetTransformAsClient(JoinAllocation allocation)
+    void SetTransportAsClient(JoinAllocation allocation)
     {
         // A client also needs the host's connection data to reach it through the relay.
         _transport.SetClientRelayData(allocation.RelayServer.IpV4, (ushort)allocation.RelayServer.Port, allocation.AllocationIdBytes,
