@@ -185,8 +185,7 @@ public class BallManager : MonoBehaviour
 
             for (int j = 0; j < ballcount; j++)
             {
-                GameObject ballClone = null;
-                ballClone = Instantiate(spawnedBall, parentClone.transform);
+                GameObject ballClone = Instantiate(spawnedBall, parentClone.transform);
 
                 ballClone.GetComponent<LifeHandler>().LifeTime = time;
                 ballClone.GetComponent<LifeHandler>().StartTimer();
