@@ -176,7 +176,7 @@ public class MatchMaker : MonoBehaviour
         NetworkManager.Singleton.SceneManager.LoadScene(sceneToLoad, LoadSceneMode.Single);
     }
 
-    void AddListener(ulong x, string m, LoadSceneMode k)
+    void AddListener(ulong clientId, string sceneName, LoadSceneMode loadSceneMode)
     {
         if (GameObject.Find("BackToMainMenu"))
         {

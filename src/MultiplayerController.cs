@@ -46,10 +46,10 @@ public class MultiplayerController : MonoBehaviour
         await NakamaConnection.Connect();
         // Socket events can arrive off the main thread, so Unity objects are only touched from the
         // dispatcher queue.
-        NakamaConnection.Socket.ReceivedMatchPresence += m =>
+        NakamaConnection.Socket.ReceivedMatchPresence += presenceEvent =>
         {
 
-            mainThread.Enqueue(() => OnReceivedMatchPresence(m));
+            mainThread.Enqueue(() => OnReceivedMatchPresence(presenceEvent));
 
         };
 
