@@ -128,7 +128,7 @@ public class BallManager : MonoBehaviour
         List<GameObject> balls = SpawnBalls(false, min, max, pairCount);
 
         // Direction code 2 and two balls per pair are fixed for crossing waves.
-        _localSync.SendBallData((int) prevBall, 2, pairCount, 2, (int) _ballPositionType);
+        _localSync.SendBallData((int) prevBall, (int) ballDirection.cross, pairCount, 2, (int) _ballPositionType);
 
         for (int i = 0; i < balls.Count; i++)
         {
@@ -185,8 +185,7 @@ public class BallManager : MonoBehaviour
 
             for (int j = 0; j < ballcount; j++)
             {
-                GameObject ballClone = null;
-                ballClone = Instantiate(spawnedBall, parentClone.transform);
+                GameObject ballClone = Instantiate(spawnedBall, parentClone.transform);
 
                 ballClone.GetComponent<LifeHandler>().LifeTime = time;
                 ballClone.GetComponent<LifeHandler>().StartTimer();
@@ -389,19 +388,19 @@ public class BallManager : MonoBehaviour
 
     public BallTypes GetRandomBallType()
     {
-        BallTypes rndBtype;
+        BallTypes ballType;
 
         // Redraws until the type differs from the previous one, so the same type never appears
         // twice in a row.
         do
         {
-            rndBtype = (BallTypes) UnityEngine.Random.Range(0, 3);
-        } while (rndBtype == prevBall);
+            ballType = (BallTypes) UnityEngine.Random.Range(0, 3);
+        } while (ballType == prevBall);
 
-        prevBall = rndBtype;
+        prevBall = ballType;
 
 
-        return rndBtype;
+        return ballType;
     }
 
     private float GetRandomTime(float minTime, float maxTime)
