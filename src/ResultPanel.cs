@@ -111,36 +111,36 @@ public class ResultPanel : MonoBehaviour
                 Debug.Log(item.amount);
                 if (GameManager.instance._jumpCounterInOnGame >= item.amount)
                 {
-                    var data2 = new QuestsEvent.EventData
+                    var eventData = new QuestsEvent.EventData
                     {
                         EvenetName = QuestsEvenetName.Jump,
                         EventType = GameManager.instance.currentCharacter.characterNickName,
                         amount = item.amount
                     };
-                    GameManager.instance.questsEvent.CheckEvent(data2);
+                    GameManager.instance.questsEvent.CheckEvent(eventData);
                 }
             }
             else if (item.eventName == QuestsEvenetName.PlayGame)
             {
                 if (item.eventType == CharacterName.Defult)
                 {
-                    var data2 = new QuestsEvent.EventData
+                    var eventData = new QuestsEvent.EventData
                     {
                         EvenetName = QuestsEvenetName.PlayGame,
                         EventType = CharacterName.Defult,
                         amount = 1
                     };
-                    GameManager.instance.questsEvent.CheckEvent(data2);
+                    GameManager.instance.questsEvent.CheckEvent(eventData);
                 }
                 else
                 {
-                    var data2 = new QuestsEvent.EventData
+                    var eventData = new QuestsEvent.EventData
                     {
                         EvenetName = QuestsEvenetName.PlayGame,
                         EventType = GameManager.instance.currentCharacter.characterNickName,
                         amount = 1
                     };
-                    GameManager.instance.questsEvent.CheckEvent(data2);
+                    GameManager.instance.questsEvent.CheckEvent(eventData);
                 }
             }
         }
@@ -171,11 +171,11 @@ public class ResultPanel : MonoBehaviour
                 GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.LastResult, "W");
             }
 
-            var max_winStreak = GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.WinStreak, 0);
+            var maxWinStreak = GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.WinStreak, 0);
             GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.CurrentWinStreak, 1);
             if (GameManager.instance.playerPrefsManager.GetStringData(PlayerPrefsKeys.LastResult, "L") == "W" &&
                 GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.CurrentWinStreak, 0) >
-                max_winStreak)
+                maxWinStreak)
             {
                 GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.WinStreak, 1);
             }
@@ -185,8 +185,8 @@ public class ResultPanel : MonoBehaviour
             GameManager.instance.levelUpController.AddXp(GameManager.MatchResultEnum.Win);
             AddCharacterKey(2);
             // victoryTrophy plus or minus 3 at random; with victoryTrophy 20 the reward is 17 or 23.
-            var tmp = GameManager.instance.currentArena.victoryTrophy + (UnityEngine.Random.Range(0, 2) == 0 ? 1 : -1) * 3;
-            AddTrophy(tmp);
+            var trophies = GameManager.instance.currentArena.victoryTrophy + (UnityEngine.Random.Range(0, 2) == 0 ? 1 : -1) * 3;
+            AddTrophy(trophies);
             ComputeStreak(1);
             ComputeRankStar();
             GameManager.instance.matchResultState = GameManager.MatchResultEnum.Win;
@@ -196,13 +196,13 @@ public class ResultPanel : MonoBehaviour
             tittel.color = Color.yellow;
             _panelBGMat.SetColor("BlurColor", new Color(1f, 1f, 1f, 0.5f));
             _animator.Play("WinOpen");
-            var data3 = new QuestsEvent.EventData
+            var eventData = new QuestsEvent.EventData
             {
                 EvenetName = QuestsEvenetName.WinGame,
                 EventType = GameManager.instance.currentCharacter.characterNickName,
                 amount = 1
             };
-            GameManager.instance.questsEvent.CheckEvent(data3);
+            GameManager.instance.questsEvent.CheckEvent(eventData);
             EnemyAI.lastGameStatus = AIPresetsScriptableObject.LastGameStatus.Win;
         }
         else if (right > left)
@@ -214,12 +214,12 @@ public class ResultPanel : MonoBehaviour
             GameManager.instance.levelUpController.AddXp(GameManager.MatchResultEnum.Lose);
             ComputeStreak(0);
             CoinRewarded(GameManager.instance.currentArena.defeatCoins);
-            // Same swing as the win branch, so tmp is defeatTrophy plus or minus 3 and the negated
+            // Same swing as the win branch, so trophies is defeatTrophy plus or minus 3 and the negated
             // value is shown and stored as a loss.
-            var tmp = GameManager.instance.currentArena.defeatTrophy + (UnityEngine.Random.Range(0, 2) == 0 ? 1 : -1) * 3;
+            var trophies = GameManager.instance.currentArena.defeatTrophy + (UnityEngine.Random.Range(0, 2) == 0 ? 1 : -1) * 3;
             // Passed negative so AddTrophy shows a minus sign and the trophy total drops when
             // Rewarder applies it.
-            AddTrophy(-tmp);
+            AddTrophy(-trophies);
             AddCharacterKey(0);
             GameManager.instance.matchResultState = GameManager.MatchResultEnum.Lose;
             TittelBG.sprite = tittelBG_lose;
@@ -319,11 +319,11 @@ public class ResultPanel : MonoBehaviour
         }
         else
         {
-            var tmp = GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.Streak, 0);
-            if (tmp < 3)
+            var streak = GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.Streak, 0);
+            if (streak < 3)
             {
-                tmp++;
-                GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.Streak, tmp);
+                streak++;
+                GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.Streak, streak);
             }
         }
     }
@@ -335,9 +335,9 @@ public class ResultPanel : MonoBehaviour
     {
         var bonus = GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.Bonus, 0);
         var streak = GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.Streak, 0);
-        var tmp = 1 + bonus;
+        var rankStars = 1 + bonus;
         // Called after ComputeStreak(1), so the streak used already includes this win.
-        tmp = tmp * (streak >= 3 ? 2 : 1);
-        GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.RankStar, tmp);
+        rankStars = rankStars * (streak >= 3 ? 2 : 1);
+        GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.RankStar, rankStars);
     }
 }
