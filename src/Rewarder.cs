@@ -48,16 +48,16 @@ public class Rewarder : MonoBehaviour
         }
         if (GameManager.instance.trophyReward != 0)
         {
-            var tmp = GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.Trophy,0);
-            tmp += GameManager.instance.trophyReward;
+            var trophies = GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.Trophy,0);
+            trophies += GameManager.instance.trophyReward;
             // Trophies are clamped at zero, so a loss larger than the current total leaves 0.
-            if (tmp < 0)
+            if (trophies < 0)
             {
-                tmp = 0;
+                trophies = 0;
             }
             // The slider starts from the total before the reward: the flying trophies add a gain to it.
             _trophySliderUiController.Init();
-            PlayerPrefs.SetInt(PlayerPrefsKeys.Trophy.ToString(), tmp);
+            PlayerPrefs.SetInt(PlayerPrefsKeys.Trophy.ToString(), trophies);
             // Only gains are animated; a loss only updates the stored total and the slider.
             if (GameManager.instance.trophyReward > 0)
             {
@@ -89,7 +89,7 @@ public class Rewarder : MonoBehaviour
     /// </summary>
     private IEnumerator XpLoader(int count,GameObject obj,RectTransform[] poses)
     {
-        var waite = new WaitForSeconds(0.1f);
+        var wait = new WaitForSeconds(0.1f);
         var amount = 0;
         var factor = 0;
         if (count >= 6)
@@ -106,14 +106,14 @@ public class Rewarder : MonoBehaviour
         }
         for (int i = 0; i < amount; i++)
         {
-            var objTmp = GameManager.instance.poolManager.CheckPool(obj);
-            var tmp = objTmp.gameObject.GetComponent<CurveMovementOnAPath>();
-            tmp.transform.SetParent(parent);
-            tmp.poses = poses;
+            var pooled = GameManager.instance.poolManager.CheckPool(obj);
+            var icon = pooled.gameObject.GetComponent<CurveMovementOnAPath>();
+            icon.transform.SetParent(parent);
+            icon.poses = poses;
             // The index is copied so each completion callback sees its own icon's index rather
             // than the final loop value.
             var currentI = i;
-            tmp.onCompeleteAction = () =>
+            icon.onCompeleteAction = () =>
             {
                 AudioController.instance.PlaySfx(xpCoinGain);
                 if (currentI < amount - 1)
@@ -124,13 +124,13 @@ public class Rewarder : MonoBehaviour
                 {
                     _mainMenuUiController.LvlSetter(count - factor * currentI,true);
                 }
-                tmp.gameObject.SetActive(false);
+                icon.gameObject.SetActive(false);
             };
-            tmp.GetComponent<RectTransform>().position = poses[0].position;
-            tmp.transform.localScale = tmp.scale;
-            tmp.gameObject.SetActive(true);
-            tmp.Move();
-            yield return waite;
+            icon.GetComponent<RectTransform>().position = poses[0].position;
+            icon.transform.localScale = icon.scale;
+            icon.gameObject.SetActive(true);
+            icon.Move();
+            yield return wait;
         }
 
     }
@@ -140,7 +140,7 @@ public class Rewarder : MonoBehaviour
     /// </summary>
     private IEnumerator CoinLoader(int count, GameObject obj, RectTransform[] poses)
     {
-        var waite = new WaitForSeconds(0.1f);
+        var wait = new WaitForSeconds(0.1f);
         var amount = 0;
         var factor = 0;
         if (count >= 6)
@@ -155,12 +155,12 @@ public class Rewarder : MonoBehaviour
         }
         for (int i = 0; i < amount; i++)
         {
-            var objTmp = GameManager.instance.poolManager.CheckPool(obj);
-            var tmp = objTmp.gameObject.GetComponent<CurveMovementOnAPath>();
-            tmp.transform.SetParent(parent);
-            tmp.poses = poses;
+            var pooled = GameManager.instance.poolManager.CheckPool(obj);
+            var icon = pooled.gameObject.GetComponent<CurveMovementOnAPath>();
+            icon.transform.SetParent(parent);
+            icon.poses = poses;
             var currentI = i;
-            tmp.onCompeleteAction = () =>
+            icon.onCompeleteAction = () =>
             {
                 AudioController.instance.PlaySfx(xpCoinGain);
                 if (currentI < amount - 1)
@@ -171,13 +171,13 @@ public class Rewarder : MonoBehaviour
                 {
                     _mainMenuUiController.UpdateCoinStepByStep(count - factor * currentI);
                 }
-                tmp.gameObject.SetActive(false);
+                icon.gameObject.SetActive(false);
             };
-            tmp.GetComponent<RectTransform>().position = poses[0].position;
-            tmp.transform.localScale = tmp.scale;
-            tmp.gameObject.SetActive(true);
-            tmp.Move();
-            yield return waite;
+            icon.GetComponent<RectTransform>().position = poses[0].position;
+            icon.transform.localScale = icon.scale;
+            icon.gameObject.SetActive(true);
+            icon.Move();
+            yield return wait;
         }
     }
     /// <summary>
@@ -185,7 +185,7 @@ public class Rewarder : MonoBehaviour
     /// </summary>
     private IEnumerator TrophyLoader(int count, GameObject obj, RectTransform[] poses)
     {
-        var waite = new WaitForSeconds(0.1f);
+        var wait = new WaitForSeconds(0.1f);
         var amount = 0;
         var factor = 0;
         if (count >= 6)
@@ -200,12 +200,12 @@ public class Rewarder : MonoBehaviour
         }
         for (int i = 0; i < amount; i++)
         {
-            var objTmp = GameManager.instance.poolManager.CheckPool(obj);
-            var tmp = objTmp.gameObject.GetComponent<CurveMovementOnAPath>();
-            tmp.transform.SetParent(parent);
-            tmp.poses = poses;
+            var pooled = GameManager.instance.poolManager.CheckPool(obj);
+            var icon = pooled.gameObject.GetComponent<CurveMovementOnAPath>();
+            icon.transform.SetParent(parent);
+            icon.poses = poses;
             var currentI = i;
-            tmp.onCompeleteAction = () =>
+            icon.onCompeleteAction = () =>
             {
                 if (currentI < amount - 1)
                 {
@@ -215,13 +215,13 @@ public class Rewarder : MonoBehaviour
                 {
                     _trophySliderUiController.Increase(count - factor * currentI);
                 }
-                tmp.gameObject.SetActive(false);
+                icon.gameObject.SetActive(false);
             };
-            tmp.GetComponent<RectTransform>().position = poses[0].position;
-            tmp.transform.localScale = tmp.scale;
-            tmp.gameObject.SetActive(true);
-            tmp.Move();
-            yield return waite;
+            icon.GetComponent<RectTransform>().position = poses[0].position;
+            icon.transform.localScale = icon.scale;
+            icon.gameObject.SetActive(true);
+            icon.Move();
+            yield return wait;
         }
     }
 
