@@ -122,21 +122,21 @@ public class ChestCreator : ScriptableObject {
                 placeHolderB = cardTypes[rand];
                 // Epic gives B 3 to 14 cards, then C 3 to (17 − B), so B + C never exceeds 17. For
                 // example, B 10 gives C between 3 and 7.
-                int placeHolderRandom = UnityEngine.Random.Range(3, 15);
-                cards.Add(placeHolderB, placeHolderRandom);
+                int cardsB = UnityEngine.Random.Range(3, 15);
+                cards.Add(placeHolderB, cardsB);
                 cardTypes.Remove(placeHolderB);
                 rand = UnityEngine.Random.Range(0, cardTypes.Count);
                 placeHolderC = cardTypes[rand];
-                int r = UnityEngine.Random.Range(3, (17-placeHolderRandom)+1);
-                cards.Add(placeHolderC, r);
+                int cardsC = UnityEngine.Random.Range(3, (17-cardsB)+1);
+                cards.Add(placeHolderC, cardsC);
                 cardTypes.Remove(placeHolderC);
                 rand = UnityEngine.Random.Range(0, cardTypes.Count);
                 placeHolderD = cardTypes[rand];
                 // D takes the remainder, so B + C + D equals guaranteedCharacterCards. For
                 // example, 20 − 10 − 5 = 5. D stays non-negative only when
                 // guaranteedCharacterCards is at least 17.
-                int p = guaranteedCharacterCards - placeHolderRandom-r;
-                cards.Add(placeHolderD, p);
+                int cardsD = guaranteedCharacterCards - cardsB-cardsC;
+                cards.Add(placeHolderD, cardsD);
                 break;
             default:
                 break;
@@ -184,18 +184,18 @@ public class ChestCreator : ScriptableObject {
                 // Epic split as above: B + C is at most 17, and D gets guaranteedCharacterCards
                 // minus both.
                 placeHolderB = cardTypes[rand];
-                int placeHolderRandom = UnityEngine.Random.Range(3, 15);
-                cards.Add(placeHolderB, placeHolderRandom);
+                int cardsB = UnityEngine.Random.Range(3, 15);
+                cards.Add(placeHolderB, cardsB);
                 cardTypes.Remove(placeHolderB);
                 rand = UnityEngine.Random.Range(0, cardTypes.Count);
                 placeHolderC = cardTypes[rand];
-                int r = UnityEngine.Random.Range(3, (17-placeHolderRandom)+1);
-                cards.Add(placeHolderC, r);
+                int cardsC = UnityEngine.Random.Range(3, (17-cardsB)+1);
+                cards.Add(placeHolderC, cardsC);
                 cardTypes.Remove(placeHolderC);
                 rand = UnityEngine.Random.Range(0, cardTypes.Count);
                 placeHolderD = cardTypes[rand];
-                int p = guaranteedCharacterCards - placeHolderRandom-r;
-                cards.Add(placeHolderD, p);
+                int cardsD = guaranteedCharacterCards - cardsB-cardsC;
+                cards.Add(placeHolderD, cardsD);
                 break;
             default:
                 break;
