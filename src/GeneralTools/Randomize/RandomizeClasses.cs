@@ -49,16 +49,16 @@ namespace GeneralTools.Randomize
             // the catch falls back to the first item.
             if (firstChance != 0)
             {
-                List<Data> Comment = new List<Data>();
-                Comment.Add(new Data() {resource = firstItem, chance = firstChance});
-                Comment.Add(new Data() {resource = secondItem, chance = 1 - firstChance});
+                List<Data> choices = new List<Data>();
+                choices.Add(new Data() {resource = firstItem, chance = firstChance});
+                choices.Add(new Data() {resource = secondItem, chance = 1 - firstChance});
                 try
                 {
-                    result = Pick<T>(Comment);
+                    result = Pick<T>(choices);
                 }
                 catch
                 {
-                    result = (T) Comment[0].resource;
+                    result = (T) choices[0].resource;
                 }
             }
             else
