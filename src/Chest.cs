@@ -108,7 +108,7 @@ public class Chest : MonoBehaviour
 
     public void OpenRewardPanel()
     {
-        List<RewardItem> _data = new List<RewardItem>();
+        List<RewardItem> rewardItems = new List<RewardItem>();
         OnOpen?.Invoke();
         // Old reward items are collected first and destroyed afterwards so the children are not
         // indexed while removal is pending.
@@ -137,7 +137,7 @@ public class Chest : MonoBehaviour
                     DailyChestPanelController.instance.chestRewardPanel.rewardContainer);
                 item.SetCard(c.Key, DailyChestPanelController.instance.chestRewardPanel.chestUI);
                 item.SetNumber(c.Value);
-                _data.Add(item);
+                rewardItems.Add(item);
                 // Pushes a level-up notification when the new cards make the character eligible.
                 if (NotificationHelper.instance.CheckLevelUpNotificationForCharacter(c.Key))
                 {
@@ -159,7 +159,7 @@ public class Chest : MonoBehaviour
             item.SetReward(null, DailyChestPanelController.instance.chestRewardPanel.chestUI, true, ItemName.GoalBlocker,
                 true);
             item.SetNumber(coins);
-            _data.Add(item);
+            rewardItems.Add(item);
         }
 
         if (chestRewards.itemCount > 0 && DailyChestPanelController.instance.chestRewardPanel.itemRewardPrefab != null)
@@ -172,7 +172,7 @@ public class Chest : MonoBehaviour
                 Sprite sprite = null;
                 item.SetReward(sprite, DailyChestPanelController.instance.chestRewardPanel.chestUI, true, itm.Key, true);
                 item.SetNumber(itm.Value);
-                _data.Add(item);
+                rewardItems.Add(item);
             }
         }
 
@@ -186,7 +186,7 @@ public class Chest : MonoBehaviour
             item.SetReward(null, DailyChestPanelController.instance.chestRewardPanel.chestUI, false, ItemName.GoalBlocker,
                 true);
             item.SetNumber(chestRewards.energyDrink);
-            _data.Add(item);
+            rewardItems.Add(item);
         }
 
         if (chestRewards.gems > 0 && DailyChestPanelController.instance.chestRewardPanel.gemRewardPrefab != null)
@@ -198,11 +198,11 @@ public class Chest : MonoBehaviour
             item.SetNumber(chestRewards.gems);
             GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.Gem,
                 chestRewards.gems);
-            _data.Add(item);
+            rewardItems.Add(item);
         }
 
         // Hands every created item to the reward UI before the panel opens.
-        DailyChestPanelController.instance.chestRewardPanel.chestUI.Set(_data, chestRewards, DailyChestPanelController.instance.chestRewardPanel);
+        DailyChestPanelController.instance.chestRewardPanel.chestUI.Set(rewardItems, chestRewards, DailyChestPanelController.instance.chestRewardPanel);
         DailyChestPanelController.instance.chestRewardPanel.Open(this);
         DailyChestPanelController.instance.UpdateKeys();
     }

@@ -310,8 +310,8 @@ public class DailyChestPanelController : MonoBehaviour
 
             // Throws a NullReferenceException on the next line if no character data matches the
             // chest's target character.
-            var temp = GameManager.instance.allCharactersData.characters.FirstOrDefault(c => c.characterNickName == chest.targetCharacter);
-            chest.transform.GetChild(1).GetChild(chest.transform.GetChild(1).childCount - 1).GetComponent<Image>().sprite = temp.keyImage;
+            var characterData = GameManager.instance.allCharactersData.characters.FirstOrDefault(c => c.characterNickName == chest.targetCharacter);
+            chest.transform.GetChild(1).GetChild(chest.transform.GetChild(1).childCount - 1).GetComponent<Image>().sprite = characterData.keyImage;
 
             // Initial readiness follows the same chain rule as the open handler: the previous
             // chest must be Taken and the keys must cover the cost. A chest with nothing before it
@@ -417,8 +417,8 @@ public class DailyChestPanelController : MonoBehaviour
             };
             chest.transform.GetChild(1).GetChild(chest.transform.GetChild(1).childCount - 2).GetComponent<TMP_Text>().text = chest.chestRewards.keyCost.ToString();
 
-            var temp = GameManager.instance.allCharactersData.characters.FirstOrDefault(c => c.characterNickName == chest.targetCharacter);
-            chest.transform.GetChild(1).GetChild(chest.transform.GetChild(1).childCount - 1).GetComponent<Image>().sprite = temp.keyImage;
+            var characterData = GameManager.instance.allCharactersData.characters.FirstOrDefault(c => c.characterNickName == chest.targetCharacter);
+            chest.transform.GetChild(1).GetChild(chest.transform.GetChild(1).childCount - 1).GetComponent<Image>().sprite = characterData.keyImage;
 
             if (prevChest != null)
             {
@@ -520,8 +520,8 @@ public class DailyChestPanelController : MonoBehaviour
             };
             chest.transform.GetChild(1).GetChild(chest.transform.GetChild(1).childCount - 2).GetComponent<TMP_Text>().text = chest.chestRewards.keyCost.ToString();
 
-            var temp = GameManager.instance.allCharactersData.characters.FirstOrDefault(c => c.characterNickName == chest.targetCharacter);
-            chest.transform.GetChild(1).GetChild(chest.transform.GetChild(1).childCount - 1).GetComponent<Image>().sprite = temp.keyImage;
+            var characterData = GameManager.instance.allCharactersData.characters.FirstOrDefault(c => c.characterNickName == chest.targetCharacter);
+            chest.transform.GetChild(1).GetChild(chest.transform.GetChild(1).childCount - 1).GetComponent<Image>().sprite = characterData.keyImage;
 
             if (prevChest != null)
             {

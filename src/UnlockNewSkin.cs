@@ -34,11 +34,11 @@ public class UnlockNewSkin : MonoBehaviour
 
     public void Init(CreatCharacterScriptableObject dataAsset,CharacterSkin skinData)
     {
-        Spine.Unity.SkeletonRenderer _avatarControllerReference = avatar.GetComponent<Spine.Unity.SkeletonMecanim>();
-        _avatarControllerReference.skeletonDataAsset = dataAsset.characterAsset;
-        _avatarControllerReference.initialSkinName =skinData.skinKey;
+        Spine.Unity.SkeletonRenderer avatarSkeleton = avatar.GetComponent<Spine.Unity.SkeletonMecanim>();
+        avatarSkeleton.skeletonDataAsset = dataAsset.characterAsset;
+        avatarSkeleton.initialSkinName =skinData.skinKey;
         // Reinitialize so the new skeleton data and skin take effect before it is shown.
-        _avatarControllerReference.Initialize(true);
+        avatarSkeleton.Initialize(true);
         newSkinName.text = dataAsset.characterName + " ( " + skinData.skinName +" )" ;
         transform.GetChild(0).gameObject.SetActive(true);
         newSkinName.gameObject.SetActive(false);
