@@ -169,8 +169,7 @@ public class Chest : MonoBehaviour
                 GameManager.instance.playerPrefsManager.SetData(itm.Key.ToString(), itm.Value);
                 RewardItem item = Instantiate(DailyChestPanelController.instance.chestRewardPanel.itemRewardPrefab,
                     DailyChestPanelController.instance.chestRewardPanel.rewardContainer);
-                Sprite sprite = null;
-                item.SetReward(sprite, DailyChestPanelController.instance.chestRewardPanel.chestUI, true, itm.Key, true);
+                item.SetReward(null, DailyChestPanelController.instance.chestRewardPanel.chestUI, true, itm.Key, true);
                 item.SetNumber(itm.Value);
                 rewardItems.Add(item);
             }

@@ -206,18 +206,18 @@ public class DailyChestPanelController : MonoBehaviour
         // of rows 1 and 3 take the third and fourth entries. Column 0 of rows 1 and 3 shares the
         // second entry. These assignments run after the restore, so they override any saved target
         // character.
-        line2[0].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), rewardChar.ToString());
-        line2[1].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), rewardChar.ToString());
-        line2[2].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), rewardChar.ToString());
+        line2[0].targetCharacter = rewardChar;
+        line2[1].targetCharacter = rewardChar;
+        line2[2].targetCharacter = rewardChar;
 
-        line1[1].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), r1Char.ToString());
-        line1[2].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), r1Char.ToString());
+        line1[1].targetCharacter = r1Char;
+        line1[2].targetCharacter = r1Char;
 
-        line3[1].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), r2Char.ToString());
-        line3[2].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), r2Char.ToString());
+        line3[1].targetCharacter = r2Char;
+        line3[2].targetCharacter = r2Char;
 
-        line1[0].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), charChest.ToString());
-        line3[0].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), charChest.ToString());
+        line1[0].targetCharacter = charChest;
+        line3[0].targetCharacter = charChest;
 
         // Each lambda captures its own chest, because a foreach variable is a fresh variable per
         // iteration.

@@ -6,7 +6,7 @@ public class RewardController : MonoBehaviour
     {
         int increaseAmount = Mathf.CeilToInt( 100f + currentLvl * Mathf.Pow(1.1f, currentLvl));
         GameManager.instance.currencyController.Increase(PlayerPrefsKeys.Coin, increaseAmount);
-        return Mathf.FloorToInt(increaseAmount);
+        return increaseAmount;
     }
 
     public int GiveDrink(int currentLvl)
