@@ -10,7 +10,7 @@ using UnityEngine;
 public class NotificationHelper : MonoBehaviour
 {
     [SerializeField] Chest[] line1, line2, line3;
-    List<string> name = new List<string>();
+    List<string> characterNames = new List<string>();
     Queue<CharacterName> characterQueue;
 
     List<int> keyCounterByName = new List<int>();
@@ -22,10 +22,10 @@ public class NotificationHelper : MonoBehaviour
         GameManager.instance.CheckDailyChestNotification = true;
         // The order of this list must match the order of keyCounterByName, because both are read
         // by the same index.
-        name = Enum.GetNames(typeof(CharacterName)).ToList();
+        characterNames = Enum.GetNames(typeof(CharacterName)).ToList();
         // Removes the "Defult" placeholder so it is never checked as a chest target or a key
         // owner.
-        name.Remove("Defult");
+        characterNames.Remove("Defult");
     }
     /// <summary>
     /// Returns false when the player does not own the character. Otherwise returns true only when
@@ -82,12 +82,12 @@ public class NotificationHelper : MonoBehaviour
             line2[i].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), cid2.TargetCharacter);
             line3[i].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), cid3.TargetCharacter);
         } 
-        var cq = GameManager.instance.playerPrefsManager.GetDailyChestCharacterQueue();
+        var savedQueue = GameManager.instance.playerPrefsManager.GetDailyChestCharacterQueue();
 
-        if(cq != null)
+        if(savedQueue != null)
         {
             // When nothing is saved, the queue from an earlier call is reused.
-            characterQueue = new Queue<CharacterName>(cq.queue);
+            characterQueue = new Queue<CharacterName>(savedQueue.queue);
         }
         // With no queue saved yet the board has never been set up, so no chest can be ready.
         if (characterQueue == null) return false;
@@ -97,39 +97,39 @@ public class NotificationHelper : MonoBehaviour
         Queue<CharacterName> tempQueue = new Queue<CharacterName>(characterQueue);
         // The first queued character is skipped and never used as a target.
         tempQueue.Dequeue();
-        CharacterName targetCHaracter1 = tempQueue.Dequeue();
-        CharacterName targetCHaracter2 = tempQueue.Dequeue();
-        CharacterName targetCHaracter3 = tempQueue.Dequeue();
-        CharacterName targetCHaracter4 = tempQueue.Dequeue();
+        CharacterName targetCharacter1 = tempQueue.Dequeue();
+        CharacterName targetCharacter2 = tempQueue.Dequeue();
+        CharacterName targetCharacter3 = tempQueue.Dequeue();
+        CharacterName targetCharacter4 = tempQueue.Dequeue();
         
         // These lines overwrite the targets loaded above. Queue entry 5 goes to all of line2,
         // entry 2 to line1[1..2], entry 3 to line3[1..2], and entry 4 to line1[0] and line3[0].
         // Each line needs at least three chests.
-        line2[0].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName),targetCHaracter4.ToString());
-        line2[1].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCHaracter4.ToString());
-        line2[2].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCHaracter4.ToString());
+        line2[0].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName),targetCharacter4.ToString());
+        line2[1].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCharacter4.ToString());
+        line2[2].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCharacter4.ToString());
         
-        line1[1].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCHaracter2.ToString());
-        line1[2].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCHaracter2.ToString());
+        line1[1].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCharacter2.ToString());
+        line1[2].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCharacter2.ToString());
                                   
-        line3[1].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCHaracter3.ToString());
-        line3[2].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCHaracter3.ToString());
+        line3[1].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCharacter3.ToString());
+        line3[2].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCharacter3.ToString());
         
-        line1[0].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCHaracter1.ToString());
-        line3[0].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCHaracter1.ToString());
+        line1[0].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCharacter1.ToString());
+        line3[0].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCharacter1.ToString());
 
         // Key counts are rebuilt on every call, so a change in keys shows up the next time this
         // runs.
         keyCounterByName.Clear();
-        for (int i = 0; i < name.Count; i++)
+        for (int i = 0; i < characterNames.Count; i++)
         {
-            keyCounterByName.Add(GameManager.instance.playerPrefsManager.GetCharacterKeyData(name[i].ToString(), 0));
+            keyCounterByName.Add(GameManager.instance.playerPrefsManager.GetCharacterKeyData(characterNames[i].ToString(), 0));
         }
 
         /// check line 1
         for (int i = 0; i < line1.Length; i++)
         {
-            for (int j = 0;j < name.Count; j++)
+            for (int j = 0;j < characterNames.Count; j++)
             {
                 // A chest other than the first is only openable after the one before it in the
                 // same line is Taken. The first chest is openable whenever it is not Taken.
@@ -139,7 +139,7 @@ public class NotificationHelper : MonoBehaviour
                     {
                         // Needs the chest's target to be this character and the player to hold at
                         // least keyCost keys for that character.
-                        if (line1[i].targetCharacter.ToString() == name[j] && keyCounterByName[j] >= line1[i].chestRewards.keyCost)
+                        if (line1[i].targetCharacter.ToString() == characterNames[j] && keyCounterByName[j] >= line1[i].chestRewards.keyCost)
                         {
                             return true;
                         }
@@ -149,7 +149,7 @@ public class NotificationHelper : MonoBehaviour
                 {
                     if (line1[i].state != ChestState.Taken)
                     {
-                        if (line1[i].targetCharacter.ToString() == name[j] && keyCounterByName[j] >= line1[i].chestRewards.keyCost)
+                        if (line1[i].targetCharacter.ToString() == characterNames[j] && keyCounterByName[j] >= line1[i].chestRewards.keyCost)
                         {
                             return true;
                         }
@@ -161,13 +161,13 @@ public class NotificationHelper : MonoBehaviour
         /// check line 2
         for (int i = 0; i < line2.Length; i++)
         {
-            for (int j = 0; j < name.Count;j++)
+            for (int j = 0; j < characterNames.Count;j++)
             {
                 if (i-1 >= 0)
                 {
                     if (line2[i-1].state == ChestState.Taken && line2[i].state != ChestState.Taken)
                     {
-                        if (line2[i].targetCharacter.ToString() == name[j] && keyCounterByName[j] >= line2[i].chestRewards.keyCost)
+                        if (line2[i].targetCharacter.ToString() == characterNames[j] && keyCounterByName[j] >= line2[i].chestRewards.keyCost)
                         {
                             return true;
                         }
@@ -177,7 +177,7 @@ public class NotificationHelper : MonoBehaviour
                 {
                     if (line2[i].state != ChestState.Taken)
                     {
-                        if (line2[i].targetCharacter.ToString() == name[j] && keyCounterByName[j] >= line2[i].chestRewards.keyCost)
+                        if (line2[i].targetCharacter.ToString() == characterNames[j] && keyCounterByName[j] >= line2[i].chestRewards.keyCost)
                         {
                             return true;
                         }
@@ -189,13 +189,13 @@ public class NotificationHelper : MonoBehaviour
         /// check line 3
         for (int i = 0; i < line3.Length; i++)
         {
-            for (int j = 0; j < name.Count; j++)
+            for (int j = 0; j < characterNames.Count; j++)
             {
                 if (i - 1 >= 0)
                 {
                     if (line3[i - 1].state == ChestState.Taken && line3[i].state != ChestState.Taken)
                     {
-                        if (line3[i].targetCharacter.ToString() == name[j] && keyCounterByName[j] >= line3[i].chestRewards.keyCost)
+                        if (line3[i].targetCharacter.ToString() == characterNames[j] && keyCounterByName[j] >= line3[i].chestRewards.keyCost)
                         {
                             return true;
                         }
@@ -205,7 +205,7 @@ public class NotificationHelper : MonoBehaviour
                 {
                     if (line3[i].state != ChestState.Taken)
                     {
-                        if (line3[i].targetCharacter.ToString() == name[j] && keyCounterByName[j] >= line3[i].chestRewards.keyCost)
+                        if (line3[i].targetCharacter.ToString() == characterNames[j] && keyCounterByName[j] >= line3[i].chestRewards.keyCost)
                         {
                             return true;
                         }
