@@ -145,7 +145,7 @@ public class GameManager : MonoBehaviour
         {
             // The name match ignores case on both sides, so stored names with different casing
             // still resolve.
-            CreatCharacterScriptableObject character = allCharactersData.characters.FirstOrDefault(c => c.characterNickName.ToString().ToLower() ==  currentChar.ToString().ToLower());
+            CreatCharacterScriptableObject character = allCharactersData.characters.FirstOrDefault(c => c.characterNickName.ToString().ToLower() ==  currentChar.ToLower());
             if (character != null)
             {
                 currentSkinKey = playerPrefsManager.GetActiveSkin(character.characterNickName);

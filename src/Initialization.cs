@@ -58,7 +58,7 @@ public class Initialization : MonoBehaviour
             {
                 // Matches case-insensitively because the saved active character is a string while
                 // characterNickName is compared through ToString().
-                CreatCharacterScriptableObject activeCharacterKey = GameManager.instance.allCharactersData.characters.FirstOrDefault(c => c.characterNickName.ToString().ToLower() == strActiveCharacter.ToString().ToLower());
+                CreatCharacterScriptableObject activeCharacterKey = GameManager.instance.allCharactersData.characters.FirstOrDefault(c => c.characterNickName.ToString().ToLower() == strActiveCharacter.ToLower());
                 if (activeCharacterKey != null)
                 {
                     GameManager.instance.currentSkinKey = GameManager.instance.playerPrefsManager.GetActiveSkin(activeCharacterKey.characterNickName);
@@ -93,7 +93,7 @@ public class Initialization : MonoBehaviour
             {
                 // Case-insensitive match of the saved name against the character list;
                 // FirstOrDefault returns null when nothing matches.
-                CreatCharacterScriptableObject activeCharacterKey = GameManager.instance.allCharactersData.characters.FirstOrDefault(c => c.characterNickName.ToString().ToLower() == strActiveCharacter.ToString().ToLower());
+                CreatCharacterScriptableObject activeCharacterKey = GameManager.instance.allCharactersData.characters.FirstOrDefault(c => c.characterNickName.ToString().ToLower() == strActiveCharacter.ToLower());
                 if (activeCharacterKey != null)
                 {
                     GameManager.instance.currentSkinKey = GameManager.instance.playerPrefsManager.GetActiveSkin(activeCharacterKey.characterNickName);

@@ -105,25 +105,25 @@ public class NotificationHelper : MonoBehaviour
         // These lines overwrite the targets loaded above. Queue entry 5 goes to all of line2,
         // entry 2 to line1[1..2], entry 3 to line3[1..2], and entry 4 to line1[0] and line3[0].
         // Each line needs at least three chests.
-        line2[0].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName),targetCharacter4.ToString());
-        line2[1].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCharacter4.ToString());
-        line2[2].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCharacter4.ToString());
+        line2[0].targetCharacter = targetCharacter4;
+        line2[1].targetCharacter = targetCharacter4;
+        line2[2].targetCharacter = targetCharacter4;
         
-        line1[1].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCharacter2.ToString());
-        line1[2].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCharacter2.ToString());
+        line1[1].targetCharacter = targetCharacter2;
+        line1[2].targetCharacter = targetCharacter2;
                                   
-        line3[1].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCharacter3.ToString());
-        line3[2].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCharacter3.ToString());
+        line3[1].targetCharacter = targetCharacter3;
+        line3[2].targetCharacter = targetCharacter3;
         
-        line1[0].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCharacter1.ToString());
-        line3[0].targetCharacter = (CharacterName)Enum.Parse(typeof(CharacterName), targetCharacter1.ToString());
+        line1[0].targetCharacter = targetCharacter1;
+        line3[0].targetCharacter = targetCharacter1;
 
         // Key counts are rebuilt on every call, so a change in keys shows up the next time this
         // runs.
         keyCounterByName.Clear();
         for (int i = 0; i < characterNames.Count; i++)
         {
-            keyCounterByName.Add(GameManager.instance.playerPrefsManager.GetCharacterKeyData(characterNames[i].ToString(), 0));
+            keyCounterByName.Add(GameManager.instance.playerPrefsManager.GetCharacterKeyData(characterNames[i], 0));
         }
 
         /// check line 1

@@ -19,12 +19,11 @@ public class Notifier : MonoBehaviour
     /// </summary>
     public void ShowNotifications(List<Notification> notifications)
     {
-        var query = notifications.Cast<Notification>();
         // Hides earlier badges first, so a kind that is gone stops showing.
         ResetNotifiers();
 
-        bool hasLevel = query.Count(c => c.Priority == 0) > 0;
-        bool hasGeneral = query.Count(c => c.Priority == 1) > 0;
+        bool hasLevel = notifications.Count(c => c.Priority == 0) > 0;
+        bool hasGeneral = notifications.Count(c => c.Priority == 1) > 0;
 
 
         if (hasLevel && hasGeneral)
