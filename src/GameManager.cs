@@ -176,7 +176,7 @@ public class GameManager : MonoBehaviour
     /// A missing character or skin throws inside the lookups, and the catch turns that into a null
     /// result.
     /// </summary>
-    public CharacterSkinViewModel GetPlayerInGame(CharacterName nickName, string skin)
+    public CharacterSkinViewModel GetSkinDetails(CharacterName nickName, string skin)
     {
         try
         {

@@ -118,12 +118,12 @@ public class NetworkMainMenuUiController : MonoBehaviour
     {
         SetNetworkCanvas();
         ChangeMap();
-        CharacterSkinViewModel playerInGame = GameManager.instance.GetPlayerInGame(GameManager.instance.currentCharacter.characterNickName, GameManager.instance.currentSkinKey);
+        CharacterSkinViewModel skinDetails = GameManager.instance.GetSkinDetails(GameManager.instance.currentCharacter.characterNickName, GameManager.instance.currentSkinKey);
         GameManager.instance.playerSkinDetails = new CharacterSkinViewModel()
         {
-            skinName = playerInGame.skinName,
-            mainSkinKey = playerInGame.mainSkinKey,
-            alternativeSkinKey = playerInGame.alternativeSkinKey
+            skinName = skinDetails.skinName,
+            mainSkinKey = skinDetails.mainSkinKey,
+            alternativeSkinKey = skinDetails.alternativeSkinKey
         };
         ChangeAvatarSkin("ch-0"); //set avatar skin
     }
