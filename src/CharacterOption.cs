@@ -32,10 +32,10 @@ public class CharacterOption : MonoBehaviour
     public void Render(CharacterName character)
     {
         notifierObject = GetComponentInChildren<NotifierObject>();
-        var P_Character = GameManager.instance.playerPrefsManager.GetCharacter(character);
+        var savedCharacter = GameManager.instance.playerPrefsManager.GetCharacter(character);
         notifierObject.NotificationId = string.Empty;
 
-        if (P_Character != null && NotificationHelper.instance.CheckLevelUpNotificationForCharacter(character))
+        if (savedCharacter != null && NotificationHelper.instance.CheckLevelUpNotificationForCharacter(character))
         {
             notifierObject.NotificationId = $"CHARACTER|CARD|{character}";
             notifierObject.Refresh();
@@ -45,14 +45,14 @@ public class CharacterOption : MonoBehaviour
 
         backgroundImage.sprite = NotSelectedSprite;
         // A character missing from the data keeps whatever icon was there before.
-        var _character = Array.Find(GameManager.instance.allCharactersData.characters,
+        var characterData = Array.Find(GameManager.instance.allCharactersData.characters,
             c => c.characterNickName == character);
 
         this.character = character;
 
-        if (_character != null)
+        if (characterData != null)
         {
-            iconRenderer.sprite = _character.fullBodyImage;
+            iconRenderer.sprite = characterData.fullBodyImage;
         }
 
         // isLocked must be set before Render, since the tint and lock icon are applied only here.

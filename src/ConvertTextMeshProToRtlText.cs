@@ -48,13 +48,13 @@ public class ConvertTextMeshProToRtlText : MonoBehaviour
                 // The old component is destroyed first because Unity allows only one Graphic per
                 // GameObject, so the add would fail while it exists.
                 DestroyImmediate(item);
-                var go = parent.gameObject.AddComponent<RTLTextMeshPro>();
-                go.text = state.contenet;
-                go.fontSize = state.size;
-                go.fontSizeMin = state.Minsize;
-                go.fontSizeMax = state.Maxsize;
-                go.enableAutoSizing = state.autosize;
-                go.alignment = state.alignmentOptions;
+                var rtlText = parent.gameObject.AddComponent<RTLTextMeshPro>();
+                rtlText.text = state.contenet;
+                rtlText.fontSize = state.size;
+                rtlText.fontSizeMin = state.Minsize;
+                rtlText.fontSizeMax = state.Maxsize;
+                rtlText.enableAutoSizing = state.autosize;
+                rtlText.alignment = state.alignmentOptions;
 
             }
             // Cleared so the conversion runs once per tick of the box.

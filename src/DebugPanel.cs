@@ -102,10 +102,10 @@ public class DebugPanel : MonoBehaviour
     /// </summary>
     public void SetPlayerItems()
     {
-        var t = playerItemsDropDown.captionText.text;
+        var itemName = playerItemsDropDown.captionText.text;
         try
         {
-            switch (t)
+            switch (itemName)
             {
                 case "Coin":
                 {

@@ -21,9 +21,9 @@ public class Excutable : MonoBehaviour
     {
         if (start)
         {
-            var texts = FindObjectsOfType<Button>();
+            var buttons = FindObjectsOfType<Button>();
 
-            foreach (var item in texts)
+            foreach (var item in buttons)
             {
 
 

@@ -109,21 +109,21 @@ public class MainMenuUIController : MonoBehaviour
     }
     public void UpdateEnergyUI()
     {
-        string stringData = GameManager.instance.playerPrefsManager.GetActiveCharacter();
-        CreatCharacterScriptableObject characterKey = null;
+        string activeCharacterName = GameManager.instance.playerPrefsManager.GetActiveCharacter();
+        CreatCharacterScriptableObject activeCharacter = null;
         foreach (var character in GameManager.instance.allCharactersData.characters)
         {
             // Case-insensitive match of the saved active character name; no match leaves the UI
             // unchanged.
-            if (character.characterNickName.ToString().ToLower() == stringData.ToString().ToLower())
+            if (character.characterNickName.ToString().ToLower() == activeCharacterName.ToLower())
             {
-                characterKey = character;
+                activeCharacter = character;
                 break;
             }
         }
-        if (characterKey != null)
+        if (activeCharacter != null)
         {
-            CharacterEnergyData energyOfCharacter = GameManager.instance.playerPrefsManager.GetEnergy(characterKey.characterNickName);
+            CharacterEnergyData energyOfCharacter = GameManager.instance.playerPrefsManager.GetEnergy(activeCharacter.characterNickName);
             energyTxt.text = energyOfCharacter.energy.ToString() + "/" + GameManager.instance.energyManager.energySystemConfig.maxEnergy;
 
             energySlider.value = (energyOfCharacter.energy / (float)GameManager.instance.energyManager.energySystemConfig.maxEnergy);
@@ -150,19 +150,19 @@ public class MainMenuUIController : MonoBehaviour
     /// </summary>
     public void DecreaseEnergySlider(System.Action onComplete)
     {
-        string stringData = GameManager.instance.playerPrefsManager.GetActiveCharacter();
-        CreatCharacterScriptableObject characterKey = null;
+        string activeCharacterName = GameManager.instance.playerPrefsManager.GetActiveCharacter();
+        CreatCharacterScriptableObject activeCharacter = null;
         foreach (var character in GameManager.instance.allCharactersData.characters)
         {
-            if (character.characterNickName.ToString().ToLower() == stringData.ToString().ToLower())
+            if (character.characterNickName.ToString().ToLower() == activeCharacterName.ToLower())
             {
-                characterKey = character;
+                activeCharacter = character;
                 break;
             }
         }
-        if (characterKey != null)
+        if (activeCharacter != null)
         {
-            CharacterEnergyData energyOfCharacter = GameManager.instance.playerPrefsManager.GetEnergy(characterKey.characterNickName);
+            CharacterEnergyData energyOfCharacter = GameManager.instance.playerPrefsManager.GetEnergy(activeCharacter.characterNickName);
             if (energyOfCharacter.energy < 5)
             {
                 if (onComplete != null)

@@ -17,15 +17,15 @@ public class NameBox : MonoBehaviour
 
     public void SetPlayerName()
     {
-        string name = nameField.text;
+        string playerName = nameField.text;
 
         // An empty name leaves the prompt open and the game paused.
-        if(string.IsNullOrEmpty(name))
+        if(string.IsNullOrEmpty(playerName))
         {
             return;
         }
 
-        GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.PlayerName, name);
+        GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.PlayerName, playerName);
 
         Time.timeScale = 1;
         // Passing true also finds the controller when it is inactive.

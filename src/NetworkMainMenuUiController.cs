@@ -138,9 +138,9 @@ public class NetworkMainMenuUiController : MonoBehaviour
         SceneManager.LoadScene(name);
     }
 
-    public void ChooseCharacter(Transform BTN)
+    public void ChooseCharacter(Transform characterButton)
     {
-        _lastChar = BTN;
+        _lastChar = characterButton;
     }
 
     public void SetNetworkMenuVisibility(bool value)

@@ -12,21 +12,21 @@ public class PoolManager : MonoBehaviour
     private Dictionary<string, List<GameObject>> _listPool = new Dictionary<string, List<GameObject>>();
     public GameObject CheckPool(GameObject prefab)
     {
-        List<GameObject> data;
+        List<GameObject> pool;
         // Count can never be negative, so only the missing-key test matters. The pool is keyed by
         // name, so prefabs with the same name share one pool.
         if (_listPool.Count < 0 || !(_listPool.ContainsKey(prefab.name)))
         {
-            data = new List<GameObject>();
-            _listPool.Add(prefab.name, data);
-            return GetFromPool(data, prefab);
+            pool = new List<GameObject>();
+            _listPool.Add(prefab.name, pool);
+            return GetFromPool(pool, prefab);
         }
 
-        _listPool.TryGetValue(prefab.name, out data);
-        return GetFromPool(data, prefab);
+        _listPool.TryGetValue(prefab.name, out pool);
+        return GetFromPool(pool, prefab);
     }
 
-    private GameObject GetFromPool(List<GameObject> objPool, GameObject instance)
+    private GameObject GetFromPool(List<GameObject> objPool, GameObject prefab)
     {
         if (objPool.Count != 0)
         {
@@ -41,7 +41,7 @@ public class PoolManager : MonoBehaviour
         
         // A new instance is made only when every pooled object is active. It is added to the pool
         // and returned as is.
-        _newObject = Instantiate(instance);
+        _newObject = Instantiate(prefab);
         objPool.Add(_newObject);
         return _newObject;
     }

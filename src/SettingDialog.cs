@@ -31,15 +31,15 @@ public class SettingDialog : Dialog
         }
         // Listeners are added on every enable and never removed, so each reopen adds another
         // handler per slider.
-        music.onValueChanged.AddListener((arg0 =>
+        music.onValueChanged.AddListener((volume =>
         {
-            AudioController.instance.SetMusicBgVolume(arg0, music.transform.GetChild(2).GetChild(0).GetChild(0).GetComponent<Image>());
-            GameManager.instance.playerPrefsManager.SetRawData(PlayerPrefsKeys.MusicVolume, arg0);
+            AudioController.instance.SetMusicBgVolume(volume, music.transform.GetChild(2).GetChild(0).GetChild(0).GetComponent<Image>());
+            GameManager.instance.playerPrefsManager.SetRawData(PlayerPrefsKeys.MusicVolume, volume);
         }));
-        sfx.onValueChanged.AddListener((arg0 =>
+        sfx.onValueChanged.AddListener((volume =>
         {
-            AudioController.instance.SetSfxVolume(arg0, sfx.transform.GetChild(2).GetChild(0).GetChild(0).GetComponent<Image>());
-            GameManager.instance.playerPrefsManager.SetRawData(PlayerPrefsKeys.SfxVolume, arg0);
+            AudioController.instance.SetSfxVolume(volume, sfx.transform.GetChild(2).GetChild(0).GetChild(0).GetComponent<Image>());
+            GameManager.instance.playerPrefsManager.SetRawData(PlayerPrefsKeys.SfxVolume, volume);
         }));
         // Limits entered names to 17 characters.
         nameBox.characterLimit = 17;
@@ -53,10 +53,10 @@ public class SettingDialog : Dialog
     {
         Application.OpenURL(url);
     }
-    public void ChangeName(TMP_Text _name)
+    public void ChangeName(TMP_Text nameText)
     {
         // The name is saved first so the main menu reads the new value when it refreshes.
-        GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.PlayerName, _name.text);
+        GameManager.instance.playerPrefsManager.SetData(PlayerPrefsKeys.PlayerName, nameText.text);
         FindObjectOfType<MainMenuUIController>().UpdatePlayerName();
     }
 }

@@ -21,9 +21,9 @@ public class SocialDialog : Dialog
                 for (int i = animator.transform.parent.childCount-1 ;i >=0 ; i--) {
                     if (animator.transform.parent.GetChild(i).name == "Open") {
                     
-                        Transform temp = animator.transform.parent;
-                        temp.GetChild(i).name = "Friend" + i;
-                        temp.GetChild(i).GetComponent<Animator>().Play("CloseFriendBTN");
+                        Transform friendList = animator.transform.parent;
+                        friendList.GetChild(i).name = "Friend" + i;
+                        friendList.GetChild(i).GetComponent<Animator>().Play("CloseFriendBTN");
                         break;
                     }
                 

@@ -32,9 +32,9 @@ public class SplashController : MonoBehaviour
         sceneBar.enabled = false;
         StartCoroutine(Loader());
         // Removes any leftover NetworkManager so the splash starts without a previous session.
-        var nm = FindObjectOfType<NetworkManager>();
-        if (nm != null)
-            Destroy(nm.gameObject);
+        var networkManager = FindObjectOfType<NetworkManager>();
+        if (networkManager != null)
+            Destroy(networkManager.gameObject);
         InternetConnectivityCheck.instance.IsActive = internetConnectivityCheck;
         wait = new WaitForSeconds(0.2f);
     }

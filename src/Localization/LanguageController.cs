@@ -11,8 +11,8 @@ namespace Localization
         /// </summary>
         void Start()
         {
-            SystemLanguage myLanguage = Application.systemLanguage;
-            switch (myLanguage)
+            SystemLanguage systemLanguage = Application.systemLanguage;
+            switch (systemLanguage)
             {
                 case SystemLanguage.Arabic:
                     break;
