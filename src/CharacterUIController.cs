@@ -193,9 +193,8 @@ public class CharacterUIController : MonoBehaviour
 
     private void InitDetailMenu(CreatCharacterScriptableObject character)
     {
-        var currentCharacter = character;
-        UpdateStats(currentCharacter);
-        UpdateEnergyProgressBar(currentCharacter);
+        UpdateStats(character);
+        UpdateEnergyProgressBar(character);
         energyPanel.selectedCharacter = character;
        
     }

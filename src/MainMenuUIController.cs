@@ -92,7 +92,6 @@ public class MainMenuUIController : MonoBehaviour
             // becomes 147, then 140.
             var lastNumber = int.Parse(resultNum.ToString()[resultNum.ToString().Length - 1].ToString());
             fromLastToNextLvl = resultNum - lastNumber;
-            var lastXpValue = GameManager.instance.levelUpController.NeededXpToLvlUp(GameManager.instance.playerPrefsManager.GetIntData(PlayerPrefsKeys.Lvl, 0) - 1);
         }
 
 

@@ -109,9 +109,7 @@ public class NetworkMainMenuUiController : MonoBehaviour
 
     public void GetPlayerName()
     {
-        var name = GameManager.instance.playerPrefsManager.GetStringData(PlayerPrefsKeys.PlayerName, "");
-        
-        _userName.text = name;
+        _userName.text = GameManager.instance.playerPrefsManager.GetStringData(PlayerPrefsKeys.PlayerName, "");
     }
 
     public void ReloadMainMenuUI() // read data for from playerPrefs to load main menu

@@ -193,7 +193,6 @@ public class ProfileDialog : Dialog
                 var clone = Instantiate(skinBox);
                 skinBoxes.Add(clone);
                 clone.transform.SetParent(skinBox.transform.parent);
-                var temp = skinBox.GetComponent<RawImage>().rectTransform.rect;
                 // Each character owns a block of three sprites in skins, so the j-th skin of the
                 // i-th character is at 3*i + j.
                 clone.GetComponent<RawImage>().texture = skins[3 * listIterator + j].texture;
