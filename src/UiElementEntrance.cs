@@ -18,7 +18,7 @@ public class UiElementEntrance : MonoBehaviour
         Down
     }
 
-    private bool _is_anim;
+    private bool _isEntrancePending;
 
     [SerializeField] AnimationClip clip;
 
@@ -32,7 +32,7 @@ public class UiElementEntrance : MonoBehaviour
     {
         transform.localScale = Vector3.one;
         // Re-arms on every enable so the entrance replays each time the panel opens.
-        _is_anim = true;   
+        _isEntrancePending = true;   
     }
 
     void Start()
@@ -43,10 +43,10 @@ public class UiElementEntrance : MonoBehaviour
 
     void Update()
     {
-        if (!_is_anim)
+        if (!_isEntrancePending)
             return;
 
-        if (Side)
+        if (HasReachedSide)
         {
             if (_animator != null)
             {
@@ -55,7 +55,7 @@ public class UiElementEntrance : MonoBehaviour
             
             // Cleared even with no Animator, so the check runs only until the element first
             // passes.
-            _is_anim = false;
+            _isEntrancePending = false;
         }
     }
 
@@ -63,7 +63,7 @@ public class UiElementEntrance : MonoBehaviour
     /// True once the element's screen position is inside the chosen edge, minus that side's
     /// alignment margin.
     /// </summary>
-    public bool Side
+    public bool HasReachedSide
     {
         get
         {
