@@ -109,21 +109,19 @@ public class NetworkMainMenuUiController : MonoBehaviour
 
     public void GetPlayerName()
     {
-        var name = GameManager.instance.playerPrefsManager.GetStringData(PlayerPrefsKeys.PlayerName, "");
-        
-        _userName.text = name;
+        _userName.text = GameManager.instance.playerPrefsManager.GetStringData(PlayerPrefsKeys.PlayerName, "");
     }
 
     public void ReloadMainMenuUI() // read data for from playerPrefs to load main menu
     {
         SetNetworkCanvas();
         ChangeMap();
-        CharacterSkinViewModel playerInGame = GameManager.instance.GetPlayerInGame(GameManager.instance.currentCharacter.characterNickName, GameManager.instance.currentSkinKey);
+        CharacterSkinViewModel skinDetails = GameManager.instance.GetSkinDetails(GameManager.instance.currentCharacter.characterNickName, GameManager.instance.currentSkinKey);
         GameManager.instance.playerSkinDetails = new CharacterSkinViewModel()
         {
-            skinName = playerInGame.skinName,
-            mainSkinKey = playerInGame.mainSkinKey,
-            alternativeSkinKey = playerInGame.alternativeSkinKey
+            skinName = skinDetails.skinName,
+            mainSkinKey = skinDetails.mainSkinKey,
+            alternativeSkinKey = skinDetails.alternativeSkinKey
         };
         ChangeAvatarSkin("ch-0"); //set avatar skin
     }
@@ -138,9 +136,9 @@ public class NetworkMainMenuUiController : MonoBehaviour
         SceneManager.LoadScene(name);
     }
 
-    public void ChooseCharacter(Transform BTN)
+    public void ChooseCharacter(Transform characterButton)
     {
-        _lastChar = BTN;
+        _lastChar = characterButton;
     }
 
     public void SetNetworkMenuVisibility(bool value)
