@@ -40,15 +40,15 @@ public class AOE : Weapon,IExpirable
         {
             foreach (var collider in hits)
             {
-                var canAttack = collider?.GetComponent<IAttackable>();
+                var target = collider?.GetComponent<IAttackable>();
                 // The holder is skipped, but only while still parented; after the throw the parent
                 // is null.
-                if (canAttack != null && collider.transform != transform.parent)
+                if (target != null && collider.transform != transform.parent)
                 {
                     var dir = collider.transform.position - transform.position;
                     // Each force component scales with the offset on its own axis, so a target
                     // above the blast is pushed up.
-                    canAttack.Hit(new Vector2(dir.x * Force.x, dir.y * Force.y), false);
+                    target.Hit(new Vector2(dir.x * Force.x, dir.y * Force.y), false);
                 }
             }
         }

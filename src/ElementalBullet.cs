@@ -39,14 +39,14 @@ public class ElementalBullet : MonoBehaviour
             {
                 foreach (var col in list)
                 {
-                    var c = col.GetComponent<BasicCharacter>();
-                    if (c == null) continue;
+                    var character = col.GetComponent<BasicCharacter>();
+                    if (character == null) continue;
                     if (col.transform == target) continue;
                     switch (_type)
                     {
                         case Elementals.Frost:
 
-                            c.GetComponent<BasicCharacter>().StartFreez();
+                            character.GetComponent<BasicCharacter>().StartFreez();
                             break;
 
                         case Elementals.Solar:

@@ -25,11 +25,11 @@ public class ElementalReleaser : MonoBehaviour
         {
             if (Random.Range(0, 25) == 8)
             {
-                var obj = GameManager.instance.poolManager.CheckPool(elementalBullet);
-                obj.GetComponent<ElementalBullet>().target = target;
+                var bullet = GameManager.instance.poolManager.CheckPool(elementalBullet);
+                bullet.GetComponent<ElementalBullet>().target = target;
                 // The int Random.Range gives x from -15 to 14, with height 23 and depth 12 fixed.
-                obj.transform.position = new Vector3(Random.Range(-15, 15), 23, 12);
-                obj.SetActive(true);
+                bullet.transform.position = new Vector3(Random.Range(-15, 15), 23, 12);
+                bullet.SetActive(true);
             }
 
             _period -= Time.deltaTime;

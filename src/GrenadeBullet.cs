@@ -47,11 +47,11 @@ public class GrenadeBullet : Bullet
         {
             foreach (var collider in hits)
             {
-                var canAttack = collider?.GetComponent<IAttackable>();
-                if (canAttack != null && collider.transform != transform.parent)
+                var target = collider?.GetComponent<IAttackable>();
+                if (target != null && collider.transform != transform.parent)
                 {
                     OnDamage();
-                    canAttack.Hit(new Vector2(bulletForce.x * bulletDirection.x, bulletForce.y), false);
+                    target.Hit(new Vector2(bulletForce.x * bulletDirection.x, bulletForce.y), false);
                     // Only the first attackable found in the circle is hit; the return ends the
                     // blast.
                     return;

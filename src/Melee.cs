@@ -27,8 +27,8 @@ public class Melee : Weapon
         {
             foreach (var col in list)
             {
-                var needHit = col?.GetComponent<IAttackable>();
-                if (needHit != null)
+                var target = col?.GetComponent<IAttackable>();
+                if (target != null)
                 {
                     // Skips the carrier itself, so a swing never hits its own character.
                     if (col.transform == transform.parent) continue;
@@ -58,13 +58,13 @@ public class Melee : Weapon
 
                     // A y rotation of zero means facing right; any other value flips the
                     // horizontal force.
-                    var v = transform.rotation.y == 0 ? 1 : -1;
+                    var facing = transform.rotation.y == 0 ? 1 : -1;
                     if (!carrier.grounded) 
                         carrier.SetStopState(0.2f);
 
                     if (col.transform.CompareTag("Ball"))
                     {
-                        needHit.Hit(new Vector2(v * thisForce.x, thisForce.y), false);
+                        target.Hit(new Vector2(facing * thisForce.x, thisForce.y), false);
                     }
                 }
             }

@@ -10,7 +10,7 @@ public class Range : Weapon
     [SerializeField] private float bulletLifeTime;
     [SerializeField] private int concurrentBulletCount = 1;
     public int rage;
-    private int _rageTemp;
+    private int _rageLeft;
     private Bullet skinBullet;
 
     /// <summary>
@@ -19,14 +19,14 @@ public class Range : Weapon
     protected override void OnEnable()
     {
         base.OnEnable();
-        _rageTemp = rage;
-        string strSkin =
+        _rageLeft = rage;
+        string activeSkin =
             GameManager.instance.playerPrefsManager.GetActiveSkin(
                 GameManager.instance.currentCharacter.characterNickName);
-        var sk = GameManager.instance.currentCharacter.skins.FirstOrDefault(c => c.skinKey == strSkin);
-        if (sk != null)
+        var skin = GameManager.instance.currentCharacter.skins.FirstOrDefault(c => c.skinKey == activeSkin);
+        if (skin != null)
         {
-            skinBullet = sk.bullet;
+            skinBullet = skin.bullet;
         }
     }
 
@@ -38,20 +38,20 @@ public class Range : Weapon
         var bulletDirection = GetBulletDirection();
         for (var i = 0; i < concurrentBulletCount; i++)
         {
-            var bullet1 = skinBullet != null
+            var shot = skinBullet != null
                 ? GameManager.instance.poolManager.CheckPool(skinBullet.gameObject).GetComponent<Bullet>()
                 : GameManager.instance.poolManager.CheckPool(bullet).GetComponent<Bullet>();
             
-            bullet1.carrier = carrier;
-            bullet1.bulletForce = Force;
-            bullet1.bulletSpeed = bulletSpeed;
-            bullet1.bulletLifeTime = bulletLifeTime;
-            var v = transform.rotation.y == 0 ? 1 : -1;
+            shot.carrier = carrier;
+            shot.bulletForce = Force;
+            shot.bulletSpeed = bulletSpeed;
+            shot.bulletLifeTime = bulletLifeTime;
+            var facing = transform.rotation.y == 0 ? 1 : -1;
             // Each bullet gets its own vertical offset from the spread list, which holds
             // concurrentBulletCount entries.
-            bullet1.bulletDirection = new Vector2(v, bulletDirection[i]);
-            bullet1.transform.position = hitPos.position;
-            bullet1.gameObject.SetActive(true);
+            shot.bulletDirection = new Vector2(facing, bulletDirection[i]);
+            shot.transform.position = hitPos.position;
+            shot.gameObject.SetActive(true);
         }
     }
 
@@ -63,56 +63,56 @@ public class Range : Weapon
     private List<float> GetBulletDirection(float startAngle = 0, float padding = 0.2f)
     {
         var result = new List<float>();
-        var secondOdd = concurrentBulletCount % 2 == 0 ? 0 : 1;
-        var flagDirection = true;
-        var firstBullet = startAngle;
-        float thirdBullet;
-        float fourthBullet;
+        var odd = concurrentBulletCount % 2 == 0 ? 0 : 1;
+        var goUp = true;
+        var centre = startAngle;
+        float up;
+        float down;
 
-        fourthBullet = firstBullet;
-        thirdBullet = firstBullet;
+        down = centre;
+        up = centre;
 
-        firstBullet = startAngle;
+        centre = startAngle;
 
-        if (secondOdd != 0)
+        if (odd != 0)
         {
-            result.Add(firstBullet);
+            result.Add(centre);
 
             for (var i = 1; i < concurrentBulletCount; i++)
             {
-                if (flagDirection)
+                if (goUp)
                 {
-                    thirdBullet += padding;
-                    result.Add(thirdBullet);
-                    flagDirection = false;
+                    up += padding;
+                    result.Add(up);
+                    goUp = false;
                 }
                 else
                 {
-                    fourthBullet -= padding;
-                    result.Add(fourthBullet);
-                    flagDirection = true;
+                    down -= padding;
+                    result.Add(down);
+                    goUp = true;
                 }
             }
         }
         else
         {
-            thirdBullet = firstBullet + padding;
-            fourthBullet = firstBullet - padding;
-            result.Add(thirdBullet);
-            result.Add(fourthBullet);
+            up = centre + padding;
+            down = centre - padding;
+            result.Add(up);
+            result.Add(down);
             for (var i = 2; i < concurrentBulletCount; i++)
             {
-                if (flagDirection)
+                if (goUp)
                 {
-                    thirdBullet += padding;
-                    result.Add(thirdBullet);
-                    flagDirection = false;
+                    up += padding;
+                    result.Add(up);
+                    goUp = false;
                 }
                 else
                 {
-                    fourthBullet -= padding;
-                    result.Add(fourthBullet);
-                    flagDirection = true;
+                    down -= padding;
+                    result.Add(down);
+                    goUp = true;
                 }
             }
         }
@@ -124,7 +124,7 @@ public class Range : Weapon
     {
         // The counter is compared before it is decremented, so rage = 2 gives two extra attacks.
         // The call after that refills the counter and does not fire.
-        if (_rageTemp-- > 0)
+        if (_rageLeft-- > 0)
         {
             carrier.charAnimController.EndPowerUp(true);
             carrier.charAnimController.StartPowerUp();
@@ -134,7 +134,7 @@ public class Range : Weapon
         }
         else
         {
-            _rageTemp = rage;
+            _rageLeft = rage;
         }
     }
 }
