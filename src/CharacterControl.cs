@@ -74,16 +74,16 @@ public class CharacterControl : MonoBehaviour
         
         float inputX = input * _speed * inJumpStateMovementFactor;
         
-        Vector3 cachedLocalScale = transform.eulerAngles;
+        Vector3 eulerAngles = transform.eulerAngles;
 
         if (Mathf.Abs(inputX) > 0f)
         {
-            cachedLocalScale =
+            eulerAngles =
                 new Vector3(_character.transform.eulerAngles.x, inputX > 0 ? 0f : 180f, _character.transform.eulerAngles.z);
         }
 
         _character.rigidBody2d.velocity = new Vector2(inputX, _character.rigidBody2d.velocity.y);
-        transform.eulerAngles = cachedLocalScale;
+        transform.eulerAngles = eulerAngles;
     }
 
     public void ClientJumpInput()

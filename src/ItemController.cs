@@ -65,14 +65,14 @@ public class ItemController : MonoBehaviour
     /// <summary>
     /// Uses the first inactive slot; with every slot active, the item is not shown.
     /// </summary>
-    void FindAndSetFreeSlot(string itemName, int itemCount, System.Action onClick, Sprite _sprite)
+    void FindAndSetFreeSlot(string itemName, int itemCount, System.Action onClick, Sprite sprite)
     {
         foreach (Transform item in itemSlot)
         {
             //find next free space
             if (item.gameObject.activeInHierarchy == false)
             {
-                item.GetComponent<Image>().sprite = _sprite;
+                item.GetComponent<Image>().sprite = sprite;
                 // The label text doubles as the key that the press handlers search for, so it must
                 // stay "Shield" or "GoalBlocker".
                 item.GetChild(0).GetComponent<TMP_Text>().text = itemName;

@@ -21,7 +21,7 @@ public class JumpUIElements : MonoBehaviour
     /// <summary>
     /// Alpha for the active state; it equals the top of the desiredOpacity range.
     /// </summary>
-    private const float originalColor = 0.75f;
+    private const float originalOpacity = 0.75f;
     #endregion Private Fields
 
     #region Unity Methods
@@ -73,7 +73,7 @@ public class JumpUIElements : MonoBehaviour
             return;
 
         Color color = sample.color;
-        color.a = originalColor;
+        color.a = originalOpacity;
         sample.color = color;
     }
     public void DeactivateButton()

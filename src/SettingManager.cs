@@ -53,12 +53,12 @@ public class SettingManager : NetworkBehaviour
         character = NetworkManager.Singleton.SpawnManager.GetLocalPlayerObject().GetComponent<NetworkPlayerRepresenter>().playerGameObject.GetComponent<Character>();
 
         // The slider works in hundredths, so a ball scale of 0.5 shows as 50 on the slider.
-        Vector3 s = ball.transform.localScale;
-        ballSizeText.text = s.x.ToString();
+        Vector3 scale = ball.transform.localScale;
+        ballSizeText.text = scale.x.ToString();
 
         // The avatar scale is the ball scale times 100, matching the slider value.
-        ballAvatar.transform.localScale = s * 100;
-        ballSizeSlider.value = s.x * 100;
+        ballAvatar.transform.localScale = scale * 100;
+        ballSizeSlider.value = scale.x * 100;
 
         var testData = GameManager.instance.playerPrefsManager.GetTestData();
         // Stored test data is used only in debug mode and only when some exists; otherwise level
@@ -66,28 +66,28 @@ public class SettingManager : NetworkBehaviour
         if (!GameManager.instance.playerPrefsManager.GetDebugMode() || testData == null)
         {
             var lvl = GameManager.instance.playerPrefsManager.GetCharacterLevel(character.characterScriptableCharacterData.characterNickName);
-            var c = character.characterScriptableCharacterData.Levels.FirstOrDefault(c => c.level == lvl);
+            var levelData = character.characterScriptableCharacterData.Levels.FirstOrDefault(c => c.level == lvl);
             // An unknown stored level falls back to level 1, which must exist in Levels or the
             // reads below throw.
-            if (c == null)
+            if (levelData == null)
             {
                 lvl = 1;
-                c = character.characterScriptableCharacterData.Levels.FirstOrDefault(c => c.level == 1);
+                levelData = character.characterScriptableCharacterData.Levels.FirstOrDefault(c => c.level == 1);
             }
-            speed.text = c.speed.ToString();
-            jumpSpeed.text = c.jumpSpeed.ToString();
+            speed.text = levelData.speed.ToString();
+            jumpSpeed.text = levelData.jumpSpeed.ToString();
             jumpMass.text = character.characterScriptableCharacterData.jumpMass.ToString();
-            basicXForce.text = c.basicAttackForce.x.ToString();
-            basicYForce.text = c.basicAttackForce.y.ToString();
-            curveXForce.text = c.curveAttackForce.x.ToString();
-            curveYForce.text = c.curveAttackForce.y.ToString();
-            powerUpForceX.text = c.powerUpForce.x.ToString();
-            powerUpForceY.text = c.powerUpForce.y.ToString();
-            powerUpBulletCount.text = c.powerUpBulletCount.ToString();
-            weaponRangeX.text = c.range.x.ToString();
-            weaponRangeY.text = c.range.y.ToString();
-            fireRate.text = c.fireRate.ToString();
-            resistance.text = c.resistance.ToString();
+            basicXForce.text = levelData.basicAttackForce.x.ToString();
+            basicYForce.text = levelData.basicAttackForce.y.ToString();
+            curveXForce.text = levelData.curveAttackForce.x.ToString();
+            curveYForce.text = levelData.curveAttackForce.y.ToString();
+            powerUpForceX.text = levelData.powerUpForce.x.ToString();
+            powerUpForceY.text = levelData.powerUpForce.y.ToString();
+            powerUpBulletCount.text = levelData.powerUpBulletCount.ToString();
+            weaponRangeX.text = levelData.range.x.ToString();
+            weaponRangeY.text = levelData.range.y.ToString();
+            fireRate.text = levelData.fireRate.ToString();
+            resistance.text = levelData.resistance.ToString();
             gravity.text = character.characterScriptableCharacterData.gravity.ToString();
         }
         else
@@ -119,9 +119,9 @@ public class SettingManager : NetworkBehaviour
     bool test = true;
     public void ChangeBallSizeSlider()
     {
-        float s = ballSizeSlider.value; 
-        ballSizeText.text = s.ToString();
-        ballAvatar.transform.localScale = new Vector3(s, s, s);
+        float size = ballSizeSlider.value; 
+        ballSizeText.text = size.ToString();
+        ballAvatar.transform.localScale = new Vector3(size, size, size);
     }
 
     public void SaveSettings()
@@ -172,25 +172,25 @@ public class SettingManager : NetworkBehaviour
         // The level comes from the current character's name, but the entry is looked up in the AI
         // character's levels; with no entry for that level there is none to set.
         int level = GameManager.instance.playerPrefsManager.GetCharacterLevel(GameManager.instance.currentCharacter.characterNickName);
-        var c = aiCharacter.characterScriptableCharacterData.Levels.FirstOrDefault(c => c.level == level);
-        if (c != null)
+        var levelData = aiCharacter.characterScriptableCharacterData.Levels.FirstOrDefault(c => c.level == level);
+        if (levelData != null)
         {
-            c.attackErrorPercentage = aiErrorSlider.value;
-            c.defenceErrorPercentage = aiErrorSlider.value;
+            levelData.attackErrorPercentage = aiErrorSlider.value;
+            levelData.defenceErrorPercentage = aiErrorSlider.value;
             // Cooldown is twice the error value, so an error of 0.3 gives a cooldown of 0.6.
-            c.attackCooldown = aiErrorSlider.value * 2;
+            levelData.attackCooldown = aiErrorSlider.value * 2;
         }
         // The search includes inactive objects, so a disabled AI is reinitialised too.
-        EnemyAI aIScript = FindObjectOfType<EnemyAI>(true);
-        if(aIScript != null)
-            aIScript.InitAI();
+        EnemyAI enemyAI = FindObjectOfType<EnemyAI>(true);
+        if(enemyAI != null)
+            enemyAI.InitAI();
     }
 
     void ChangeBallSize()
     {
         // Converts slider hundredths back to scale, so 50 becomes 0.5.
-        float s = ballSizeSlider.value / 100;
-        ball.transform.localScale = new Vector3(s, s, s);
+        float size = ballSizeSlider.value / 100;
+        ball.transform.localScale = new Vector3(size, size, size);
     }
 
     void ChangeWeaponForce()

@@ -73,8 +73,8 @@ public class SkinsDataWrapper
                 skins = new List<CharacterSkinData>();
             }
             // Matches the exact name. If several entries share it, the first one wins.
-            CharacterSkinData _character = skins.FirstOrDefault(c => c.characterName == character);
-            if (_character == null)
+            CharacterSkinData entry = skins.FirstOrDefault(c => c.characterName == character);
+            if (entry == null)
             {
                 // For an empty or null skin, this still adds a character entry whose list stays
                 // null.
@@ -88,7 +88,7 @@ public class SkinsDataWrapper
             }
             else
             {
-                _character.AddSkin(skin);
+                entry.AddSkin(skin);
             }
             return true;
         }
