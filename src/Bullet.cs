@@ -15,19 +15,19 @@ public class Bullet : MonoBehaviour
 
    public virtual void OnEnable()
    {
-      StartCoroutine(LifeCircle());
+      StartCoroutine(LifeCycle());
    }
 
-   IEnumerator LifeCircle()
+   IEnumerator LifeCycle()
    {
       var timer = bulletLifeTime;
       // One yield object is reused for the whole loop to avoid an allocation each frame.
-      var waite = new WaitForEndOfFrame();
+      var wait = new WaitForEndOfFrame();
       while (timer > 0)
       {
          Movement();
          timer -= Time.deltaTime;
-         yield return waite;
+         yield return wait;
       }
       BulletDestroy();
    }

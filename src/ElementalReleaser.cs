@@ -20,7 +20,7 @@ public class ElementalReleaser : MonoBehaviour
     }
     IEnumerator Release(Transform target)
     {
-        var waite = new WaitForEndOfFrame();
+        var wait = new WaitForEndOfFrame();
         while (_period>0)
         {
             if (Random.Range(0, 25) == 8)
@@ -33,7 +33,7 @@ public class ElementalReleaser : MonoBehaviour
             }
 
             _period -= Time.deltaTime;
-            yield return waite;
+            yield return wait;
         }
 
         // Resets the timer for the next release and clears the game's elemental flag.

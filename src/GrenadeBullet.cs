@@ -28,18 +28,18 @@ public class GrenadeBullet : Bullet
         {
             return;
         }
-        Exploid();
+        Explode();
         base.OnTriggerEnter2D(other);
     }
 
     public override void BulletDestroy()
     {
         // Expiring also explodes, so a grenade blasts on contact and on timeout.
-        Exploid();
+        Explode();
         base.BulletDestroy();
     }
 
-    private void Exploid()
+    private void Explode()
     {
         var hits = Physics2D.OverlapCircleAll(transform.position, range);
 

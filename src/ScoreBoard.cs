@@ -85,14 +85,14 @@ public class ScoreBoard : MonoBehaviour
     /// </summary>
     private IEnumerator CounterAnim(TMP_Text value,int score)
     {
-        var waite = new WaitForEndOfFrame();
+        var wait = new WaitForEndOfFrame();
         var startScale = new Vector3(0.05f, 0.05f, 0.05f);
         var target = value.transform;
         while (target.localScale.x < 1.2f)
         {
             target.localScale = Vector3.Lerp(target.localScale, new Vector3(1.3f, 1.3f, 1.3f),
                 5 * Time.deltaTime);
-            yield return waite;
+            yield return wait;
         }
 
         value.text = score.ToString();
@@ -101,7 +101,7 @@ public class ScoreBoard : MonoBehaviour
         {
             target.localScale = Vector3.Lerp(target.localScale, new Vector3(0.9f, 0.9f, 0.9f),
                  5 * Time.deltaTime);
-            yield return waite;
+            yield return wait;
         }
     }
 }

@@ -75,7 +75,7 @@ public class UIManager : MonoBehaviour
     }
     void StartGameCounter(float startWaitAmount)
     {
-        StartCoroutine(WaiteToZoom(startWaitAmount));
+        StartCoroutine(WaitToZoom(startWaitAmount));
     }
     void BallCollision(int side)
     {
@@ -95,7 +95,7 @@ public class UIManager : MonoBehaviour
         _scoreBoard.Goal(side);
     }
 
-    IEnumerator WaiteToZoom(float startWaitAmount)
+    IEnumerator WaitToZoom(float startWaitAmount)
     {
         // The game stays paused until StartGame runs, which the start animation triggers.
         GameManager.instance.pause = true;
@@ -152,11 +152,11 @@ public class UIManager : MonoBehaviour
     public IEnumerator CoolDown(float time, Action act)
     {
         powerUpBtn.fillAmount = 0;
-        WaitForEndOfFrame waite = new WaitForEndOfFrame();
+        WaitForEndOfFrame wait = new WaitForEndOfFrame();
         while (powerUpBtn.fillAmount < 1)
         {
             powerUpBtn.fillAmount += (1 / time) * Time.deltaTime;
-            yield return waite;
+            yield return wait;
         }
         // The action runs once the fill reaches 1.
         act?.Invoke();
