@@ -211,7 +211,7 @@ public abstract class Character : NetworkBehaviour, IAttackable
 
             yield return new WaitForSeconds(equippedWeapon.FireRate);
 
-            if (!isPowerUp || !powerUpWeapon.GetBullCount())
+            if (!isPowerUp || !powerUpWeapon.UseBullet())
             {
                 charAnimController.PowerUpState(0);
                 charAnimController.EndPowerUp(true);

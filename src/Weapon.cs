@@ -102,7 +102,7 @@ public class Weapon : MonoBehaviour, IAttacker
     /// Returns false when the magazine is empty. Spending the last bullet starts the cooldown,
     /// which refills from a spare magazine or, with none left, empties the rage bar.
     /// </summary>
-    public virtual bool GetBullCount()
+    public virtual bool UseBullet()
     {
         if (BulletCount <= 0)
         {
