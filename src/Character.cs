@@ -102,8 +102,6 @@ public abstract class Character : NetworkBehaviour, IAttackable
 
         isAI = GetComponent<EnemyAI>() != null;
 
-        new Weapon();
-
         _playerSkeleton = GetComponent<SkeletonMecanim>();
         _inputController = GetComponent<InputController>();
 
@@ -206,8 +204,6 @@ public abstract class Character : NetworkBehaviour, IAttackable
         if (IsOwner)
         {
             isPowerUp = true;
-
-            WaitForEndOfFrame waiter = new WaitForEndOfFrame();
 
             yield return new WaitForSeconds(equippedWeapon.FireRate);
 

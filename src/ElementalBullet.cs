@@ -46,7 +46,7 @@ public class ElementalBullet : MonoBehaviour
                     {
                         case Elementals.Frost:
 
-                            character.GetComponent<BasicCharacter>().StartFreez();
+                            character.StartFreez();
                             break;
 
                         case Elementals.Solar:

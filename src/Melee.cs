@@ -39,15 +39,12 @@ public class Melee : Weapon
                     // every frame.
                     collideDuration = 0;
 
-                    var y = 0f;
-
                     if (currentAttackType == AttackType.CurveAttack)
                     {
                         thisForce = CurveForce;
                         // In the air the curve force's vertical part is flipped, so a curve swing
                         // pushes downward.
-                        y = carrier.grounded ? thisForce.y : thisForce.y * -1;
-                        thisForce.y = y;
+                        thisForce.y = carrier.grounded ? thisForce.y : thisForce.y * -1;
                     }
                     else if (carrier.attackAxis == 2)
                     {

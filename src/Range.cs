@@ -72,8 +72,6 @@ public class Range : Weapon
         down = centre;
         up = centre;
 
-        centre = startAngle;
-
         if (odd != 0)
         {
             result.Add(centre);
