@@ -56,8 +56,8 @@ public class Bullet : MonoBehaviour
    {
       // Adds a quarter of the rage bar per hit, so 4 hits fill it, but only when an elemental is
       // chosen and not already active.
-      if (UIManager.instanc.rageBar.fillAmount >= 1 || !UnityEngine.PlayerPrefs.HasKey(PlayerPrefsKeys.ChoosenElementalName.ToString()) ||
+      if (UIManager.instance.rageBar.fillAmount >= 1 || !UnityEngine.PlayerPrefs.HasKey(PlayerPrefsKeys.ChoosenElementalName.ToString()) ||
           GameManager.instance.elementalState) return;
-      UIManager.instanc.rageBar.fillAmount += 0.25f;
+      UIManager.instance.rageBar.fillAmount += 0.25f;
    }
 }

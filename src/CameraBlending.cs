@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class CameraBlending : MonoBehaviour
 {
-    public static CameraBlending instanc;
+    public static CameraBlending instance;
     private Animator _animator;
 
     [SerializeField] private CinemachineVirtualCamera[] _virtualCamera;
@@ -15,7 +15,7 @@ public class CameraBlending : MonoBehaviour
 
     private void Awake()
     {
-        instanc = this;
+        instance = this;
         _animator = GetComponent<Animator>();
     }
 

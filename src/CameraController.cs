@@ -30,15 +30,15 @@ public class CameraController : MonoBehaviour
             // Exactly ±4 changes nothing.
             if (_ball.transform.position.x > 4)
             {
-                CameraBlending.instanc.SwitchState(1);
+                CameraBlending.instance.SwitchState(1);
             }
             else if (_ball.transform.position.x < -4)
             {
-                CameraBlending.instanc.SwitchState(2);
+                CameraBlending.instance.SwitchState(2);
             }
             else if (_ball.transform.position.x > -4 && _ball.transform.position.x < 4)
             {
-                CameraBlending.instanc.SwitchState(0);
+                CameraBlending.instance.SwitchState(0);
             }
         }
     }

@@ -6,12 +6,12 @@ using UnityEngine;
 /// </summary>
 public class ElementalReleaser : MonoBehaviour
 {
-    public static ElementalReleaser instanc;
+    public static ElementalReleaser instance;
     public GameObject elementalBullet;
     private float _period=3f;
     void Start()
     {
-        instanc = this;
+        instance = this;
     }
 
     public void StartRelease(Transform target)

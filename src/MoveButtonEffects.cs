@@ -68,7 +68,7 @@ public class MoveButtonEffects : MonoBehaviour
     {
         // With no UI manager, or once the match has started, both buttons return to idle; before
         // the start the current tint is kept.
-        if (UIManager.instanc == null || UIManager.instanc.isGameStarted)
+        if (UIManager.instance == null || UIManager.instance.isGameStarted)
         {
             leftButtons.color = originalColor;
             rightButtons.color = originalColor;

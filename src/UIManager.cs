@@ -7,7 +7,7 @@ using Unity.Netcode;
 
 public class UIManager : MonoBehaviour
 {
-    public static UIManager instanc;
+    public static UIManager instance;
     [SerializeField] private Animator uiControllers;
     [SerializeField] private Animator number;
 
@@ -35,7 +35,7 @@ public class UIManager : MonoBehaviour
 
     private void Start()
     {
-        instanc = this;
+        instance = this;
         // Only the Camp map assigns a score board; on other maps _scoreBoard stays null.
         if (GameManager.instance.currentArena.map == Maps.Camp)
         {
@@ -100,7 +100,7 @@ public class UIManager : MonoBehaviour
         // The game stays paused until StartGame runs, which the start animation triggers.
         GameManager.instance.pause = true;
         yield return new WaitForSeconds(startWaitAmount);
-        CameraBlending.instanc.SwitchState(0);
+        CameraBlending.instance.SwitchState(0);
         yield return new WaitForSeconds(1);
         uiControllers.enabled = true;
         begining.SetActive(true);
@@ -121,7 +121,7 @@ public class UIManager : MonoBehaviour
     {
         GameManager.instance.poolManager.Reset();
         GameManager.instance.pause = true;
-        CameraBlending.instanc.SwitchState(3);
+        CameraBlending.instance.SwitchState(3);
     }
 
     public void OnEndOfZoom()

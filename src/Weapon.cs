@@ -114,7 +114,7 @@ public class Weapon : MonoBehaviour, IAttacker
 
             if (BulletCount <= 0)
             {
-                UIManager.instanc.StartCoolDown(CoolDownTime, () =>
+                UIManager.instance.StartCoolDown(CoolDownTime, () =>
                 {
                     if (MagazineCount > 0)
                     {
@@ -123,7 +123,7 @@ public class Weapon : MonoBehaviour, IAttacker
                     }
                     else
                     {
-                        UIManager.instanc.rageBar.fillAmount = 0;
+                        UIManager.instance.rageBar.fillAmount = 0;
                     }
                 });
             }

@@ -22,7 +22,7 @@ namespace Game.Tests
             Click("Play");
             Assert.True(Engine.RunUntil(() => GameHost.Scene() == Scenes.Match, 10), "the match did not load");
             Object.FindObjectOfType<EnemyAI>().enabled = bot;
-            Assert.True(Engine.RunUntil(() => UIManager.instanc != null && GameHost.Find("Begining") == null && !GameManager.instance.pause && Time.timeSinceLevelLoad > 2, 10), "the match did not start");
+            Assert.True(Engine.RunUntil(() => UIManager.instance != null && GameHost.Find("Begining") == null && !GameManager.instance.pause && Time.timeSinceLevelLoad > 2, 10), "the match did not start");
         }
 
         /// <summary>
