@@ -72,17 +72,17 @@ public class CharacterControl : MonoBehaviour
         // Havadaysa hareket açısını sınırla
         if (_character.grounded) inJumpStateMovementFactor = 1f;
         
-        float inputX = input * _speed * inJumpStateMovementFactor;
+        float velocityX = input * _speed * inJumpStateMovementFactor;
         
         Vector3 eulerAngles = transform.eulerAngles;
 
-        if (Mathf.Abs(inputX) > 0f)
+        if (Mathf.Abs(velocityX) > 0f)
         {
             eulerAngles =
-                new Vector3(_character.transform.eulerAngles.x, inputX > 0 ? 0f : 180f, _character.transform.eulerAngles.z);
+                new Vector3(_character.transform.eulerAngles.x, velocityX > 0 ? 0f : 180f, _character.transform.eulerAngles.z);
         }
 
-        _character.rigidBody2d.velocity = new Vector2(inputX, _character.rigidBody2d.velocity.y);
+        _character.rigidBody2d.velocity = new Vector2(velocityX, _character.rigidBody2d.velocity.y);
         transform.eulerAngles = eulerAngles;
     }
 
