@@ -15,19 +15,19 @@ public class Bullet : MonoBehaviour
 
    public virtual void OnEnable()
    {
-      StartCoroutine(LifeCircle());
+      StartCoroutine(LifeCycle());
    }
 
-   IEnumerator LifeCircle()
+   IEnumerator LifeCycle()
    {
       var timer = bulletLifeTime;
       // One yield object is reused for the whole loop to avoid an allocation each frame.
-      var waite = new WaitForEndOfFrame();
+      var wait = new WaitForEndOfFrame();
       while (timer > 0)
       {
          Movement();
          timer -= Time.deltaTime;
-         yield return waite;
+         yield return wait;
       }
       BulletDestroy();
    }
@@ -56,8 +56,8 @@ public class Bullet : MonoBehaviour
    {
       // Adds a quarter of the rage bar per hit, so 4 hits fill it, but only when an elemental is
       // chosen and not already active.
-      if (UIManager.instanc.rageBar.fillAmount >= 1 || !UnityEngine.PlayerPrefs.HasKey(PlayerPrefsKeys.ChoosenElementalName.ToString()) ||
+      if (UIManager.instance.rageBar.fillAmount >= 1 || !UnityEngine.PlayerPrefs.HasKey(PlayerPrefsKeys.ChoosenElementalName.ToString()) ||
           GameManager.instance.elementalState) return;
-      UIManager.instanc.rageBar.fillAmount += 0.25f;
+      UIManager.instance.rageBar.fillAmount += 0.25f;
    }
 }

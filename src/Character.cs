@@ -102,8 +102,6 @@ public abstract class Character : NetworkBehaviour, IAttackable
 
         isAI = GetComponent<EnemyAI>() != null;
 
-        new Weapon();
-
         _playerSkeleton = GetComponent<SkeletonMecanim>();
         _inputController = GetComponent<InputController>();
 
@@ -207,11 +205,9 @@ public abstract class Character : NetworkBehaviour, IAttackable
         {
             isPowerUp = true;
 
-            WaitForEndOfFrame waiter = new WaitForEndOfFrame();
-
             yield return new WaitForSeconds(equippedWeapon.FireRate);
 
-            if (!isPowerUp || !powerUpWeapon.GetBullCount())
+            if (!isPowerUp || !powerUpWeapon.UseBullet())
             {
                 charAnimController.PowerUpState(0);
                 charAnimController.EndPowerUp(true);

@@ -6,12 +6,12 @@ using UnityEngine;
 /// </summary>
 public class ElementalReleaser : MonoBehaviour
 {
-    public static ElementalReleaser instanc;
+    public static ElementalReleaser instance;
     public GameObject elementalBullet;
     private float _period=3f;
     void Start()
     {
-        instanc = this;
+        instance = this;
     }
 
     public void StartRelease(Transform target)
@@ -20,20 +20,20 @@ public class ElementalReleaser : MonoBehaviour
     }
     IEnumerator Release(Transform target)
     {
-        var waite = new WaitForEndOfFrame();
+        var wait = new WaitForEndOfFrame();
         while (_period>0)
         {
             if (Random.Range(0, 25) == 8)
             {
-                var obj = GameManager.instance.poolManager.CheckPool(elementalBullet);
-                obj.GetComponent<ElementalBullet>().target = target;
+                var bullet = GameManager.instance.poolManager.CheckPool(elementalBullet);
+                bullet.GetComponent<ElementalBullet>().target = target;
                 // The int Random.Range gives x from -15 to 14, with height 23 and depth 12 fixed.
-                obj.transform.position = new Vector3(Random.Range(-15, 15), 23, 12);
-                obj.SetActive(true);
+                bullet.transform.position = new Vector3(Random.Range(-15, 15), 23, 12);
+                bullet.SetActive(true);
             }
 
             _period -= Time.deltaTime;
-            yield return waite;
+            yield return wait;
         }
 
         // Resets the timer for the next release and clears the game's elemental flag.

@@ -102,7 +102,7 @@ public class Weapon : MonoBehaviour, IAttacker
     /// Returns false when the magazine is empty. Spending the last bullet starts the cooldown,
     /// which refills from a spare magazine or, with none left, empties the rage bar.
     /// </summary>
-    public virtual bool GetBullCount()
+    public virtual bool UseBullet()
     {
         if (BulletCount <= 0)
         {
@@ -114,7 +114,7 @@ public class Weapon : MonoBehaviour, IAttacker
 
             if (BulletCount <= 0)
             {
-                UIManager.instanc.StartCoolDown(CoolDownTime, () =>
+                UIManager.instance.StartCoolDown(CoolDownTime, () =>
                 {
                     if (MagazineCount > 0)
                     {
@@ -123,7 +123,7 @@ public class Weapon : MonoBehaviour, IAttacker
                     }
                     else
                     {
-                        UIManager.instanc.rageBar.fillAmount = 0;
+                        UIManager.instance.rageBar.fillAmount = 0;
                     }
                 });
             }
