@@ -3,7 +3,7 @@ using Cinemachine;
 
 public class NewSkinUnlockCameraBlending : MonoBehaviour
 {
-    public static NewSkinUnlockCameraBlending instanc;
+    public static NewSkinUnlockCameraBlending instance;
 
     /// <summary>
     /// Lobby zooms out to the menu view, Landing zooms in on the drop spot.
@@ -17,7 +17,7 @@ public class NewSkinUnlockCameraBlending : MonoBehaviour
 
     private void Awake()
     {
-        instanc = this;
+        instance = this;
 
         _animator = GetComponent<Animator>();
     }
